@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Terrain animation kinds.
+/// </summary>
+public enum AnimTerrianType
+{
+	FIRE = 0,
+    FIRESMOKE,
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// Game nation id.
+/// Not use.
+/// </summary>
+public enum NationID
+{
+    /// <summary>
+    /// Nation ids.
+    /// </summary>
+    EM_GER,
+    EM_SUV,
+    EM_ALI,
+    EM_NONE,
+}

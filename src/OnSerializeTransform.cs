@@ -1,0 +1,11 @@
+/// <summary>
+/// Which transform parts are synced.
+/// </summary>
+public enum OnSerializeTransform: int
+{
+    OnlyPosition = 0,
+    OnlyRotation = 1,
+    OnlyScale = 2,
+    PositionAndRotation = 3,
+    All = 4,
+}

@@ -1,0 +1,41 @@
+/// <summary>
+/// Values start at 1 and have gaps, so default(TerrianLayer) names no member. Do not step through
+/// layers by adding one.
+/// </summary>
+public enum TerrianLayer
+{
+    Water = 1,
+    Wave1 = 2,
+    Wave2 = 3,
+    River = 4,
+    Grass = 5,
+    Pit = 6,
+    Desert = 7,
+    Bury = 8,
+    DirtRoad = 9,
+    Road = 10,
+    SeaBeach = 11,
+    Sandy = 12,
+    Frozen = 13,
+    Beach = 14,
+    Shadow = 15,
+    Mount = 16,
+    MapAsset = 20,
+    Rock = 21,
+    Ice = 22,
+    Tree = 25,
+    SnowTree = 26,
+    SnowBuilding = 30,
+    SmallBuilding = 31,
+    House = 32,
+    SnowHouse = 33,
+    SnowFort = 34,
+    Fort = 34,
+    Farm = 36,
+    LargeFarm = 37,
+    SnowLB = 40,
+    LineBoard = 41,
+    SnowArmor = 42,
+    Armor = 43,
+    Flower = 45,
+}

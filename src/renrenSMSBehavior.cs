@@ -1,0 +1,7 @@
+using UnityEngine;
+
+using ValmeviaSDK.SMS;
+
+public class renrenSMSBehavior : MonoBehaviour
+{
+}
