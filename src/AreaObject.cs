@@ -135,7 +135,7 @@ public class AreaObject : MonoBehaviour {
         if (this.sprite == null)
             this.sprite = this.GetComponent<exSprite>();
 
-        if (id == NationID.EM_GERMANY)
+        if (id == NationID.EM_GER)
         {
             this.sprite.active = true;
             this.sprite.enabled = true;

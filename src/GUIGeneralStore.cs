@@ -211,7 +211,7 @@ public class GUIGeneralStore : MonoBehaviour
 		{
 		 GUIPopup.GetIt().fail.Popup(MessageBoxType.MB_TWO_BTN);
 		 GUIPopup.GetIt().fail.SetConfirmMsg(StringTable.failexchangeoil);
-		 GUIPopup.GetIt().fail.SetConfirmDelegate(StringTable.buttonRecharge,GUIStore.GetIt().EnterRecharge,StringTable.buttonclose,null);
+		 GUIPopup.GetIt().fail.SetConfirmDelegate(StringTable.buttonRecharge,GUIStore.GetIt().EnterRecharge,StringTable.buttonclose,null,null,null);
 		 // On failure the lock is released here, because InitGeneralStore, which would release it,
 		 // is not reached.
 		 UIInputManager.GetIt().UnLock("EnterGeneralStore");

@@ -138,7 +138,7 @@ public class GUIStore : MonoBehaviour {
         foreach(KeyValuePair<string, Unit> kt in UnitMgr.Units) {
 			// Keeps only units whose country is the player's nation, for the three nations listed;
 			// any other nation shows no cards.
-			if((Profile.GetNation() == NationID.EM_USA && kt.Value.country == NationID.EM_USA) ||
+			if((Profile.GetNation() == NationID.EM_GER && kt.Value.country == NationID.EM_GER) ||
 			  (Profile.GetNation() == NationID.EM_ALI && kt.Value.country == NationID.EM_ALI) ||
 			  (Profile.GetNation() == NationID.EM_SUV && kt.Value.country == NationID.EM_SUV)) {
             t = PoolManager.Pools["UI"].Spawn(TechUnit).GetComponent<TechUpdate>();
@@ -206,7 +206,7 @@ public class GUIStore : MonoBehaviour {
         General g = (General)(ptr.targetObj as IEZDragDrop).Data;
         int cnt = 0;
 		foreach(KeyValuePair<string, Unit> kt in UnitMgr.Units) {
-			if((Profile.GetNation() == NationID.EM_USA && kt.Value.country != NationID.EM_USA))
+			if((Profile.GetNation() == NationID.EM_GER && kt.Value.country != NationID.EM_GER))
 				continue;
 			if(Profile.GetNation() == NationID.EM_SUV && kt.Value.country != NationID.EM_SUV)
 				continue;

@@ -11,7 +11,7 @@ public class GameStart : MonoBehaviour {
  	/// Static, so the value set before this scene loads picks the entry branch; the default runs
  	/// full startup.
  	/// </summary>
- 	public static GameEnterPoint  EntryType =  GameEnterPoint.EM_ENTER_GAME;
+ 	public static GameEnterPoint  EntryType =  GameEnterPoint.EM_GAME_START;
 	public UIButton       StartBtn = null;
 	public GameObject     ProfileUI = null;
 	public GameObject     CampaignSelect = null;
@@ -32,11 +32,12 @@ public class GameStart : MonoBehaviour {
         ProfileTitle.text = StringTable.ProfileTitle;
         NationTitle.text = StringTable.NationTitle;
         CampaignTitle.text = StringTable.CampaignTitle;
-		if(EntryType == GameEnterPoint.EM_ENTER_GAME)
+		if(EntryType == GameEnterPoint.EM_GAME_START)
 		{
 			// The start button is bound before loading ends; a tap before GameInit finds the
 			// cutscene would hit a null field.
 			StartBtn.AddInputDelegate(ClickStartButton);
+			loadingBar.SetDelegate(GameInitEnd);
 			StartCoroutine(GameInit());
 		}
 		else if(EntryType == GameEnterPoint.EM_CAMPAIGN_SELECT)

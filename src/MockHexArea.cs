@@ -304,22 +304,22 @@ public class TestHexArea : TestCase
 		if (unit.typeid == Unit.TypeID.EM_BOMBER) {
 			MockAirPlayerUnit go2 = go.AddComponent<MockAirPlayerUnit> ();
 			go2.UnitGeneral = gen;
-			area.Air = go2 as AirUnit;
+			area.Air = go2 as UnitAirObject;
 		} 
 		else if(unit.typeid == Unit.TypeID.EM_AAGUN){
 			MockPlayerUnit go1 = go.AddComponent<MockPlayerUnit> ();
 			go1.UnitGeneral = gen;
-			area.Land = go1 as LandUnit;
+			area.Land = go1 as UnitBase;
 		} 
 		else if (unit.typeid == Unit.TypeID.EM_APC) {
 			MockPlayerUnit go3 = go.AddComponent<MockPlayerUnit> ();
 			go3.UnitGeneral = gen;
-			area.Land = go3 as LandUnit;
+			area.Land = go3 as UnitBase;
 		} 
 		else {
 			MockPlayerUnit go4 = go.AddComponent<MockPlayerUnit> ();
 			go4.UnitGeneral = gen;
-			area.Land = go4 as LandUnit;
+			area.Land = go4 as UnitBase;
 		}
 
 		GenPlayerEnemy (unit.AttackRange, unit.typeid, area);
@@ -386,28 +386,28 @@ public class TestHexArea : TestCase
 					{
 						MockAirPlayerUnit go2 = go.AddComponent<MockAirPlayerUnit>();
 						go2.UnitGeneral = gen;
-						Data.Air = go2 as AirUnit;
+						Data.Air = go2 as UnitAirObject;
 						tempAlocate.Add(go2);
 					}
 					else if(unit.typeid == Unit.TypeID.EM_AAGUN)
 					{
 						MockPlayerUnit go1 = go.AddComponent<MockPlayerUnit>();
 						go1.UnitGeneral = gen;
-						Data.Land = go1 as LandUnit;
+						Data.Land = go1 as UnitBase;
 						tempAlocate.Add(go1);
 					}
 					else if(unit.typeid == Unit.TypeID.EM_APC)
 					{
 						MockPlayerUnit go3 = go.AddComponent<MockPlayerUnit>();
 						go3.UnitGeneral = gen;
-						Data.Land = go3 as LandUnit;
+						Data.Land = go3 as UnitBase;
 						tempAlocate.Add(go3);
 					}
 					else
 					{
 						MockPlayerUnit go4 = go.AddComponent<MockPlayerUnit>();
 						go4.UnitGeneral = gen;
-						Data.Land = go4 as LandUnit;
+						Data.Land = go4 as UnitBase;
 						tempAlocate.Add(go4);
 					}
 

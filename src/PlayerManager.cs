@@ -1,27 +1,5 @@
 using System.Collections.Generic;
 
-public enum PlayerIDType
-{
-    EM_PLAYER_1 = 0,
-    EM_PLAYER_2,
-    EM_PLAYER_3,
-    EM_PLAYER_4,
-    EM_PLAYER_5,
-    EM_PLAYER_6,
-    EM_PLAYER_7,
-    EM_PLAYER_8
-}
-
-public enum PlayerControl
-{
-    LOCAL_PLAYER = 0,
-    SERVER_AI,
-    LOCAL_AI,
-    NONE_PLAYER,
-    MAX_PLAYER_CONTROL,
-    INVALID_PLAYER_TYPE = -1
-}
-
 public class PlayerManager
 {
     static PlayerManager sm_mgr;

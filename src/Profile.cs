@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public delegate void LoadCompleteDelegate ();
 
 /// <summary>
 /// Static store for save-slot state, kept in PlayerPrefs under keys built as "Profile_" + slot

@@ -382,7 +382,7 @@ public class TestGeneral : TestCase
 		string errorString;
 		area.Air = airPlayer;
 		area.Land = null;
-		if (general.CanDeploy((HexArea)area))
+		if (general.CanDeploy(area))
 		{
 			errorString = string.Format("TestCanDeployToAirPort:General Type = {0},Area Air = {1} Land = {2}, Can not Deploy",
 				general.typeid,
@@ -399,7 +399,7 @@ public class TestGeneral : TestCase
 
 		area.Air = null;
 		area.Land = landPlayer;
-		if (!general.CanDeploy((HexArea)area))
+		if (!general.CanDeploy(area))
 		{
 			errorString = string.Format("TestCanDeployToAirPort:General Type = {0},Area Air = {1} Land = {2}, Can not Deploy",
 				general.typeid, 
@@ -417,7 +417,7 @@ public class TestGeneral : TestCase
 		area.Air = null;
 		area.Land = null;
 		general.player = PlayerIDType.EM_PLAYER_2;
-		if (general.CanDeploy((HexArea)area))
+		if (general.CanDeploy(area))
 		{
 			errorString = string.Format("TestCanDeployToAirPort:General Type = {0},Area player = {1}, Can not Deploy",
 				general.typeid, 
@@ -433,7 +433,7 @@ public class TestGeneral : TestCase
 		general.typeid = Unit.TypeID.EM_TANK;
 		area.Air = airPlayer;
 		area.Land = null;
-		if (general.CanDeploy((HexArea)area))
+		if (general.CanDeploy(area))
 		{
 			errorString = string.Format("TestCanDeployToAirPort:General Type = {0},Area Air = {1} Land = {2}, Can not Deploy",
 				general.typeid,
@@ -478,7 +478,7 @@ public class TestGeneral : TestCase
 		string errorString;
 		area.Air = airPlayer;
 		area.Land = null;
-		if (!general.CanDeploy((HexArea)area))
+		if (!general.CanDeploy(area))
 		{
 			errorString = string.Format("TestCanDeployToBasePoint:General Type = {0},Area Air = {1} Land = {2}, Can not Deploy",
 				general.typeid,
@@ -495,7 +495,7 @@ public class TestGeneral : TestCase
 
 		area.Air = null;
 		area.Land = landPlayer;
-		if (general.CanDeploy((HexArea)area))
+		if (general.CanDeploy(area))
 		{
 			errorString = string.Format("TestCanDeployToBasePoint:General Type = {0},Area Air = {1} Land = {2}, Can not Deploy",
 				general.typeid,
@@ -513,7 +513,7 @@ public class TestGeneral : TestCase
 		area.Air = null;
 		area.Land = null;
 		general.player = PlayerIDType.EM_PLAYER_2;
-		if (general.CanDeploy((HexArea)area))
+		if (general.CanDeploy(area))
 		{
 			errorString = string.Format("TestCanDeployToBasePoint:General Type = {0},Area player = {1}, Can not Deploy",
 				general.typeid, 
@@ -530,7 +530,7 @@ public class TestGeneral : TestCase
 		general.typeid = Unit.TypeID.EM_BOMBER;
 		area.Air = null;
 		area.Land = landPlayer;
-		if (general.CanDeploy((HexArea)area))
+		if (general.CanDeploy(area))
 		{
 			errorString = string.Format("TestCanDeployToBasePoint:General Type = {0},Area Air = {1} Land = {2}, Can not Deploy",
 				general.typeid,

@@ -15,7 +15,7 @@ public class TestManager : MonoBehaviour
 		TestManager.sm_mgr = this;
 		this.RegisterTestCase(new TestGeneral());
 		this.RegisterTestCase(new TestInGameUI());
-		this.RegisterTestCase(new TestUnit());
+		this.RegisterTestCase(new UnitTest.TestUnit());
 		this.RegisterTestCase(new TestHexArea());
 		this.RegisterTestCase(new TestAI());
 		this.RegisterTestCase(new TestCombatAdapter());

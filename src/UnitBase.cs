@@ -66,7 +66,7 @@ public class UnitBase : MonoBehaviour
 		{
 			anim.Play("Explosion");
 		}
-		else if(state == UnitState.EM_ANIM_DEFAULT || state == UnitState.EM_ANIM_IDLE)
+		else if(state == UnitState.EM_ANIM_IDLE)
 		{
 			anim.Play("Idle");
 		}
@@ -211,7 +211,7 @@ public class UnitBase : MonoBehaviour
 
 	public void SetNationIcon()
 	{
-		if(general.country == NationID.EM_WEH)
+		if(general.country == NationID.EM_GER)
 		{
 			int index = NationIcon.atlas.GetIndexByName("img_german_icon");
 			NationIcon.SetSprite(NationIcon.atlas,index);
@@ -888,7 +888,7 @@ public class UnitBase : MonoBehaviour
 	// 根据当前目标行为修正
 	public void AIBehaviour()
 	{
-		if(UnitGeneral.aiAction == AIAction.EM_AI_COMBAT)
+		if(UnitGeneral.aiAction == AIAction.EM_AI_ATTACK)
 		{
 			if(UnitGeneral.AttackTarget.HexPos.Key() != UnitGeneral.Destiny.HexPos.Key())
 			{

@@ -308,7 +308,7 @@ public class UnitManager : MonoBehaviour
 	{
 		Debug.LogError("RetrieveAirPlane Player = "+Player+"Pos = "+posKey);
 
-		if(Player==PlayerIDType.EM_NONE)
+		if(Player==PlayerIDType.EM_PLAYER_NONE)
 		{
 			return;
 		}

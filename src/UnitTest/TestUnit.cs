@@ -913,7 +913,7 @@ namespace UnitTest {
 			// Removes the unit from its area before destroying it, so later cases start with an
 			// empty map.
 			unit.ResetAreaInfo();
-			Destroy(obj);
+			UnityEngine.Object.Destroy(obj);
             // Each case builds its own map and releases it here. This release runs only on
             // success.
             test.ReleaseEnvTestEnemyAround();
@@ -1107,7 +1107,7 @@ namespace UnitTest {
 				node1.HexPos.x, node1.HexPos.y, node1.Air, node1.Land, node1.Sea);
 			SuccessOutput(str);
             unit.ResetAreaInfo();
-			Destroy(obj);
+			UnityEngine.Object.Destroy(obj);
             test.ReleaseEnvTestEnemyAround();
 			return true;
 		}
@@ -1215,7 +1215,7 @@ namespace UnitTest {
 				node1.HexPos.x, node1.HexPos.y, node1.Air, node1.Land, node1.Sea);
 			SuccessOutput(str);
             unit.ResetAreaInfo();
-			Destroy(obj);
+			UnityEngine.Object.Destroy(obj);
             test.ReleaseEnvTestEnemyAround();
             return true;
 		}
@@ -1324,9 +1324,9 @@ namespace UnitTest {
 			}
             // Destroy runs only on the success path. Its effect is deferred by Unity to the end of
             // the frame.
-            Destroy(unitmanagerobj);
-            Destroy(deployManageobj);
-            Destroy(obj);
+            UnityEngine.Object.Destroy(unitmanagerobj);
+            UnityEngine.Object.Destroy(deployManageobj);
+            UnityEngine.Object.Destroy(obj);
 			str = string.Format("TestDeploy:Confirm Deploy, general = {0}, CurDeployObj = {1}",
 				general.Deploy, DeployManager.CurDeployObj);
 			SuccessOutput(str);

@@ -1,6 +1,0 @@
-using UnityEngine;
-
-/// <summary>
-/// Callback run when an enemy is destroyed.
-/// </summary>
-public delegate void DestroyEnemyDelegate();

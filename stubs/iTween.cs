@@ -1,0 +1,167 @@
+// Stand-in for the iTween tweening plug-in and its iTweenPath component, written for this port: it is
+// NOT the plug-in's code. iTween.MoveTo adds an iTween component that, after `delay`, moves the
+// transform (local with `islocal`) to `position`, or along `path` (from the current position first
+// unless `movetopath` is false), over `time` seconds or at `speed` units a second (default 1 s), eased
+// by `easetype` (the Quad/Cubic/Quart/Quint/Sine families; the others run linear). It ends exactly at
+// the target, removes itself and sends `oncomplete` (with `oncompleteparams`) by name to
+// `oncompletetarget`, or to the moved object. `looptype` loop/pingPong repeats forever. Tweens on one
+// object run side by side. A tween is IBusy while it moves, except a looping one and one started by
+// the oncomplete of a tween on the same object (a self-renewing ambient move such as the sea waves),
+// so that waiting for the game to settle ends.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class iTween : MonoBehaviour, StandIn.IBusy
+{
+	public enum EaseType
+	{
+		easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
+		easeInQuart, easeOutQuart, easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint,
+		easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
+		easeInCirc, easeOutCirc, easeInOutCirc, linear, spring, easeInBounce, easeOutBounce,
+		easeInOutBounce, easeInBack, easeOutBack, easeInOutBack, easeInElastic, easeOutElastic,
+		easeInOutElastic, punch
+	}
+
+	public enum LoopType { none, loop, pingPong }
+
+	static GameObject completing;
+
+	Hashtable args;
+	bool local, ambient, done;
+	float delay, elapsed, duration;
+	EaseType ease = EaseType.linear;
+	LoopType loop;
+	Vector3[] pts;
+	float[] lens;
+
+	public bool Busy { get { return !done && !ambient; } }
+
+	public static void MoveTo(GameObject target, Hashtable args)
+	{
+		Hashtable a = new Hashtable();
+		foreach (DictionaryEntry e in args) a[e.Key.ToString().ToLowerInvariant()] = e.Value;
+		iTween tw = target.AddComponent<iTween>();
+		tw.args = a;
+		tw.local = a["islocal"] is bool && (bool)a["islocal"];
+		tw.delay = a.ContainsKey("delay") ? Convert.ToSingle(a["delay"]) : 0f;
+		if (a["easetype"] != null) tw.ease = (EaseType)Enum.Parse(typeof(EaseType), a["easetype"].ToString());
+		if (a["looptype"] != null) tw.loop = (LoopType)Enum.Parse(typeof(LoopType), a["looptype"].ToString());
+		tw.ambient = tw.loop != LoopType.none || completing == target;
+	}
+
+	Vector3 Pos
+	{
+		get { return local ? transform.localPosition : transform.position; }
+		set { if (local) transform.localPosition = value; else transform.position = value; }
+	}
+
+	void Begin()
+	{
+		List<Vector3> p = new List<Vector3>();
+		Vector3[] path = args["path"] as Vector3[];
+		if (path == null || !(args["movetopath"] is bool) || (bool)args["movetopath"]) p.Add(Pos);
+		if (path != null) p.AddRange(path);
+		else if (args["position"] is Vector3) p.Add((Vector3)args["position"]);
+		if (p.Count == 1) p.Add(p[0]);
+		pts = p.ToArray();
+		Measure();
+		float total = lens[lens.Length - 1];
+		float speed = args.ContainsKey("speed") ? Convert.ToSingle(args["speed"]) : 0f;
+		duration = speed > 0f ? total / speed : args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : 1f;
+	}
+
+	// The point at fraction f of the way along the polyline; f = 1 gives the last point exactly.
+	Vector3 At(float f)
+	{
+		int n = pts.Length - 1;
+		float d = f * lens[n];
+		if (f >= 1f || lens[n] <= 0f) return f >= 1f ? pts[n] : pts[0];
+		int i = 1;
+		while (i < n && lens[i] < d) i++;
+		float seg = lens[i] - lens[i - 1], k = seg > 0 ? (d - lens[i - 1]) / seg : 1f;
+		Vector3 a = pts[i - 1], b = pts[i];
+		return new Vector3(a.x + (b.x - a.x) * k, a.y + (b.y - a.y) * k, a.z + (b.z - a.z) * k);
+	}
+
+	static float Ease(EaseType e, float t)
+	{
+		string n = e.ToString();
+		double p = n.EndsWith("Quad") ? 2 : n.EndsWith("Cubic") ? 3 : n.EndsWith("Quart") ? 4 : n.EndsWith("Quint") ? 5 : n.EndsWith("Sine") ? -1 : 0;
+		if (p == 0) return t;
+		Func<double, double> f = x => p < 0 ? 1 - Math.Cos(x * Math.PI / 2) : Math.Pow(x, p);
+		if (n.StartsWith("easeInOut")) return (float)(t < 0.5f ? f(2 * t) / 2 : 1 - f(2 - 2 * t) / 2);
+		if (n.StartsWith("easeOut")) return (float)(1 - f(1 - t));
+		return (float)f(t);
+	}
+
+	void Update()
+	{
+		if (done) return;
+		if (args == null) { done = true; Destroy(this); return; } // a copy made by Instantiate
+		if (delay > 0f) { delay -= Time.deltaTime; return; }
+		if (pts == null) Begin();
+		elapsed += Time.deltaTime;
+		float t = elapsed >= duration - 1e-4f ? 1f : elapsed / duration; // margin: float sum of frame steps
+		Pos = At(t >= 1f ? 1f : Ease(ease, t));
+		if (t < 1f) return;
+		if (loop != LoopType.none)
+		{
+			elapsed = 0f;
+			if (loop == LoopType.loop) Pos = pts[0];
+			else { Array.Reverse(pts); Measure(); }
+			return;
+		}
+		done = true;
+		Destroy(this);
+		string msg = args["oncomplete"] as string;
+		if (string.IsNullOrEmpty(msg)) return;
+		GameObject to = args["oncompletetarget"] as GameObject;
+		if (to == null) to = gameObject;
+		GameObject prev = completing;
+		completing = gameObject;
+		try
+		{
+			if (args["oncompleteparams"] != null) to.SendMessage(msg, args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
+			else to.transform.SendMessage(msg, SendMessageOptions.DontRequireReceiver);
+		}
+		finally { completing = prev; }
+	}
+
+	// Running lengths along the points (after a pingPong turn they run backwards).
+	void Measure()
+	{
+		lens = new float[pts.Length];
+		for (int i = 1; i < pts.Length; i++)
+		{
+			float dx = pts[i].x - pts[i - 1].x, dy = pts[i].y - pts[i - 1].y, dz = pts[i].z - pts[i - 1].z;
+			lens[i] = lens[i - 1] + (float)Math.Sqrt(dx * dx + dy * dy + dz * dz);
+		}
+	}
+}
+
+public class iTweenPath : MonoBehaviour
+{
+	public string pathName = "";
+	public List<Vector3> nodes = new List<Vector3>();
+
+	static readonly Dictionary<string, iTweenPath> paths = new Dictionary<string, iTweenPath>(StringComparer.OrdinalIgnoreCase);
+
+	void OnEnable() { if (pathName != null) paths[pathName] = this; }
+
+	void OnDisable()
+	{
+		iTweenPath p;
+		if (pathName != null && paths.TryGetValue(pathName, out p) && p == this) paths.Remove(pathName);
+	}
+
+	public static Vector3[] GetPath(string requestedName)
+	{
+		iTweenPath p;
+		if (requestedName != null && paths.TryGetValue(requestedName, out p) && p != null) return p.nodes.ToArray();
+		Debug.LogWarning("iTweenPath: no path named " + requestedName);
+		return null;
+	}
+}

@@ -1,0 +1,83 @@
+// Issues 2-4: the game's own start-up code, the text table, the battle rules and the own classes,
+// run on the stand-in engine.
+using System.Collections.Generic;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+public class CoreTests
+{
+	// What TestManager.InitTestEnv does, on a fresh engine (Skill.Init adds to a static table).
+	static void InitTestEnv()
+	{
+		Engine.Reset();
+		Skill.SkillTable.Clear();
+		if (!StringTable.Inited) StringTable.InitString();
+		Skill.Init();
+		UnitMgr.Init();
+		PlayerManager.Initial();
+	}
+
+	static List<string> Errors(List<string> log) { return log.FindAll(l => l.Contains("ERROR:") || l.StartsWith("Error")); }
+
+	[Fact]
+	public void MuteFlagsAreReadBackOnTheSecondStart()
+	{
+		Engine.Reset();
+		rgGameRunTimeData.MusicMute = rgGameRunTimeData.SfxMute = false;
+		rgGameRunTimeData.Startup();          // first start: defaults written
+		rgGameRunTimeData.SetGameTimes();
+		rgGameRunTimeData.SetMusicMute(true);
+		rgGameRunTimeData.MusicMute = false;  // a new process
+		rgGameRunTimeData.Startup();
+		Assert.True(rgGameRunTimeData.MusicMute);
+		Assert.False(rgGameRunTimeData.SfxMute);
+	}
+
+	[Fact]
+	public void StringTableFillsEachFieldFromItsRow()
+	{
+		Engine.Reset();
+		if (!StringTable.Inited) StringTable.InitString();
+		Assert.True(StringTable.Inited);
+		Assert.Equal("Infantry", StringTable.GTroop1Name);
+		Assert.Contains("Munich", StringTable.CampaignDesc["Munich"]);
+		Assert.Contains("7", string.Format(StringTable.PlayerTurn, 7));
+		Assert.Equal("Stalingrad", StringTable.SovCampaignName[5]); // the last row: nothing missing or shifted
+		Assert.Equal("Rommel", StringTable.GerSpecialGeneralName[0]);
+	}
+
+	[Fact]
+	public void GameDataKeepsTheAttackMatrixAndTheWars()
+	{
+		InitTestEnv();
+		Assert.True(GameData.isAttackEnable(Unit.TypeID.EM_INFANTRY, Unit.TypeID.EM_TANK));
+		Assert.False(GameData.isAttackEnable(Unit.TypeID.EM_INFANTRY, Unit.TypeID.EM_BOMBER));
+		Assert.True(GameData.isAttackEnable(Unit.TypeID.EM_AAGUN, Unit.TypeID.EM_BOMBER));
+		GameData.EnableBattle(PlayerIDType.EM_PLAYER_1, PlayerIDType.EM_PLAYER_2, true);
+		Assert.True(GameData.isBattleEnable(PlayerIDType.EM_PLAYER_2, PlayerIDType.EM_PLAYER_1));
+		Assert.False(GameData.isBattleEnable(PlayerIDType.EM_PLAYER_1, PlayerIDType.EM_PLAYER_3));
+		GameData.EnableBattle(PlayerIDType.EM_PLAYER_1, PlayerIDType.EM_PLAYER_2, false);
+		Assert.False(GameData.isBattleEnable(PlayerIDType.EM_PLAYER_1, PlayerIDType.EM_PLAYER_2));
+	}
+
+	[Fact]
+	public void EnemyAroundFindsTheAttackableEnemiesInRange()
+	{
+		InitTestEnv();
+		new TestHexArea().Run();
+		var log = Engine.TakeLog();
+		Assert.Empty(Errors(log));
+		Assert.Contains(log, l => l.Contains("LOG:TestHexArea{Gen Enemy")); // it only speaks up on a mismatch
+	}
+
+	[Fact]
+	public void CombatAdaptersPairAndFinishTheFight()
+	{
+		InitTestEnv();
+		new TestCombatAdapter().Run();
+		var log = Engine.TakeLog();
+		Assert.Empty(Errors(log));
+		Assert.Equal(3, log.FindAll(l => l.Contains("SUCCESS:TestCombatAdapter")).Count);
+	}
+}
