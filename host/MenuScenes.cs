@@ -10,6 +10,9 @@ public static class MenuScenes
 	{
 		Engine.RegisterScene("Logo", Logo);
 		Engine.RegisterScene("GameStartScene", GameStartScene);
+		CampaignScene.Register();
+		Engine.RegisterScene("Loading", LoadingScene.Loading);
+		Engine.RegisterScene("UnitTest", TestScene.UnitTest);
 	}
 
 	// The logo clip plays on its own (playAutomatically); when it stops, or on a tap, LogoFSMDebug sends
@@ -86,6 +89,8 @@ public static class MenuScenes
 		foreach (var b in slots) { b.NationUIBack = nationBack; b.CampaighUIBack = campBack; }
 		foreach (var g in new[] { profile, nation, mode, camp, online }) Hidden(g);
 		Popups(); // last: drawn over the screens
+		StoreScenes.Menu(camp, cs.store, cut); // the store menu and screens (J35-J46), their windows in GUIPopup
+		OnlineScene.Build(online, mode, cut, bar); // fills OnlineUI; its PanzerClient starts after GUIPopup
 	}
 
 	// BackSelect.ButtonAction is bound by nothing in code: it is the button's method to invoke.

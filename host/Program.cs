@@ -47,7 +47,7 @@ public class Commands
 		MenuScenes.Register();
 		if (prefs != null) Engine.PrefsFile = prefs;
 		if (seed.HasValue) Engine.Seed(seed.Value);
-		if (!StringTable.Inited) StringTable.InitString();
+		if (!StringTable.Inited && scene != "UnitTest") StringTable.InitString(); // TestManager inits its own
 		rgGameRunTimeData.Startup();
 		rgGameRunTimeData.SetGameTimes(); // the run count the logo scene kept: a later start reads the saved flags back
 		Engine.LoadScene(scene);
@@ -115,7 +115,8 @@ public class Commands
 	}
 
 	// a finger on hex x,y: the hex centre as the game places it (TitleMap), to screen through the map camera,
-	// delivered to the map's touch control, so TitleMapClick.ClickScreen does the hex lookup itself
+	// delivered to the control hit there (a unit, or the map's touch control, so TitleMapClick.ClickScreen
+	// does the hex lookup itself)
 	static void Map(int x, int y)
 	{
 		TitleMapClick map = TitleMapClick.GetIt();
@@ -129,7 +130,11 @@ public class Commands
 		// the camera's screen-to-world map is affine (orthographic): invert it
 		Vector3 o = cam.ScreenToWorldPoint(Vector3.zero), u = cam.ScreenToWorldPoint(new Vector3(1, 1, 0)), p = xy.Pos();
 		var screen = new Vector3((p.x - o.x) / (u.x - o.x), (p.y - o.y) / (u.y - o.y), 0);
-		if (!Ui.Tap(map.TouchScreen.gameObject, screen, cam)) Debug.LogWarning("map tap ignored");
+		// the finger lands on the nearest control there (a unit stands in front of the map), else on the map
+		GameObject hit = map.TouchScreen.gameObject;
+		foreach (RaycastHit h in Physics.RaycastAll(cam.ScreenPointToRay(screen), float.PositiveInfinity))
+			if (h.transform.GetComponent<AutoSpriteControlBase>() != null) { hit = h.transform.gameObject; break; }
+		if (!Ui.Tap(hit, screen, cam)) Debug.LogWarning("map tap ignored");
 	}
 
 	static int Int(string[] w, int i) { return (int)Num(w, i); }

@@ -270,7 +270,7 @@ public class AI
 			float f = 0;
 			
 			Unit unit =UnitMgr.GetIt().FindUnit(general.Troop);
-			f = general.Atk*general.CurrentHp*1f/enemies[i].UnitGeneral.Atk*enemies[i].UnitGeneral.CurrentHp;
+			f = general.Atk*general.CurrentHp*1f/(enemies[i].UnitGeneral.Atk*enemies[i].UnitGeneral.CurrentHp);
 			if( f > bestScore)
 			{
 				bestScore = f;
@@ -302,7 +302,7 @@ public class AI
 			float booster = 0;
 			
 			Unit unit = UnitMgr.GetIt().FindUnit(general.Troop);
-			score = general.Atk * general.CurrentHp*1f/enemies[i].UnitGeneral.Atk* enemies[i].UnitGeneral.CurrentHp;
+			score = general.Atk * general.CurrentHp*1f/(enemies[i].UnitGeneral.Atk* enemies[i].UnitGeneral.CurrentHp);
 			int dis1 = MinStep(general.Position.HexPos,enemies[i].GetCoord()); // enemy to general
 			int dis2 = MinStep(enemies[i].GetCoord(),general.DefTarget.HexPos);// enemy to def point
 
@@ -393,11 +393,11 @@ public class MockArea
 		area.landType = type;
 		if(air)
 		{
-			area.Air = new UnitAirObject();
+			area.Air = new GameObject().AddComponent<MockAirPlayerUnit>();
 		}
 		if(land)
 		{
-			area.Land = new UnitBase();
+			area.Land = new GameObject().AddComponent<MockUnit>();
 		}
 		
 		// After this, the shared map holds only this tile.

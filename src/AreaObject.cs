@@ -157,7 +157,7 @@ public class AreaObject : MonoBehaviour {
             int index = this.sprite.atlas.GetIndexByName("img_suv_sp_icon");
             this.sprite.SetSprite(this.sprite.atlas, index);
         }
-        else if (this.data.Nation == NationID.EM_NONE)
+        else if (id == NationID.EM_NONE)
         {
             this.sprite.enabled = false;
         }

@@ -571,6 +571,7 @@ public class Campaign : MonoBehaviour {
             return;
 
         UnitManager.GetIt().UpdateUnit();
+        AIProcessBar.process = UnitManager.GetIt().CurrentAiProcessed * aiProcessPercent;
 
         if (PanzerClient.GetIt().NetWorkMode() == false )  {
 		    int Condition = CheckCamaignResult();

@@ -273,7 +273,7 @@ public class DeployManager : MonoBehaviour
 		DeployCancel.active = true;
 	}
 	
-	public void HideDeployConfirm()
+	public virtual void HideDeployConfirm()
 	{
 		DeployConfirm.active = false;
 		DeployCancel.active = false;

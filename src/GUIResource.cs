@@ -42,7 +42,7 @@ public class GUIResource: MonoBehaviour
 	{
 		// Opens only after the tutorial has been done once and while at least one deployed unit
 		// survives.
-		if(ptr.evt==POINTER_INFO.INPUT_EVENT.RELEASE && Profile.isTutorialOnce() && DeployManager.SurviveUnitCount > 0 )
+		if(ptr.evt==POINTER_INFO.INPUT_EVENT.TAP && Profile.isTutorialOnce() && DeployManager.SurviveUnitCount > 0 )
 		{
 			InGameUI.GetIt().HideSkillPanel();
 			InGameUI.GetIt().HideDeployPanel();
@@ -51,7 +51,7 @@ public class GUIResource: MonoBehaviour
 	}
 		private void GotoExchange(ref POINTER_INFO ptr)
 	{
-		if(ptr.evt==POINTER_INFO.INPUT_EVENT.RELEASE && Profile.isTutorialOnce() && DeployManager.SurviveUnitCount > 0 )
+		if(ptr.evt==POINTER_INFO.INPUT_EVENT.TAP && Profile.isTutorialOnce() && DeployManager.SurviveUnitCount > 0 )
 		{
 			InGameUI.GetIt().HideSkillPanel();
 			InGameUI.GetIt().HideDeployPanel();

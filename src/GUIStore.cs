@@ -68,7 +68,8 @@ public class GUIStore : MonoBehaviour {
     }
     
     public void EnterSpecialGeneralStore(ref POINTER_INFO ptr) {
-        if(ptr.evt != POINTER_INFO.INPUT_EVENT.TAP)
+        // RELEASE too: leaving the skill store (GUISkillStore.ExitSkillStore) passes RELEASE only.
+        if(ptr.evt != POINTER_INFO.INPUT_EVENT.TAP && ptr.evt != POINTER_INFO.INPUT_EVENT.RELEASE)
 			return;
 		
 		if(UIInputManager.GetIt().GetLock())

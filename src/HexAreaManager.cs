@@ -129,7 +129,7 @@ public class HexAreaManager
         return sm_mgr;
     }
 
-    public void ShowDeploy(PlayerIDType player,LandType type)
+    public virtual void ShowDeploy(PlayerIDType player,LandType type)
     {
         foreach (KeyValuePair<string, HexBasePoint> p in DeployAreas)
         {
@@ -154,7 +154,7 @@ public class HexAreaManager
         }
     }
 
-    public void HideDeploy(PlayerIDType player)
+    public virtual void HideDeploy(PlayerIDType player)
     {
         foreach (KeyValuePair<string, HexBasePoint> p in DeployAreas)
         {

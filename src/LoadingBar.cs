@@ -14,6 +14,7 @@ public class LoadingBar : MonoBehaviour {
 
 	private bool loadComplete = false;
 	private bool selfProcess = false;
+	private float idle, lastProcess = -1;
 	public static float process = 0;
 
 	void Awake () {
@@ -23,10 +24,14 @@ public class LoadingBar : MonoBehaviour {
 	void Update () {
 		if (loadComplete)
 			return;
-		// In self mode the bar creeps on by 1% a second. Every loader step clamps process back to
-		// 0.99, so the bar reaches 100% only about a second after the loader's last step.
-		if (selfProcess)
-			process = Mathf.Min(1.0f, process + 0.01f * Time.deltaTime);
+		// In self mode the bar takes the last step itself once the loader has stopped moving it
+		// for half a second (each loader step yields a frame and caps process at 0.99).
+		if (selfProcess) {
+			idle = (process == lastProcess) ? idle + Time.deltaTime : 0;
+			lastProcess = process;
+			if (idle >= 0.5f)
+				process = 1.0f;
+		}
 		if (process >= 1.0f) {
 			BarSprite.width = 338;
 			PercentInfo.text = "100%";

@@ -47,6 +47,12 @@ public class MockAirPlayerUnit : UnitAirObject
 	{
 		showAttack = false;
 	}
+	public override void ShowAttack()
+	{
+		showAttack = true;
+		for(int i=0;i<TargetList.Count;i++)
+			TargetList[i].RegisterSelectedDelegate(NotifySelect);
+	}
 	public override void NotifySelect(UnitBase target)
 	{
 		UnitGeneral.Attack = true;

@@ -32,7 +32,7 @@ public class MockDeployManager : DeployManager
     {
     }
 			
-	public void HideDeployConfirm()
+	public override void HideDeployConfirm()
     {
     }
 	

@@ -39,13 +39,13 @@ public class MockHexAreaManager : HexAreaManager {
 		sm_mgr = new MockHexAreaManager ();
 	}
 
-	public void ShowDeploy(PlayerIDType player, LandType type){
+	public override void ShowDeploy(PlayerIDType player, LandType type){
 		string msg = string.Format ("Mock Run HexAreaManager:ShowDeploy({0}, {1})", player.ToString(), type.ToString());
 		Debug.Log (msg);
 
 	}
 
-	public void HideDeploy(PlayerIDType player){
+	public override void HideDeploy(PlayerIDType player){
 		string msg = string.Format ("Mock Run HexAreaManager:HideDeploy({0})", player.ToString());
 		Debug.Log (msg);
 	}
@@ -68,141 +68,139 @@ public class TestHexArea : TestCase
 		GameData.EnableBattle (PlayerIDType.EM_PLAYER_1, PlayerIDType.EM_PLAYER_1, false);
 		GameData.EnableBattle (PlayerIDType.EM_PLAYER_1, PlayerIDType.EM_PLAYER_2, true);
 
-		// Each check stops the run early on a true result; the per-unit check always returns true,
-		// so only the first unit is exercised.
-		if (TestEnemyAround (UnitMgr.Units ["GTroop1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GTroop1"]))
+			return false;
 		
-		if (TestEnemyAround (UnitMgr.Units ["GTroop2"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GTroop2"]))
+			return false;
 		
-		if (TestEnemyAround (UnitMgr.Units ["GTroop3"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GTroop3"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["STroop1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["STroop1"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["STroop2"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["STroop2"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["ATroop1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["ATroop1"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["ATroop2"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["ATroop2"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["ATroop3"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["ATroop3"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["GTank1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GTank1"]))
+			return false;
 		
-		if (TestEnemyAround (UnitMgr.Units ["GTank2"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GTank2"]))
+			return false;
 		
-		if (TestEnemyAround (UnitMgr.Units ["GTank3"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GTank3"]))
+			return false;
 		
-		if (TestEnemyAround (UnitMgr.Units ["GTank4"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GTank4"]))
+			return false;
 		
-		if (TestEnemyAround (UnitMgr.Units ["GTank5"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GTank5"]))
+			return false;
 		
-		if (TestEnemyAround (UnitMgr.Units ["STank1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["STank1"]))
+			return false;
 		
-		if (TestEnemyAround (UnitMgr.Units ["STank2"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["STank2"]))
+			return false;
 		
-		if (TestEnemyAround (UnitMgr.Units ["STank3"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["STank3"]))
+			return false;
 		
-		if (TestEnemyAround (UnitMgr.Units ["ATank1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["ATank1"]))
+			return false;
 		
-		if (TestEnemyAround (UnitMgr.Units ["ATank2"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["ATank2"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["ATank3"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["ATank3"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["GBomber1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GBomber1"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["GBomber2"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GBomber2"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["GBomber3"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GBomber3"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["GBomber4"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GBomber4"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["ABomber1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["ABomber1"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["ABomber2"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["ABomber2"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["ABomber3"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["ABomber3"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["ABomber4"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["ABomber4"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["ABomber5"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["ABomber5"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["SBomber1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["SBomber1"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["SBomber2"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["SBomber2"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["SBomber3"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["SBomber3"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["GPanzer1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GPanzer1"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["SPanzer1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["SPanzer1"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["APanzer1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["APanzer1"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["GAAGun1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GAAGun1"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["AAAGun1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["AAAGun1"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["SAAGun1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["SAAGun1"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["GCannon1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GCannon1"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["GCannon2"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GCannon2"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["GCannon3"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["GCannon3"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["ACannon1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["ACannon1"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["ACannon2"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["ACannon2"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["SCannon1"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["SCannon1"]))
+			return false;
 
-		if (TestEnemyAround (UnitMgr.Units ["SCannon2"]))
-			return true;
+		if (!TestEnemyAround (UnitMgr.Units ["SCannon2"]))
+			return false;
 
-		return false;
+		return true;
 	}
 
 	/// <summary>
@@ -441,6 +439,8 @@ public class TestHexArea : TestCase
 			}
 			
 			ErrorOutput(msg);
+		} else {
+			SuccessOutput(string.Format("Find Enemy Around = {0}", total));
 		}
 		
 		// Clears the tile slots before destroying the units so the next placement starts from
@@ -449,7 +449,7 @@ public class TestHexArea : TestCase
 			tempAlocate[i].UnitGeneral.Position.Air = null;
 			tempAlocate[i].UnitGeneral.Position.Land = null;
 			tempAlocate[i].UnitGeneral.Position.Sea = null;
-			UnityEngine.Object.Destroy(tempAlocate[i]);
+			UnityEngine.Object.Destroy(tempAlocate[i].gameObject);
 		}
 	}
 }

@@ -147,15 +147,15 @@ public class TestAI : TestCase
 	
 	/// <summary>
 	/// Checks AI._isCanMove for a single hex under different air and land flags and terrain. Ground
-	/// types may stand on land whatever the flags but never on mountain or sea. The bomber may
-	/// stand on every terrain shown.
+	/// types may stand on land whose Land slot is free but never on mountain or sea. The bomber may
+	/// stand on every terrain shown whose Air slot is free.
 	/// </summary>
 	private bool TestCanMove()
 	{
 		MockArea mock1 = new MockArea(0,0,true,false,LandType.EM_LAND);
 		if(!TestCanMove(mock1, Unit.TypeID.EM_AAGUN)) return false;
 		mock1 = new MockArea(0,0,true,true,LandType.EM_LAND);
-		if(!TestCanMove(mock1, Unit.TypeID.EM_AAGUN)) return false;
+		if(!TestCanNotMove(mock1, Unit.TypeID.EM_AAGUN)) return false;
 		mock1 = new MockArea(0,0,false,false,LandType.EM_LAND);
 		if(!TestCanMove(mock1, Unit.TypeID.EM_AAGUN)) return false;
 		mock1 = new MockArea(0,0,false,false,LandType.EM_MOUNT);
@@ -166,7 +166,7 @@ public class TestAI : TestCase
 		mock1 = new MockArea(0,0,true,false,LandType.EM_LAND);
 		if(!TestCanMove(mock1, Unit.TypeID.EM_APC)) return false;
 		mock1 = new MockArea(0,0,true,true,LandType.EM_LAND);
-		if(!TestCanMove(mock1, Unit.TypeID.EM_APC)) return false;
+		if(!TestCanNotMove(mock1, Unit.TypeID.EM_APC)) return false;
 		mock1 = new MockArea(0,0,false,false,LandType.EM_LAND);
 		if(!TestCanMove(mock1, Unit.TypeID.EM_APC)) return false;
 		mock1 = new MockArea(0,0,false,false,LandType.EM_MOUNT);
@@ -175,7 +175,7 @@ public class TestAI : TestCase
 		if(!TestCanNotMove(mock1, Unit.TypeID.EM_APC)) return false;
 
 		mock1 = new MockArea(0,0,true,false,LandType.EM_LAND);
-		if(!TestCanMove(mock1, Unit.TypeID.EM_BOMBER)) return false;
+		if(!TestCanNotMove(mock1, Unit.TypeID.EM_BOMBER)) return false;
 		// The bomber case sets the air flag instead of the land flag, unlike the other types at
 		// this position.
 		mock1 = new MockArea(0,0,false,true,LandType.EM_LAND);
@@ -190,7 +190,7 @@ public class TestAI : TestCase
 		mock1 = new MockArea(0,0,true,false,LandType.EM_LAND);
 		if(!TestCanMove(mock1, Unit.TypeID.EM_CANNON)) return false;
 		mock1 = new MockArea(0,0,true,true,LandType.EM_LAND);
-		if(!TestCanMove(mock1, Unit.TypeID.EM_CANNON)) return false;
+		if(!TestCanNotMove(mock1, Unit.TypeID.EM_CANNON)) return false;
 		mock1 = new MockArea(0,0,false,false,LandType.EM_LAND);
 		if(!TestCanMove(mock1, Unit.TypeID.EM_CANNON)) return false;
 		mock1 = new MockArea(0,0,false,false,LandType.EM_MOUNT);
@@ -201,7 +201,7 @@ public class TestAI : TestCase
 		mock1 = new MockArea(0,0,true,false,LandType.EM_LAND);
 		if(!TestCanMove(mock1, Unit.TypeID.EM_INFANTRY)) return false;
 		mock1 = new MockArea(0,0,true,true,LandType.EM_LAND);
-		if(!TestCanMove(mock1, Unit.TypeID.EM_INFANTRY)) return false;
+		if(!TestCanNotMove(mock1, Unit.TypeID.EM_INFANTRY)) return false;
 		mock1 = new MockArea(0,0,false,false,LandType.EM_LAND);
 		if(!TestCanMove(mock1, Unit.TypeID.EM_INFANTRY)) return false;
 		mock1 = new MockArea(0,0,false,false,LandType.EM_MOUNT);
@@ -212,7 +212,7 @@ public class TestAI : TestCase
 		mock1 = new MockArea(0,0,true,false,LandType.EM_LAND);
 		if(!TestCanMove(mock1, Unit.TypeID.EM_TANK)) return false;
 		mock1 = new MockArea(0,0,true,true,LandType.EM_LAND);
-		if(!TestCanMove(mock1, Unit.TypeID.EM_TANK)) return false;
+		if(!TestCanNotMove(mock1, Unit.TypeID.EM_TANK)) return false;
 		mock1 = new MockArea(0,0,false,false,LandType.EM_LAND);
 		if(!TestCanMove(mock1, Unit.TypeID.EM_TANK)) return false;
 		mock1 = new MockArea(0,0,false,false,LandType.EM_MOUNT);

@@ -94,6 +94,7 @@ public class UnitInfo : MonoBehaviour {
 			general.Troop = new_unit.UnitID; 
 			
 			Profile.SetPlayerGamePoints(Profile.ProfileGamePoints-price);
+			GUIResource.GetIt().Refresh();
 			general.SaveUpgrade();
 			Refresh();
 			

@@ -195,7 +195,7 @@ public class UnitMgr
         InitUnitTech("GCannon2", "GCannon1", "GCannon3");
         InitUnitTech("GCannon3", "GCannon2", null);
 
-        InitUnitTech("GPanzer1", null, "GPanzer2");
+        InitUnitTech("GPanzer1", null, null);
         InitUnitTech("GBomber1", null, "GBomber2");
         InitUnitTech("GBomber2", "GBomber1", "GBomber3");
         InitUnitTech("GBomber3", "GBomber2", "GBomber4");
@@ -210,7 +210,7 @@ public class UnitMgr
         InitUnitTech("ATank3","ATank2", null);
         InitUnitTech("ACannon1", null, "ACannon2");
         InitUnitTech("ACannon2","ACannon1", null);
-        InitUnitTech("APanzer1", null, "APanzer2");
+        InitUnitTech("APanzer1", null, null);
         InitUnitTech("ABomber1", null, "ABomber2");
         InitUnitTech("ABomber2", "ABomber1", "ABomber3");
         InitUnitTech("ABomber3", "ABomber2", "ABomber4");

@@ -160,9 +160,8 @@ public class UIManager : MonoBehaviour
 		{
 			if (sm == null)
 			{
-				var go = new GameObject("UIManager");
-				DontDestroyOnLoad(go);
-				sm = go.AddComponent<UIManager>();
+				// a scene object, as each Unity scene holds its own: a lock ends with its scene
+				sm = new GameObject("UIManager").AddComponent<UIManager>();
 			}
 			return sm;
 		}

@@ -214,7 +214,7 @@ public static class PhotonNetwork
 	}
 
 	// The last player out closes the room, as the server does.
-	static void LeaveCurrentRoom()
+	internal static void LeaveCurrentRoom()
 	{
 		if (currentRoom == null)
 			return;
@@ -387,6 +387,23 @@ namespace StandIn
 		}
 
 		internal static void DropPending() { pending.Clear(); }
+
+		/// <summary>For tests: the server drops this client (out of its room and the lobby); OnConnectionFail
+		/// and OnDisconnectedFromPhoton follow, as for a lost connection.</summary>
+		public static void DropConnection()
+		{
+			if (PhotonNetwork.state == PhotonNetwork.State.Disconnected)
+				return;
+			pending.Clear();
+			PhotonNetwork.LeaveCurrentRoom();
+			PhotonNetwork.inLobby = false;
+			PhotonNetwork.state = PhotonNetwork.State.Disconnected;
+			Later(() =>
+			{
+				Engine.Broadcast("OnConnectionFail", DisconnectCause.DisconnectByServer);
+				Engine.Broadcast("OnDisconnectedFromPhoton");
+			});
+		}
 
 		static void Pump()
 		{

@@ -254,7 +254,9 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		[SerializeField] internal bool _colOn = true;
+		[SerializeField] internal bool _trigger;
 		internal bool enabled { get { return _colOn; } set { _colOn = value; } }
+		internal bool isTrigger { get { return _trigger; } set { _trigger = value; } }
 		internal virtual bool Box(out Vector3 min, out Vector3 max) { min = max = transform.position; return false; }
 	}
 
@@ -426,6 +428,8 @@ namespace UnityEngine
 		internal LegacyClip _cur;
 		internal double _t;
 		internal int _next;
+		// Unity's "Play Automatically": the first clip plays each time the component is enabled
+		[SerializeField] internal bool playAutomatically;
 
 		public bool isPlaying { get { return _cur != null; } }
 		public bool IsPlaying(string name) { return _cur != null && _cur.name == name; }
@@ -473,6 +477,7 @@ namespace UnityEngine
 				if (_cur != c) break;
 			}
 		}
+		internal override void SiEnable() { if (playAutomatically) Play(); }
 		internal override void SiDestroy() { Stop(); }
 	}
 

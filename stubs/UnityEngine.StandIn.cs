@@ -1,7 +1,7 @@
 // Stand-in for the Unity player loop: namespace StandIn is the host's side of the UnityEngine stand-in
 // (run frames, load scenes, press keys/GUI buttons, read what the screen shows) plus the engine core
-// (life cycle, coroutines, Invoke, messages by name, Instantiate/Destroy, Resources). This is NOT Unity.
-// No file of src imports StandIn; host/ and tests/ do.
+// (life cycle, coroutines, Invoke, messages by name, collider contacts, Instantiate/Destroy, Resources).
+// This is NOT Unity. No file of src imports StandIn; host/ and tests/ do.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -183,7 +183,7 @@ namespace StandIn
 			foreach (var g in Core.Roots.ToArray()) Core.Destroy(g);
 			Core.Roots.Clear(); Core.Cos.Clear(); Core.Invs.Clear(); Core.Anims.Clear(); Core.Audio.Clear(); Core.Pending.Clear();
 			Core.Building = 0; Core.Now = 0; Core.RealTime = 0; Core.FrameNo = 0; Core.TimeScale = 1;
-			Core.LogLines.Clear(); Core.GuiShown.Clear(); Core.PendingGui = null; Core.PendingKeys.Clear(); Core.PendingClick = 0;
+			Core.LogLines.Clear(); Core.GuiShown.Clear(); Core.Touching.Clear(); Core.PendingGui = null; Core.PendingKeys.Clear(); Core.PendingClick = 0;
 			UnityEngine.Input._keys.Clear(); UnityEngine.Input._down = UnityEngine.Input._up = false; UnityEngine.Input._mouse = Vector3.zero;
 			PlayerPrefs._d.Clear(); PlayerPrefs._loaded = true; prefsFile = null;
 			UnityEngine.Random.seed = 0;
@@ -213,6 +213,8 @@ namespace StandIn
 		internal static readonly List<GameObject> Roots = new List<GameObject>();
 		internal static readonly List<string> LogLines = new List<string>();
 		internal static readonly List<UnityEngine.Coroutine> Cos = new List<UnityEngine.Coroutine>();
+		/// <summary>Owners whose coroutines poll for good (the host says which): they alone do not make the engine busy.</summary>
+		internal static Predicate<MonoBehaviour> Background;
 		internal static readonly List<Inv> Invs = new List<Inv>();
 		internal static readonly List<Animation> Anims = new List<Animation>();
 		internal static readonly List<AudioSource> Audio = new List<AudioSource>();
@@ -514,7 +516,7 @@ namespace StandIn
 		// ---- the frame ----
 		internal static bool IsBusy()
 		{
-			if (Cos.Count > 0 || Invs.Count > 0 || PendingLoad != null) return true;
+			if (Cos.Exists(c => Background == null || !Background(c._owner)) || Invs.Count > 0 || PendingLoad != null) return true;
 			foreach (var a in Anims) if (!a._dead && a._en && a._go.activeInHierarchy) return true;
 			foreach (var g in Subtrees(true))
 				foreach (var c in g._comps)
@@ -562,6 +564,7 @@ namespace StandIn
 			var live = LiveBehaviours();
 			foreach (var mb in live)
 				if (mb._live && !mb._started) { mb._started = true; Msg(mb, "Start"); }
+			Contacts();
 			foreach (var mb in live) if (mb._live && mb._started) Msg(mb, "Update");
 
 			foreach (var c in Cos.ToArray())
@@ -595,6 +598,49 @@ namespace StandIn
 
 			input.Clear();
 			DoPendingLoad();
+		}
+
+		// ---- contacts: the part of the physics step that scripts hear (no rigidbodies, no motion) ----
+		// Two enabled box colliders that overlap, on active objects of which one has an OnTrigger*/
+		// OnCollision* method, touch: both objects get Enter, then Stay each frame, then Exit once apart;
+		// OnTrigger*(other Collider) when either is a trigger, else OnCollision*(Collision).
+		internal static HashSet<(Collider, Collider)> Touching = new HashSet<(Collider, Collider)>();
+		static readonly Dictionary<Type, bool> listens = new Dictionary<Type, bool>();
+		static readonly string[] contactMsgs = { "OnTriggerEnter", "OnTriggerStay", "OnTriggerExit", "OnCollisionEnter", "OnCollisionStay", "OnCollisionExit" };
+		static bool Listens(GameObject g)
+		{
+			foreach (var c in g._comps)
+			{
+				bool l;
+				var t = c.GetType();
+				if (!listens.TryGetValue(t, out l)) listens[t] = l = Array.Exists(contactMsgs, m => FindMethod(t, m, 1) != null);
+				if (l && !c._dead) return true;
+			}
+			return false;
+		}
+		static void Contacts()
+		{
+			var cols = new List<Collider>();
+			foreach (var g in Subtrees(true))
+				if (g.activeInHierarchy) foreach (var c in g._comps) { var col = c as Collider; if (col != null && !col._dead && col._colOn) cols.Add(col); }
+			var hear = cols.FindAll(c => Listens(c._go));
+			var now = new HashSet<(Collider, Collider)>();
+			Vector3 a0, a1, b0, b1;
+			foreach (var a in hear)
+				foreach (var b in cols)
+					if (a != b && a.Box(out a0, out a1) && b.Box(out b0, out b1) && a0.x <= b1.x && b0.x <= a1.x && a0.y <= b1.y && b0.y <= a1.y && a0.z <= b1.z && b0.z <= a1.z)
+						now.Add(cols.IndexOf(a) < cols.IndexOf(b) ? (a, b) : (b, a));
+			var was = Touching;
+			Touching = now;
+			foreach (var p in now) Touch(p.Item1, p.Item2, was.Contains(p) ? "Stay" : "Enter");
+			foreach (var p in was) if (!now.Contains(p) && Object.Alive(p.Item1) && Object.Alive(p.Item2)) Touch(p.Item1, p.Item2, "Exit");
+		}
+		static void Touch(Collider a, Collider b, string phase)
+		{
+			bool trig = a._trigger || b._trigger;
+			string m = (trig ? "OnTrigger" : "OnCollision") + phase;
+			Send(a._go, m, new object[] { trig ? (object)b : new Collision(b._go) }, false);
+			Send(b._go, m, new object[] { trig ? (object)a : new Collision(a._go) }, false);
 		}
 
 		// ---- Instantiate ----

@@ -182,90 +182,90 @@ namespace UnitTest {
             UnitBase.CurrentUnit = null;
 			PlayerManager.GetIt().SetLocalPlayer(PlayerIDType.EM_PLAYER_1);
 			
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, false,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, false,
 				PlayerIDType.EM_PLAYER_1, false, false, false)) {
-				return true;
+				return false;
 			}
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, true, false, false,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, true, false, false,
 				PlayerIDType.EM_PLAYER_1, false, false, false)) {
-				return true;
+				return false;
 			}
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, true, false,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, true, false,
 				PlayerIDType.EM_PLAYER_1, false, false, false)) {
-				return true;
+				return false;
 			}
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, true,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, true,
 				PlayerIDType.EM_PLAYER_1, false, false, false)) {
-				return true;
+				return false;
 			}
 
 
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, false,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, false,
 				PlayerIDType.EM_PLAYER_1, true, false, false)) {
-				return true;
+				return false;
 			}
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, true, false, false,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, true, false, false,
 				PlayerIDType.EM_PLAYER_1, true , false, false)) {
-				return true;
+				return false;
 			}
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, true, false,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, true, false,
 				PlayerIDType.EM_PLAYER_1, true, false, false)) {
-				return true;
+				return false;
 			}
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, true,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, true,
 				PlayerIDType.EM_PLAYER_1, true, false, false)) {
-				return true;
+				return false;
 			}
 
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, false,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, false,
 				PlayerIDType.EM_PLAYER_1, false, true, false)) {
-				return true;
+				return false;
 			}
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, true, false, false,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, true, false, false,
 				PlayerIDType.EM_PLAYER_1, false, true, false)) {
-				return true;
+				return false;
 			}
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, true, false,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, true, false,
 				PlayerIDType.EM_PLAYER_1, false, true, false)) {
-				return true;
+				return false;
 			}
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, true,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, true,
 				PlayerIDType.EM_PLAYER_1, false, true, false)) {
-				return true;
+				return false;
 			}
 
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, false,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, false,
 				PlayerIDType.EM_PLAYER_1, false, false, true)) {
-				return true;
+				return false;
 			}
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, true, false, false,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, true, false, false,
 				PlayerIDType.EM_PLAYER_1, false, false, true)) {
-				return true;
+				return false;
 			}
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, true, false,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, true, false,
 				PlayerIDType.EM_PLAYER_1, false, false, true)) {
-				return true;
+				return false;
 			}
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, true,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, true,
 				PlayerIDType.EM_PLAYER_1, false, false, true)) {
-				return true;
+				return false;
 			}
 
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, false,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, false,
 				PlayerIDType.EM_PLAYER_1, false, true, true)) {
-				return true;
+				return false;
 			}
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, true, false, false,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, true, false, false,
 				PlayerIDType.EM_PLAYER_1, false, true, true)) {
-				return true;
+				return false;
 			}
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, true, false,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, true, false,
 				PlayerIDType.EM_PLAYER_1, false, true, true)) {
-				return true;
+				return false;
 			}
-			if(TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, true,
+			if(!TestSelectBetween(PlayerIDType.EM_PLAYER_1, false, false, true,
 				PlayerIDType.EM_PLAYER_1, false, true, true)) {
-				return true;
+				return false;
 			}
 			return true;
 		}
@@ -435,51 +435,51 @@ namespace UnitTest {
 			MockInGameUI env = obj.AddComponent<MockInGameUI>();
 			env.InitEnv();
 			env.SetSelectMode(false);
-			if(TestSelectAttackTarget(Unit.TypeID.EM_AAGUN, false, false, false,
+			if(!TestSelectAttackTarget(Unit.TypeID.EM_AAGUN, false, false, false,
 				Unit.TypeID.EM_AAGUN, false, false, false)) {
-				return true;
+				return false;
 			}
-			if(TestSelectAttackTarget(Unit.TypeID.EM_APC, false, false, false,
+			if(!TestSelectAttackTarget(Unit.TypeID.EM_APC, false, false, false,
 				Unit.TypeID.EM_AAGUN, false, false, false)) {
-				return true;
+				return false;
 			}
-			if(TestSelectAttackTarget(Unit.TypeID.EM_CANNON, false, false, false,
+			if(!TestSelectAttackTarget(Unit.TypeID.EM_CANNON, false, false, false,
 				Unit.TypeID.EM_AAGUN, false, false, false)) {
-				return true;
+				return false;
 			}
-			if(TestSelectAttackTarget(Unit.TypeID.EM_INFANTRY, false, false, false,
+			if(!TestSelectAttackTarget(Unit.TypeID.EM_INFANTRY, false, false, false,
 				Unit.TypeID.EM_AAGUN, false, false, false)) {
-				return true;
+				return false;
 			}
-			if(TestSelectAttackTarget(Unit.TypeID.EM_TANK, false, false, false,
+			if(!TestSelectAttackTarget(Unit.TypeID.EM_TANK, false, false, false,
 				Unit.TypeID.EM_AAGUN, false, false, false)) {
-				return true;
+				return false;
 			}
 			// Air mode is set before the bomber cases, because air units are selected under that
 			// mode.
 			env.SetSelectMode(true);
-            if (TestSelectAirAttackTarget(Unit.TypeID.EM_BOMBER, false, true, false,
+            if (!TestSelectAirAttackTarget(Unit.TypeID.EM_BOMBER, false, true, false,
                 Unit.TypeID.EM_TANK, false, false, false)) {
-                return true;
+                return false;
             }
-            if (TestSelectAirAttackTarget(Unit.TypeID.EM_BOMBER, false, true, false,
+            if (!TestSelectAirAttackTarget(Unit.TypeID.EM_BOMBER, false, true, false,
                 Unit.TypeID.EM_AAGUN, false, false, false)) {
-                return true;
+                return false;
             }
-            if (TestSelectAirAttackTarget(Unit.TypeID.EM_BOMBER, false, true, false,
+            if (!TestSelectAirAttackTarget(Unit.TypeID.EM_BOMBER, false, true, false,
                 Unit.TypeID.EM_INFANTRY, false, false, false)) {
-                return true;
+                return false;
             }
-            if (TestSelectAirAttackTarget(Unit.TypeID.EM_BOMBER, false, true, false,
+            if (!TestSelectAirAttackTarget(Unit.TypeID.EM_BOMBER, false, true, false,
                 Unit.TypeID.EM_CANNON, false, false, false)) {
-                return true;
+                return false;
             }
-            if (TestSelectAirAttackTarget(Unit.TypeID.EM_BOMBER, false, true, false,
+            if (!TestSelectAirAttackTarget(Unit.TypeID.EM_BOMBER, false, true, false,
                 Unit.TypeID.EM_APC, false, false, false)) {
-                return true;
+                return false;
             }
             UnityEngine.Object.Destroy(env);
-            return false;
+            return true;
 		}
 
 		/// <summary>
@@ -489,23 +489,23 @@ namespace UnitTest {
 		private bool TestSelectNotAttackTarget() {
             UnitBase.CurrentUnit = null;
             PlayerManager.GetIt().SetLocalPlayer(PlayerIDType.EM_PLAYER_1);
-            if (TestSelectNotAttackTarget(Unit.TypeID.EM_APC, false, true, false,
+            if (!TestSelectNotAttackTarget(Unit.TypeID.EM_APC, false, true, false,
                 Unit.TypeID.EM_BOMBER, false, false, false)) {
-                return true;
+                return false;
             }
-            if (TestSelectNotAttackTarget(Unit.TypeID.EM_CANNON, false, true, false,
+            if (!TestSelectNotAttackTarget(Unit.TypeID.EM_CANNON, false, true, false,
                 Unit.TypeID.EM_BOMBER, false, false, false)) {
-                return true;
+                return false;
             }
-            if (TestSelectNotAttackTarget(Unit.TypeID.EM_INFANTRY, false, true, false,
+            if (!TestSelectNotAttackTarget(Unit.TypeID.EM_INFANTRY, false, true, false,
     Unit.TypeID.EM_BOMBER, false, false, false)) {
-                return true;
+                return false;
             }
-            if (TestSelectNotAttackTarget(Unit.TypeID.EM_TANK, false, true, false,
+            if (!TestSelectNotAttackTarget(Unit.TypeID.EM_TANK, false, true, false,
     Unit.TypeID.EM_BOMBER, false, false, false)) {
-                return true;
+                return false;
             }
-            return false;
+            return true;
 		}
 
 		/// <summary>
@@ -871,8 +871,8 @@ namespace UnitTest {
 			if(type == Unit.TypeID.EM_BATTLESHIP || type == Unit.TypeID.EM_CARRIER) {
 				if(node.Sea != null) {
 					str = string.Format(
-						"TestArea2AreaMove:Unit {0}, Leav Area({1}, {2}), but Area Land = {3}",
-						type, node.HexPos.x, node.HexPos.y, node.Land);
+						"TestArea2AreaMove:Unit {0}, Leav Area({1}, {2}), but Area Sea = {3}",
+						type, node.HexPos.x, node.HexPos.y, node.Sea);
 					ErrorOutput(str);
 					return false;
 				}
@@ -898,8 +898,8 @@ namespace UnitTest {
 			if(type == Unit.TypeID.EM_BATTLESHIP || type == Unit.TypeID.EM_CARRIER) {
 				if(node1.Sea == null) {
 					str = string.Format(
-						"TestArea2AreaMove:Unit {0}, Leav Area({1}, {2}), but Area Land = {3}",
-						type, node1.HexPos.x, node1.HexPos.y, node1.Land);
+						"TestArea2AreaMove:Unit {0}, Leav Area({1}, {2}), but Area Sea = {3}",
+						type, node1.HexPos.x, node1.HexPos.y, node1.Sea);
 					ErrorOutput(str);
 					return false;
 				}
@@ -933,6 +933,8 @@ namespace UnitTest {
 			UnitBase unit;
 			if(type == Unit.TypeID.EM_BOMBER) {
 				unit = obj.AddComponent<MockAirPlayerUnit>();
+			} else if(type == Unit.TypeID.EM_CANNON) {
+				unit = obj.AddComponent<MockCannonUnit>();
 			} else {
 				unit = obj.AddComponent<MockUnit>();
 			}
@@ -1066,8 +1068,8 @@ namespace UnitTest {
 			if(type == Unit.TypeID.EM_BATTLESHIP || type == Unit.TypeID.EM_CARRIER) {
 				if(node.Sea != null) {
 					str = string.Format(
-						"TestArea2BaseMove:Unit {0}, Leav Area({1}, {2}), but Area Land = {3}",
-						type, node.HexPos.x, node.HexPos.y, node.Land);
+						"TestArea2BaseMove:Unit {0}, Leav Area({1}, {2}), but Area Sea = {3}",
+						type, node.HexPos.x, node.HexPos.y, node.Sea);
 					ErrorOutput(str);
 					return false;
 				}
@@ -1093,8 +1095,8 @@ namespace UnitTest {
 			if(type == Unit.TypeID.EM_BATTLESHIP || type == Unit.TypeID.EM_CARRIER) {
 				if(node1.Sea == null) {
 					str = string.Format(
-						"TestArea2BaseMove:Unit {0}, Leav Area({1}, {2}), but Area Land = {3}",
-						type, node1.HexPos.x, node1.HexPos.y, node1.Land);
+						"TestArea2BaseMove:Unit {0}, Leav Area({1}, {2}), but Area Sea = {3}",
+						type, node1.HexPos.x, node1.HexPos.y, node1.Sea);
 					ErrorOutput(str);
 					return false;
 				}
@@ -1274,7 +1276,7 @@ namespace UnitTest {
             DeployManager.CurDeployObj = null;
             UnityEngine.Object.Destroy(obj);
             testenv.ReleaseEnvTestEnemyAround();
-			return false;
+			return true;
 		}
 
         /// <summary>
