@@ -30,6 +30,7 @@ public static class CampaignScene
 		gc.drag = camGo.AddComponent<DragGestureRecognizer>();
 		gc.pinch = camGo.AddComponent<PinchGestureRecognizer>();
 		gc.enabled = false;
+		camGo.AddComponent<CameraLook>();
 
 		// the touch control over the whole map, behind the units (their colliders are nearer the camera)
 		var touch = Add<TitleMapClick>("MapScreen");
@@ -41,6 +42,12 @@ public static class CampaignScene
 
 		var ui = HUD(gc);
 		var sceneMgr = Add<rgBaseManager>("SceneMgr");
+		Add<rgGameRunTimeData>("GameRunTimeData"); // writes the mute and tutorial flags when destroyed
+		// the battle music: BGMSelect picks the player's nation's clip, rgAudioComponent follows the music mute
+		var bgm = Add<BGMSelect>("BGM");
+		bgm.GerBGM = Resources.Load("GerBGM") as AudioClip; bgm.AliBGM = Resources.Load("AliBGM") as AudioClip; bgm.SovBGM = Resources.Load("SovBGM") as AudioClip;
+		bgm.gameObject.AddComponent<AudioSource>().loop = true;
+		bgm.gameObject.AddComponent<rgAudioComponent>();
 		sceneMgr.ReleaseDestroy = new GameObject[0];
 
 		var c = Add<Campaign>("Campaign");
@@ -49,14 +56,18 @@ public static class CampaignScene
 		c.CampaignCamera = gc;
 		c.MapScreen = touch;
 		c.SceneMgr = sceneMgr;
-		c.aiProcessBar = Hidden(Fill(Add<AIProcessBar>("AIProcessBar", ui)));
+		// the AI bar and the result window are the campaign's, not the HUD's (a store's way back shows the whole HUD)
+		c.aiProcessBar = Hidden(Fill(Add<AIProcessBar>("AIProcessBar")));
 		c.TutorialPrefab = Tutorial();
-		var award = Fill(Add<CampaignAwardUI>("AwardPopWindow", ui), "campaign", "cutscene");
+		var award = Fill(Add<CampaignAwardUI>("AwardPopWindow"), "campaign", "cutscene");
 		award.gameObject.AddComponent<UIPanel>();
 		award.campaign = c; award.cutscene = cut;
 		c.AwardPopWindow = Hidden(award);
 
-		var opt = Fill(Add<OptionMenu>("OptionPanel", ui), "SceneMgr", "campaign", "cutscene");
+		var opt = Add<OptionMenu>("OptionPanel", ui);
+		opt.ResetText = Font("ResetText", Handler("ResetBtn", opt, "Reset")); // Restart
+		Handler("SaveBtn", opt, "TapSaveGame");
+		Fill(opt, "SceneMgr", "campaign", "cutscene");
 		opt.SceneMgr = sceneMgr; opt.campaign = c; opt.cutscene = cut;
 		ui.OptionPanel = Hidden(opt);
 	}
@@ -83,13 +94,19 @@ public static class CampaignScene
 		sp.skill_nuclear = Skill<SkillNuclear>(sp, "DropNuclearBomb", 3, 5);
 		ui.SkillBtnPanel = Hidden(sp);
 
+		OnlineScene.Battle(ui); // the online turn countdown (#11)
 		ui.AwardReportPanel = Add<UIPanel>("AwardReportPanel", ui);
 		ui.AwardReportMsg = Add<SpriteText>("AwardReportMsg", ui.AwardReportPanel);
 		ui.CloseAwardReportBtn = Button("CloseAwardReportBtn", ui.AwardReportPanel);
 		Hidden(ui.AwardReportPanel);
 		var store = StoreScenes.Build(null); // the stores the recruit button and the resource bar open
-		ui.GeneralBack = store.GeneralBack; ui.SkillBack = store.SkillBack; ui.StoreMoveCam = store.Store.moveCam;
+		ui.GeneralBack = store.GeneralBack; ui.SkillBack = store.SkillBack; ui.RechargeBack = store.RechargeBack; ui.StoreMoveCam = store.Store.moveCam;
+		ui.StoreMoveCam.gameObject.AddComponent<CameraLook>();
+		ui.StoreMoveCam.camera.orthographicSize = 384; // a UI camera: 768 high
 		Fill(ui, "OptionPanel");
+		// the tutorial's input filter (UIInputKey.EnableFilterMode): only the control a step points at answers
+		foreach (var b in new[] { ui.DeployBtn, ui.BuildBtn, ui.TurnOverBtn, ui.OptionBtn, ui.ModeBtn, ui.AwardReportBtn, ui.CloseAwardReportBtn, ui.GeneralBack, ui.SkillBack })
+			b.gameObject.AddComponent<UIInputKey>();
 		StoreScenes.Resource(ui, true);
 		Ui.SetSprite(ui.Avatar, "Avatar");
 		return ui;
@@ -104,19 +121,25 @@ public static class CampaignScene
 		return Fill(s);
 	}
 
-	// kept out of the scene; Campaign instantiates it on a tutorial map (its FSM table is the tutorial's)
+	// kept out of the scene; Campaign instantiates it on a tutorial map: TutorialFSM with its FSM beside it
+	// (the table src/Resources/TutorialFSM.fsm.txt, whose actions SendMessage to this object), the step
+	// dialog (NPC avatar, message, OK, the skip button) and the arrow prefab
 	static GameObject Tutorial()
 	{
 		var t = Add<TutorialFSM>("TutorialPrefab");
 		t.FsmName = "TutorialFSM";
-		t.gmMainFsm = Add<PlayMakerFSM>(t.FsmName, t); // linked in the prefab: TutorialFSM.Start does not look it up
+		t.gmMainFsm = t.gameObject.AddComponent<PlayMakerFSM>(); // linked in the prefab: TutorialFSM.Start does not look it up
 		t.gmMainFsm.FsmName = t.FsmName;
-		t.TutorialArrowPrefab = Engine.Prefab(Go("TutorialArrow"));
+		var arrow = Go("TutorialArrow");
+		Ui.SetSprite(arrow.AddComponent<exSprite>(), "UI", "img_tutorial_arrow");
+		arrow.AddComponent<TutorialLook>();
+		t.TutorialArrowPrefab = Engine.Prefab(arrow);
 		t.Dialog = Add<UIPanel>("Dialog", t);
+		Ui.SetSprite(t.npcAvatar = Add<exSprite>("npcAvatar", t.Dialog), "UI");
+		t.StepMsg = Add<SpriteText>("StepMsg", t.Dialog);
 		t.ConfirmNext = Button("ConfirmNext", t.Dialog);
 		t.ConformText = Font("ConformText", t.ConfirmNext);
-		t.StepMsg = Add<SpriteText>("StepMsg", t.Dialog);
-		t.npcAvatar = Add<exSprite>("npcAvatar", t.Dialog);
+		t.SkipBtn = Button("SkipBtn", t.Dialog);
 		Hidden(t.Dialog);
 		return Engine.Prefab(t.gameObject);
 	}
@@ -178,6 +201,15 @@ public static class CampaignScene
 		Prefab(ui, card);
 	}
 
+	// OptionMenu.Reset and TapSaveGame take the tap (ref POINTER_INFO), which no method to invoke can
+	// pass: the scene sets them as their buttons' input delegates
+	static UIButton Handler(string name, OptionMenu opt, string method)
+	{
+		var b = Button(name, opt);
+		b.SetInputDelegate((EZInputDelegate)System.Delegate.CreateDelegate(typeof(EZInputDelegate), opt, method));
+		return b;
+	}
+
 	static T Prefab<T>(SpawnPool pool, T c) where T : Component { Pools.AddPrefab(pool, c.transform); return c; }
 
 	// a unit: its button and input key, network view, sprite animation, sound, the collider a finger
@@ -188,6 +220,7 @@ public static class CampaignScene
 		var g = u.gameObject;
 		g.AddComponent<UIButton>(); g.AddComponent<UIInputKey>(); g.AddComponent<PhotonView>();
 		g.AddComponent<SpriteAnimation>(); g.AddComponent<SpriteRenderer>(); g.AddComponent<AudioSource>().playOnAwake = false;
+		g.AddComponent<rgAudioComponent>().Type = rgAudioComponent.AudioType.Audio_Type_Sfx;
 		g.AddComponent<BoxCollider>().size = new Vector3(100, 100, 1);
 		g.AddComponent<BattleLook>();
 		Ui.SetSprite(u.NationIcon = Add<exSprite>("NationIcon", u), "Map");
@@ -215,8 +248,8 @@ public static class CampaignScene
 
 /// <summary>
 /// What the battle map draws, as text for `show`: a unit (troop, general, owner, hex, strength, level,
-/// done or targeted), a base (type, hex, owner), a deploy card (general, troop, strength), and on the
-/// map the hexes marked for deploy or movement.
+/// done or targeted), a base (type, hex, owner), a deploy card (general, troop, strength, airborne mark),
+/// and on the map the hexes marked for deploy or movement.
 /// </summary>
 public class BattleLook : MonoBehaviour, IShows
 {
@@ -236,7 +269,7 @@ public class BattleLook : MonoBehaviour, IShows
 			return a.data == null ? null : "base " + a.data.AreaType + " at " + Hex(a.data.HexPos) + " owner " + a.data.CurrentPlayer + " " + a.data.CurrentNation;
 		var d = GetComponent<DeployObject>();
 		if (d != null)
-			return d.general == null ? null : "card " + d.general.name + " " + d.general.Troop + " HP " + d.general.CurrentHp + "/" + d.general.Hp + (d.UnitObj != null ? " placed" : "");
+			return d.general == null ? null : "card " + d.general.name + " " + d.general.Troop + " HP " + d.general.CurrentHp + "/" + d.general.Hp + (d.UnitObj != null ? " placed" : "") + (d.AirBorneMark.gameObject.active ? " airborne" : "");
 		var marks = new System.Collections.Generic.SortedDictionary<string, string>();
 		foreach (var t in PoolManager.Pools["Hexs"].GetComponentsInChildren<exSprite>())
 		{
@@ -253,4 +286,40 @@ public class BattleLook : MonoBehaviour, IShows
 	}
 
 	static string Hex(TitleMap.PolyXY p) { return p.x + "," + p.y; }
+}
+
+/// <summary>The tutorial arrow in `show`: what it points at (the step's target, a unit's general, or the hex a map step allows).</summary>
+public class TutorialLook : MonoBehaviour, IShows
+{
+	static readonly System.Reflection.FieldInfo focus = typeof(TutorialFSM).GetField("focusTrans", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+	public string Show()
+	{
+		var f = TutorialFSM.GetIt() != null ? focus.GetValue(TutorialFSM.GetIt()) as Transform : null;
+		if (f == null) return "arrow";
+		if (f.GetComponent<TitleMapClick>() != null) return "arrow -> hex " + TitleMapClick.LimitClickXY.x + "," + TitleMapClick.LimitClickXY.y;
+		var u = f.GetComponent<UnitBase>();
+		if (u != null) return "arrow -> unit " + u.UnitGeneral.name + " at " + u.UnitGeneral.Position.HexPos.x + "," + u.UnitGeneral.Position.HexPos.y;
+		int n = Ui.Controls(f.name).IndexOf(f.gameObject) + 1; // as `tap NAME N` takes it
+		return "arrow -> " + f.name + (n > 1 ? " " + n : "");
+	}
+}
+
+/// <summary>
+/// A scrolling camera in `show` while it is switched on: the battle's GameCamera; a list's MoveCamera while
+/// a screen beside it (its list) is shown.
+/// </summary>
+public class CameraLook : MonoBehaviour, IShows
+{
+	public string Show()
+	{
+		var gc = GetComponent<GameCamera>();
+		var mc = GetComponent<MoveCamera>();
+		bool list = false;
+		if (transform.parent != null) foreach (Transform t in transform.parent) list |= t != transform && t.gameObject.active;
+		if ((gc == null || !gc.enabled) && (mc == null || !mc.enabled || !list)) return null;
+		Vector3 p = transform.position;
+		var ic = System.Globalization.CultureInfo.InvariantCulture;
+		return "camera " + name + " at " + p.x.ToString("0.#", ic) + "," + p.y.ToString("0.#", ic) + " size " + GetComponent<Camera>().orthographicSize.ToString(ic);
+	}
 }

@@ -38,6 +38,17 @@ public static class MenuScenes
 		start.ProfileUI = profile; start.CampaignSelect = camp; start.NetModeSelect = mode; start.loadingBar = bar;
 		start.StartBtn = Hidden(Button("StartBtn", start)); // GameInitEnd shows it
 		start.StartText = Font("StartText", start.StartBtn);
+		// the title's sound and tutorial switches (RegionSDK buttons; ButtonAction is their method to invoke)
+		foreach (var t in new[] { rgAudioComponent.AudioType.Audio_Type_Music, rgAudioComponent.AudioType.Audio_Type_Sfx })
+		{
+			var a = Add<rgAudioBtn>(t == rgAudioComponent.AudioType.Audio_Type_Music ? "MusicSwitch" : "SfxSwitch", start);
+			a.audiotype = t;
+			a.ezBtn = Bound(a, "ButtonAction");
+		}
+		var tut = Add<rgTutorialBtn>("TutorialSwitch", start);
+		Ui.SetStates(tut.ezBtn = tut.gameObject.AddComponent<UIStateToggleBtn>(), "On", "Off");
+		Ui.Bind(tut.ezBtn, tut, "ButtonAction");
+		Add<rgGameRunTimeData>("GameRunTimeData"); // writes the mute and tutorial flags when destroyed
 
 		// save slots 1-3 (the nation slots: Germany 1, Allies 2, Soviets 3)
 		start.ProfileTitle = Font("ProfileTitle", profile);
@@ -78,6 +89,7 @@ public static class MenuScenes
 		cs.Lock = Add<UIStateToggleBtn>("Lock", camp);
 		Ui.SetStates(cs.Lock, "Lock");
 		cs.InProgress = Font("InProgress", camp);
+		cs.InProgress.text = "In progress"; // the label's own text (no string of the table)
 		cs.prev = Button("prev", camp); cs.next = Button("next", camp);
 		cs.battle = Button("battle", camp); cs.btlText = Font("btlText", cs.battle);
 		cs.CampaignPack = new UIButton[4];
@@ -91,6 +103,10 @@ public static class MenuScenes
 		Popups(); // last: drawn over the screens
 		StoreScenes.Menu(camp, cs.store, cut); // the store menu and screens (J35-J46), their windows in GUIPopup
 		OnlineScene.Build(online, mode, cut, bar); // fills OnlineUI; its PanzerClient starts after GUIPopup
+		online.GetComponent<GUIOnlineMode>().movecamera.gameObject.AddComponent<CameraLook>(); // the lists' cameras in `show`
+		var storeCam = GameObject.Find("GUIStore").GetComponent<GUIStore>().moveCam;
+		storeCam.gameObject.AddComponent<CameraLook>();
+		storeCam.camera.orthographicSize = online.GetComponent<GUIOnlineMode>().movecamera.camera.orthographicSize = 384; // UI cameras: 768 high
 	}
 
 	// BackSelect.ButtonAction is bound by nothing in code: it is the button's method to invoke.

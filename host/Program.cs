@@ -29,7 +29,7 @@ public static class Program
 			if (Console.IsInputRedirected && line.Trim() != "") Console.WriteLine("> " + line.Trim());
 			Print(host.Run(line));
 		}
-		Engine.SavePrefs();
+		Commands.Quit();
 		return 0;
 	}
 
@@ -53,6 +53,13 @@ public class Commands
 		Engine.LoadScene(scene);
 		Engine.Frame();
 		return new Commands();
+	}
+
+	/// <summary>What the player does on quitting: every object is destroyed (rgGameRunTimeData writes its flags), then the prefs are saved.</summary>
+	public static void Quit()
+	{
+		foreach (var g in Core.Roots.ToArray()) UnityEngine.Object.Destroy(g);
+		Engine.SavePrefs();
 	}
 
 	/// <summary>Runs one command line (tap, map, drag, swipe, pinch, gui, key, wait, show, quit) and returns the screen.</summary>
@@ -83,6 +90,7 @@ public class Commands
 					StandIn.KeyCode k;
 					if (!Enum.TryParse(rest, true, out k)) throw new FormatException();
 					Engine.PressKey(k);
+					if (k == StandIn.KeyCode.Escape) Engine.Broadcast("OnBackSpaceDeal"); // the Android back key: the native side sends this (eGameNetBehaviour)
 					Engine.Frame();
 					break;
 				case "wait":

@@ -392,6 +392,11 @@ public class Campaign : MonoBehaviour {
     /// </summary>
     public void ResetGame() {
         UIManager.instance.LockInput();
+        // The battle being replaced ends here: no result check on the half-built map, no stale
+        // strongpoints in CheckPoint, and the turn count starts again.
+        campaignBegin = false;
+        CheckPoint.Clear();
+        TurnNum = 0;
 
         loadingBar.gameObject.SetActiveRecursively(true);
         loadingBar.SetDelegate(CampaignInitEnd);
@@ -401,6 +406,7 @@ public class Campaign : MonoBehaviour {
         HexAreaManager.Release();
         PoolManager.Pools["Hexs"].DespawnAll();
         PoolManager.Pools["Objects"].DespawnAll();
+        PoolManager.Pools["UI"].DespawnAll();
 
         Profile.SetLoadedDelegate(ResetCampaignInitialize);
         StartCoroutine(Profile.LoadProfile(Profile.CurrentProfileIndex));

@@ -175,19 +175,18 @@ public class HexAreaManager
             {
                 continue;
             }
-            // Indices start at 0 and skip EM_NONE and EM_DEPLOY areas, so saved slots are
-            // contiguous among bases only.
+            // Indices run 1..AreaNum, as Load reads them, and skip EM_NONE and EM_DEPLOY areas, so
+            // saved slots are contiguous among bases only.
+            AreaIndex++;
             PlayerPrefs.SetString("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampainIndex + "_AreaIndex" + AreaIndex + "_Key", p.Value.HexPos.Key());
 
             p.Value.Save();
-           
-            AreaIndex++;
         }
+        PlayerPrefs.SetInt("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampainIndex + "_AreaNum", AreaIndex);
     }
     public void Load()
     {
-        // The count key is read but never written here, and the read loop starts at 1 while Save
-        // starts at 0; both must agree for keys to line up.
+        SaveDataList.Clear();
         int AreaCount = PlayerPrefs.GetInt("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampainIndex + "_AreaNum");
         for (int i = 1; i <= AreaCount;i++ )
         {
@@ -195,8 +194,6 @@ public class HexAreaManager
             string key = PlayerPrefs.GetString("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampainIndex + "_AreaIndex" + i + "_Key");
             point.Load(key);
 
-            // SaveDataList is never cleared here, so loading twice in one session throws on the
-            // duplicate key.
             SaveDataList.Add(key, point);
 
             // Progress grows by a weighted share per step; with 4 areas it adds 0.025, 0.05,

@@ -26,6 +26,7 @@ public class InGameUI : MonoBehaviour
 	public UIButton NetReadyBtn;
 	public UIButton GeneralBack;	// general store "Done"
 	public UIButton SkillBack;		// skill store "Done"
+	public UIButton RechargeBack;	// recharge/exchange store "Back"
 
 	public GameCamera GameMoveCam;
 	public MoveCamera StoreMoveCam;
@@ -70,6 +71,7 @@ public class InGameUI : MonoBehaviour
 		CloseAwardReportBtn.SetInputDelegate(TapCloseAwardReport);
 		GeneralBack.SetInputDelegate(EnterGameScene);
 		SkillBack.SetInputDelegate(GUISkillStore.ExitSkillStore);
+		RechargeBack.SetInputDelegate(EnterGameScene);
 		// Leaving the skill store goes back to the battle unless a store screen says otherwise.
 		GUISkillStore.RegisterExitDel(EnterGameScene);
 
@@ -78,7 +80,7 @@ public class InGameUI : MonoBehaviour
 		TurnOverBtn.Text = StringTable.ButtonTurnOver;
 		ModeBtn.Text = StringTable.ArmyMode;
 		AwardReportBtn.Text = StringTable.AwardReportBtn;
-		CloseAwardReportBtn.Text = StringTable.GoOnGame;
+		CloseAwardReportBtn.Text = StringTable.buttonclose;
 		AwardReportMsg.Text = StringTable.AwardTips;
 
 		// The ready button only exists online; BeginBattle removes it.
@@ -219,8 +221,20 @@ public class InGameUI : MonoBehaviour
 		cutscene.BeginCutScene();
 	}
 
+	/// <summary>
+	/// The store's cards go back to the pool, as BackSelect does in the menu. The cutscene showed
+	/// the whole HUD: its panels shown only on demand (closed on the way into a store, or modal
+	/// over the HUD) and the ready button, offline or once ready, are hidden again.
+	/// </summary>
 	void GameSceneEntered()
 	{
+		PoolManager.Pools["UI"].DespawnAll();
+		HideDeployPanel();
+		HideSkillPanel();
+		AwardReportPanel.Dismiss();
+		OptionPanel.gameObject.SetActiveRecursively(false);
+		if(NetReadyBtn != null && (!PanzerClient.GetIt().NetWorkMode() || PanzerClient.GetIt().GetSelfReady()))
+			NetReadyBtn.gameObject.SetActiveRecursively(false);
 		UIInputManager.GetIt().UnLock("EnterGameScene");
 	}
 
@@ -271,6 +285,7 @@ public class InGameUI : MonoBehaviour
 		if(!Accept(ref ptr))
 			return;
 		HideSkillPanel();
+		HideDeployPanel();
 		GUIStore.GetIt().EnterSpecialGeneralStore(ref ptr);
 	}
 

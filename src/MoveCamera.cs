@@ -72,9 +72,7 @@ public class MoveCamera : MonoBehaviour {
       }
         
       velocity *= 0.6f;
-      // The stop test reads the speed of the last swipe rather than the decayed velocity, so
-      // inertia ends only when a slow swipe sets a low speed.
-      if(vel < 1.0f)
+      if(velocity.magnitude < 1.0f)
       {
         swipeMove = false;
       }

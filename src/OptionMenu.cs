@@ -152,6 +152,11 @@ public class OptionMenu : MonoBehaviour
         {
             return;
         }
+
+        Profile.CampaignSelected(true);
+        HexAreaManager.GetIt().Save();
+        DeployManager.GetIt().SavePlayerUnitNum();
+        Profile.SaveProfile();
     }
 
 

@@ -155,14 +155,13 @@ public class Profile
 
 	public static bool IsCampaignSelected ()
 	{
-		// Reads the stored flag, while CampaignSelected only changes the in-memory InCampaign
-		// field, so the two can disagree until something writes the key.
 		return PlayerPrefs.GetInt("Profile_" + CurrentProfileIndex + "_InCampaign") == 1;
 	}
 
 	public static void CampaignSelected (bool flag)
 	{
 		InCampaign = flag;
+		PlayerPrefs.SetInt("Profile_" + CurrentProfileIndex + "_InCampaign", flag ? 1 : 0);
 	}
 
 	public static int GetCampaign (int profileNO)

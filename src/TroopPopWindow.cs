@@ -21,6 +21,7 @@ public class TroopPopWindow : MonoBehaviour {
 	void OnEnable()
 	{	
 		CloseBtn.SetInputDelegate(CloseWindow);
+		SupplyBtn.SetInputDelegate(PaySupply);
 	}
 
 	public void Initialize(General g, UnitInfo _info)

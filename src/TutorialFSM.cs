@@ -6,6 +6,7 @@ public class TutorialFSM : rgFsmAccessor
 	
 	public UIPanel Dialog;
 	public UIButton ConfirmNext;
+	public UIButton SkipBtn;
 	
 	public exSpriteFont ConformText;
 	
@@ -22,6 +23,7 @@ public class TutorialFSM : rgFsmAccessor
 		sm_instance = this;
 		
 		ConfirmNext.SetInputDelegate(Confirm);
+		SkipBtn.SetInputDelegate(SkipOver);
 
 		switch(Profile.GetNation())
 		{

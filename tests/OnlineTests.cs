@@ -239,6 +239,19 @@ public class OnlineTests
 	}
 
 	[Fact]
+	public void J50_AWinIsSentWithTheWinnersAward()
+	{
+		var h = Arrived();
+		Do(h, "tap DeployObject 1", "map 0 -4", "tap DeployConfirm", "tap DeployBtn", "tap NetReadyBtn");
+		foreach (var u in UnitManager.GetIt().GetPlayerUnitList(PlayerIDType.EM_PLAYER_2).ToArray())
+			UnitManager.GetIt().UnDeploy(u); // test data: the enemy is gone
+		var s = h.Run("wait 2.5"); // CheckForVictory polls once a second and reports after its next wait
+		Assert.Contains(StringTable.VictoryText, s);
+		Assert.Contains("+1000", s);
+		Assert.True(PhotonServer.players[0].results[0].Value);
+	}
+
+	[Fact]
 	public void LostConnectionInBattleEndsItAndReturnsToTheModeChoice()
 	{
 		var h = Arrived();

@@ -397,4 +397,45 @@ public class StoreTests
 			Assert.False(Ui.InputLocked);
 		}
 	}
+
+	// J46's battle with 2280 oil (1000 left): the tank general on the airport, the deploy panel closed; hud is
+	// the screen then
+	static Commands InBattle(out string hud)
+	{
+		var h = GeneralStore(oil: 2280);
+		Do(h, "tap puchase 1", "tap LeftBtn", "tap MiddleBtn", "tap purchaseBtn", "tap LeftBtn", "tap MiddleBtn",
+			"tap Back", "tap Back", "tap battle", "wait 70", "tap DeployObject 1", "map 4 2", "tap DeployConfirm");
+		hud = Do(h, "tap DeployBtn");
+		Assert.Contains("[rechargeGold]\nimg_gamepoint_icon\n1000\n", hud);
+		return h;
+	}
+
+	[Fact]
+	public void J36_InBattleTheGeneralStoresBackGivesTheHudBackAsItWas()
+	{
+		var h = InBattle(out string hud);
+		Assert.Contains(StringTable.TitleGeneral, Do(h, "tap BuildBtn", "tap puchase 1", "tap LeftBtn"));
+		Assert.Equal(0, Oil);
+		Assert.Contains("[purchaseBtn]", Do(h, "tap MiddleBtn")); // its troop's cards
+		Assert.Equal(hud.Replace("img_gamepoint_icon\n1000\n", "img_gamepoint_icon\n0\n"), Do(h, "tap Back"));
+		Assert.False(Ui.InputLocked);
+	}
+
+	[Fact]
+	public void J43_InBattleTheRechargeBackGivesTheHudBackAsItWas()
+	{
+		var h = InBattle(out string hud);
+		Assert.Contains(PayPointItem.ItemList["gold_package_1"].desc, Do(h, "tap rechargeGold"));
+		Assert.Equal(hud, Do(h, "tap Back"));
+		Assert.False(Ui.InputLocked);
+	}
+
+	[Fact]
+	public void J42_InBattleTheExchangeBackGivesTheHudBackAsItWas()
+	{
+		var h = InBattle(out string hud);
+		Assert.Contains("1000\n[purchaseBtn]\n10", Do(h, "tap rechargeOil"));
+		Assert.Equal(hud, Do(h, "tap Back"));
+		Assert.False(Ui.InputLocked);
+	}
 }
