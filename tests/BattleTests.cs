@@ -6,64 +6,10 @@ using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class BattleTests
 {
-	static Commands Boot()
-	{
-		Engine.Reset();
-		Skill.SkillTable.Clear();
-		General.GeneralByMoney.Clear();
-		GameStart.EntryType = GameEnterPoint.EM_GAME_START;
-		var h = Commands.Boot("GameStartScene");
-		Commands.Settle(60);
-		GeneralMgr.GetIt().ReleaseGeneral(); // generals of an earlier test in this process
-		return h;
-	}
-
-	static List<string> Do(Commands h, params string[] cmds)
-	{
-		List<string> r = null;
-		foreach (var c in cmds) r = h.Run(c);
-		return r;
-	}
-
-	// a general of the player's own with its troop, as the store's recruit and troop purchase leave it
-	static General Recruit(int name, Unit.TypeID type, string troop)
-	{
-		var g = General.Clone(new General(name, StringTable.GerGeneralName[name], General.MinHp, new int[0], 0, 1000, 50, 40,
-			NationID.EM_GER, type, string.Empty, false, "img_German_NPC1"));
-		g.AIControl = false;
-		g.PlayerType = PlayerControl.LOCAL_PLAYER;
-		g.Troop = troop;
-		g.CurrentHp = g.Hp;
-		GeneralMgr.GetIt().SaveNewGeneral(g);
-		return g;
-	}
-
-	// a fresh German profile, tutorial done, an APC and a cannon general; campaign select -> the first campaign
-	static Commands Battle(bool recruit = true)
-	{
-		var h = Boot();
-		Do(h, "tap StartBtn", "tap ProfileBtn 1", "tap NationSelect 1");
-		Profile.TutorialOnce();
-		if (recruit)
-		{
-			Recruit(0, Unit.TypeID.EM_APC, "GPanzer1");
-			Recruit(1, Unit.TypeID.EM_CANNON, "GCannon1");
-		}
-		Do(h, "tap SingleBtn", "tap battle");
-		return h;
-	}
-
-	// the battle begun: APC on the airport 4,2, cannon on 4,-6, deploy panel closed
-	static Commands Deployed()
-	{
-		var h = Battle();
-		Do(h, "wait 70", "tap DeployObject 1", "map 4 2", "tap DeployConfirm", "tap DeployObject 1", "map 4 -6", "tap DeployConfirm", "tap DeployBtn");
-		return h;
-	}
-
 	// the hexes `show` lists as marked with the sprite (deploy or move hexes)
 	static SortedSet<string> Marks(List<string> s, string sprite)
 	{
@@ -79,14 +25,6 @@ public class BattleTests
 		foreach (var p in new[] { PlayerIDType.EM_PLAYER_1, PlayerIDType.EM_PLAYER_2 })
 			foreach (var u in UnitManager.GetIt().GetPlayerUnitList(p))
 				if (u.UnitGeneral.Position.HexPos.x == x && u.UnitGeneral.Position.HexPos.y == y) return u;
-		return null;
-	}
-
-	static UnitBase Named(string name)
-	{
-		foreach (var p in new[] { PlayerIDType.EM_PLAYER_1, PlayerIDType.EM_PLAYER_2 })
-			foreach (var u in UnitManager.GetIt().GetPlayerUnitList(p))
-				if (u.UnitGeneral.name == name) return u;
 		return null;
 	}
 
@@ -291,7 +229,7 @@ public class BattleTests
 	[Fact]
 	public void AI_FindWeakEnemyPrefersTheWeakerEnemy()
 	{
-		Boot();
+		Boot(release: true);
 		General self = new General { Atk = 50, CurrentHp = 500, Troop = "GTank1" };
 		var strong = new GameObject().AddComponent<UnitBase>();
 		strong.UnitGeneral = new General { Atk = 60, CurrentHp = 600 };

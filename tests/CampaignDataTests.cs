@@ -5,18 +5,10 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class CampaignDataTests
 {
-	static void Init()
-	{
-		Engine.Reset();
-		Skill.SkillTable.Clear();
-		if (!StringTable.Inited) StringTable.InitString();
-		Skill.Init();
-		UnitMgr.Init();
-	}
-
 	// The hexes of a loaded map, keyed as HexAreaManager keys them; each hex is listed once.
 	static Dictionary<string, HexArea> Hexes(CampaignData d)
 	{
@@ -29,7 +21,7 @@ public class CampaignDataTests
 	[Fact]
 	public void EveryCampaignAndNetMapLoadsAsAPlayableMap()
 	{
-		Init();
+		InitTestEnv(players: false);
 		// "Europe" is Campaign.DataFile's default
 		var names = CampaignSelect.GermanyCampaignName.Concat(CampaignSelect.AliCampaignName).Concat(CampaignSelect.SovCampaignName)
 			.Concat(CampaignInfo.GerNetBattleMap).Concat(CampaignInfo.AliNetBattleMap).Concat(CampaignInfo.SovNetBattleMap)
@@ -78,7 +70,7 @@ public class CampaignDataTests
 	[Fact]
 	public void TutorialMapsHoldTheHexesTheTutorialPointsAt()
 	{
-		Init();
+		InitTestEnv(players: false);
 		foreach (var name in new[] { CampaignSelect.GermanyCampaignName[0], CampaignSelect.AliCampaignName[0], CampaignSelect.SovCampaignName[0] })
 		{
 			var d = (CampaignData)Resources.Load(name);

@@ -4,22 +4,10 @@ using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class CoreTests
 {
-	// What TestManager.InitTestEnv does, on a fresh engine (Skill.Init adds to a static table).
-	static void InitTestEnv()
-	{
-		Engine.Reset();
-		Skill.SkillTable.Clear();
-		if (!StringTable.Inited) StringTable.InitString();
-		Skill.Init();
-		UnitMgr.Init();
-		PlayerManager.Initial();
-	}
-
-	static List<string> Errors(List<string> log) { return log.FindAll(l => l.Contains("ERROR:") || l.StartsWith("Error")); }
-
 	[Fact]
 	public void MuteFlagsAreReadBackOnTheSecondStart()
 	{

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using StandIn;
 using Xunit;
+using static Play;
 
 public class HarnessTests : IDisposable
 {
@@ -18,6 +19,8 @@ public class HarnessTests : IDisposable
 		StringTable.CampaignDesc.Clear(); StringTable.UnitDesc.Clear(); StringTable.UnitType.Clear();
 		StringTable.RankName.Clear(); StringTable.TutorialStepMsg.Clear();
 		Skill.SkillTable.Clear();
+		// and the deploy cards an earlier battle in this process left in DeployManager's static list
+		((System.Collections.IList)typeof(DeployManager).GetField("deployBtns", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		return Commands.Boot("UnitTest");
 	}
 
@@ -27,7 +30,6 @@ public class HarnessTests : IDisposable
 		typeof(HexAreaManager).GetField("sm_mgr", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new HexAreaManager());
 	}
 
-	static List<string> Errors(List<string> lines) { return lines.FindAll(l => l.Contains("ERROR:") || l.StartsWith("Error")); }
 	static int Count(List<string> lines, string s) { return lines.FindAll(l => l.Contains(s)).Count; }
 
 	[Fact]

@@ -4,28 +4,10 @@ using System.IO;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class HostMenuTests
 {
-	// A new process: engine reset, the tables GameInit fills emptied (a second Add throws), first launch.
-	static Commands Boot(string scene = "GameStartScene", string prefs = null, bool settle = true)
-	{
-		Engine.Reset();
-		Skill.SkillTable.Clear();
-		General.GeneralByMoney.Clear();
-		GameStart.EntryType = GameEnterPoint.EM_GAME_START;
-		var h = Commands.Boot(scene, prefs);
-		if (settle) Commands.Settle(60);
-		return h;
-	}
-
-	static List<string> Do(Commands h, params string[] cmds)
-	{
-		List<string> r = null;
-		foreach (var c in cmds) r = h.Run(c);
-		return r;
-	}
-
 	static int Count(List<string> lines, string s) { return lines.FindAll(l => l == s).Count; }
 
 	[Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class OnlineTests
 {
@@ -10,15 +11,8 @@ public class OnlineTests
 	// up to the single/online choice, with the tutorial marked done through the profile.
 	static Commands Boot(params string[] winners)
 	{
-		Engine.Reset();
-		Skill.SkillTable.Clear();
-		General.GeneralByMoney.Clear();
-		GameStart.EntryType = GameEnterPoint.EM_GAME_START;
-		for (int i = 0; i < winners.Length; i++) Other(winners[i], i + 1);
-		var h = Commands.Boot("GameStartScene");
-		Commands.Settle(60);
-		Do(h, "tap StartBtn", "tap ProfileBtn 1", "tap NationSelect 1");
-		Profile.TutorialOnce();
+		var h = Play.Boot(before: () => { for (int i = 0; i < winners.Length; i++) Other(winners[i], i + 1); });
+		GermanProfile(h);
 		return h;
 	}
 
@@ -31,13 +25,6 @@ public class OnlineTests
 		PhotonNetwork.GetPeer().OpCustom(245, new Dictionary<byte, object> { { 204, id }, { 199, true } }, true);
 		PhotonNetwork.Disconnect();
 		Engine.Run(0.2f);
-	}
-
-	static List<string> Do(Commands h, params string[] cmds)
-	{
-		List<string> r = null;
-		foreach (var c in cmds) r = h.Run(c);
-		return r;
 	}
 
 	[Fact]
@@ -146,15 +133,6 @@ public class OnlineTests
 		Assert.Equal(map, Campaign.DataFile);
 	}
 
-	// a general of the player's own with its troop, as the store leaves it (test data)
-	static void Recruit(int name, Unit.TypeID type, string troop)
-	{
-		var g = General.Clone(new General(name, StringTable.GerGeneralName[name], General.MinHp, new int[0], 0, 1000, 50, 40,
-			NationID.EM_GER, type, string.Empty, false, "img_German_NPC1"));
-		g.AIControl = false; g.PlayerType = PlayerControl.LOCAL_PLAYER; g.Troop = troop; g.CurrentHp = g.Hp;
-		GeneralMgr.GetIt().SaveNewGeneral(g);
-	}
-
 	// online with two generals, no opponent: the AI stands in after 30 s and the room's map has loaded
 	static Commands Arrived()
 	{
@@ -164,14 +142,6 @@ public class OnlineTests
 		Recruit(1, Unit.TypeID.EM_CANNON, "GCannon1");
 		Do(h, "tap OnlineBtn", "tap MatchBtn", "wait 31", "wait 65");
 		return h;
-	}
-
-	static UnitBase Named(string name)
-	{
-		foreach (var p in new[] { PlayerIDType.EM_PLAYER_1, PlayerIDType.EM_PLAYER_2 })
-			foreach (var u in UnitManager.GetIt().GetPlayerUnitList(p))
-				if (u.UnitGeneral.name == name) return u;
-		return null;
 	}
 
 	[Fact]

@@ -7,61 +7,15 @@ using System.IO;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class OptionsTests
 {
-	static Commands Boot(string prefs = null)
-	{
-		Engine.Reset();
-		Skill.SkillTable.Clear();
-		General.GeneralByMoney.Clear();
-		GameStart.EntryType = GameEnterPoint.EM_GAME_START;
-		rgGameRunTimeData.MusicMute = rgGameRunTimeData.SfxMute = false;
-		rgGameRunTimeData.TutorialOnOff = true;
-		var h = Commands.Boot("GameStartScene", prefs);
-		Commands.Settle(60);
-		GeneralMgr.GetIt().ReleaseGeneral(); // generals of an earlier test in this process
-		return h;
-	}
-
-	static List<string> Do(Commands h, params string[] cmds)
-	{
-		List<string> r = null;
-		foreach (var c in cmds) r = h.Run(c);
-		return r;
-	}
-
-	static void Recruit(int name, Unit.TypeID type, string troop)
-	{
-		var g = General.Clone(new General(name, StringTable.GerGeneralName[name], General.MinHp, new int[0], 0, 1000, 50, 40,
-			NationID.EM_GER, type, string.Empty, false, "img_German_NPC1"));
-		g.AIControl = false;
-		g.PlayerType = PlayerControl.LOCAL_PLAYER;
-		g.Troop = troop;
-		g.CurrentHp = g.Hp;
-		GeneralMgr.GetIt().SaveNewGeneral(g);
-	}
+	// a new process as BattleTests boots it, with music, sound and the tutorial switch back on
+	static Commands Boot(string prefs = null) { return Play.Boot(prefs: prefs, release: true, resetFlags: true); }
 
 	// a fresh German profile, tutorial done, an APC and a cannon general, deployed on 4,2 and 4,-6; the battle begun
-	static Commands Deployed(string prefs = null)
-	{
-		var h = Boot(prefs);
-		Do(h, "tap StartBtn", "tap ProfileBtn 1", "tap NationSelect 1");
-		Profile.TutorialOnce();
-		Recruit(0, Unit.TypeID.EM_APC, "GPanzer1");
-		Recruit(1, Unit.TypeID.EM_CANNON, "GCannon1");
-		Do(h, "tap SingleBtn", "tap battle", "wait 70", "tap DeployObject 1", "map 4 2", "tap DeployConfirm",
-			"tap DeployObject 1", "map 4 -6", "tap DeployConfirm", "tap DeployBtn");
-		return h;
-	}
-
-	static UnitBase Named(string name)
-	{
-		foreach (var p in new[] { PlayerIDType.EM_PLAYER_1, PlayerIDType.EM_PLAYER_2 })
-			foreach (var u in UnitManager.GetIt().GetPlayerUnitList(p))
-				if (u.UnitGeneral.name == name) return u;
-		return null;
-	}
+	static Commands Deployed(string prefs = null) { return Play.Deployed(prefs, resetFlags: true); }
 
 	static string Camera(List<string> s, string name) { return s.Find(l => l.StartsWith("camera " + name + " ")); }
 

@@ -6,21 +6,10 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 using static Scenes;
+using static Play;
 
 public class PartsTests
 {
-	static Commands Boot(string scene)
-	{
-		Engine.Reset();
-		Skill.SkillTable.Clear();
-		General.GeneralByMoney.Clear();
-		GameStart.EntryType = GameEnterPoint.EM_GAME_START;
-		var h = Commands.Boot(scene);
-		Commands.Settle(60);
-		Engine.TakeLog();
-		return h;
-	}
-
 	static void Set(object o, string field, object v)
 	{
 		o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(o, v);
@@ -29,7 +18,7 @@ public class PartsTests
 	[Fact]
 	public void J54_CampaignFinishAndAPaidPurchaseAreLogged()
 	{
-		Boot("GameStartScene"); // its AndroidPort holds GoogleInApp, the store's answer goes to
+		Boot("GameStartScene", takeLog: true); // its AndroidPort holds GoogleInApp, the store's answer goes to
 		GoogleInApp.Pay("ads_disable_subs_ww2");
 		Engine.Frame();
 		var log = Engine.TakeLog();
@@ -55,7 +44,7 @@ public class PartsTests
 	[Fact]
 	public void J52_GodModeRemovesItselfAndNoCheatAnswers()
 	{
-		var h = Boot("GameStartScene");
+		var h = Boot("GameStartScene", takeLog: true);
 		var port = GameObject.Find("AndroidPort");
 		Assert.NotNull(port.GetComponent<GoogleInApp>());
 		Assert.Null(port.GetComponent<GodMode>());
@@ -67,7 +56,7 @@ public class PartsTests
 	[Fact]
 	public void RetryGoesThroughTheLoadingSceneToTheRetryScene()
 	{
-		Boot("Loading");
+		Boot("Loading", takeLog: true);
 		Engine.LoadScene("Logo"); // the LevelLoader is kept
 		var retry = Add<rgRetryBtn>("RetryBtn");
 		Ui.Bind(retry.gameObject.AddComponent<UIButton>(), retry, "ButtonAction");

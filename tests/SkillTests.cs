@@ -5,55 +5,32 @@ using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class SkillTests
 {
-	static List<string> Do(Commands h, params string[] cmds)
-	{
-		List<string> r = null;
-		foreach (var c in cmds) r = h.Run(c);
-		return r;
-	}
-
 	// the tank deployed on the airport 4,2 and the deploy panel closed; gold and oil as given
 	static Commands Battle(int gold = 20, int oil = 5000)
 	{
-		Engine.Reset();
-		if (!StringTable.Inited) StringTable.InitString();
-		// Skill's traits took their texts when the class was first touched, none if an earlier test touched
-		// it before the string table was read: given them, as in the game, which reads the table first
-		foreach (var f in typeof(Skill).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
-			if (f.GetValue(null) is Skill.Traits t) t.desc = (string)typeof(StringTable).GetField("TraitsDesc" + t.TraitsId).GetValue(null);
-		Skill.SkillTable.Clear();
-		General.GeneralByMoney.Clear();
-		GameStart.EntryType = GameEnterPoint.EM_GAME_START;
-		var h = Commands.Boot("GameStartScene");
-		Commands.Settle(60);
-		GeneralMgr.GetIt().ReleaseGeneral();
-		Do(h, "tap StartBtn", "tap ProfileBtn 1", "tap NationSelect 1");
-		Profile.TutorialOnce();
+		var h = Boot(release: true, before: SkillTexts);
+		GermanProfile(h);
 		Profile.SetPlayerPayPoints(gold);
 		Profile.SetPlayerGamePoints(oil);
-		var g = General.Clone(new General(0, StringTable.GerGeneralName[0], 1, new[] { 124 }, 0, 1000, 50, 40,
-			NationID.EM_GER, Unit.TypeID.EM_TANK, string.Empty, false, "img_German_NPC1"));
-		g.AIControl = false;
-		g.PlayerType = PlayerControl.LOCAL_PLAYER;
-		g.Troop = "GTank1";
-		g.CurrentHp = g.Hp;
-		GeneralMgr.GetIt().SaveNewGeneral(g);
+		Recruit(0, Unit.TypeID.EM_TANK, "GTank1", skillNum: 1, skills: new[] { 124 });
 		Do(h, "tap SingleBtn", "tap battle", "wait 70", "tap DeployObject 1", "map 4 2", "tap DeployConfirm", "tap DeployBtn");
 		return h;
 	}
 
-	static General Tank { get { foreach (var g in GeneralMgr.GetIt().GetGeneralList().Values) if (!g.AIControl) return g; return null; } }
-
-	static UnitBase Named(string name)
+	// Skill's traits took their texts when the class was first touched, none if an earlier test touched
+	// it before the string table was read: given them, as in the game, which reads the table first
+	static void SkillTexts()
 	{
-		foreach (var p in new[] { PlayerIDType.EM_PLAYER_1, PlayerIDType.EM_PLAYER_2 })
-			foreach (var u in UnitManager.GetIt().GetPlayerUnitList(p))
-				if (u.UnitGeneral.name == name) return u;
-		return null;
+		if (!StringTable.Inited) StringTable.InitString();
+		foreach (var f in typeof(Skill).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
+			if (f.GetValue(null) is Skill.Traits t) t.desc = (string)typeof(StringTable).GetField("TraitsDesc" + t.TraitsId).GetValue(null);
 	}
+
+	static General Tank { get { return Own(); } }
 
 	static string Line(List<string> s, string start) { return s.Find(l => l.StartsWith(start)); }
 

@@ -5,18 +5,14 @@ using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class StoreTests
 {
 	// A German profile in slot 1 at campaign select (a new process each time), then the test data.
 	static Commands Menu(bool tutorialDone = true, int gold = 100, int oil = 5000)
 	{
-		Engine.Reset();
-		Skill.SkillTable.Clear();
-		General.GeneralByMoney.Clear();
-		GameStart.EntryType = GameEnterPoint.EM_GAME_START;
-		var h = Commands.Boot("GameStartScene");
-		Commands.Settle(60);
+		var h = Boot();
 		Do(h, "tap StartBtn", "tap ProfileBtn 1", "tap NationSelect 1", "tap SingleBtn");
 		if (tutorialDone) Profile.TutorialOnce();
 		Profile.SetPlayerPayPoints(gold);
@@ -42,14 +38,8 @@ public class StoreTests
 		return h;
 	}
 
-	static General Own() { foreach (var g in GeneralMgr.GetIt().GetGeneralList().Values) if (!g.AIControl) return g; return null; }
-
-	static string Do(Commands h, params string[] cmds)
-	{
-		List<string> r = null;
-		foreach (var c in cmds) r = h.Run(c);
-		return string.Join("\n", r);
-	}
+	// Play.Do's screen as one text
+	static string Do(Commands h, params string[] cmds) { return string.Join("\n", Play.Do(h, cmds)); }
 
 	static string Tap(Component c) { Assert.True(Ui.Tap(c.gameObject)); Commands.Settle(); return string.Join("\n", Engine.Show()); }
 

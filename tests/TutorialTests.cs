@@ -5,20 +5,15 @@ using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class TutorialTests
 {
 	// a fresh profile, Germany, single player, the first campaign (the tutorial map), loaded
 	static Commands Tutorial()
 	{
-		Engine.Reset();
-		Skill.SkillTable.Clear();
-		General.GeneralByMoney.Clear();
-		GameStart.EntryType = GameEnterPoint.EM_GAME_START;
-		var h = Commands.Boot("GameStartScene");
-		Commands.Settle(60);
-		GeneralMgr.GetIt().ReleaseGeneral(); // generals of an earlier test in this process
-		foreach (var c in new[] { "tap StartBtn", "tap ProfileBtn 1", "tap NationSelect 1", "tap SingleBtn", "tap battle", "wait 70" }) h.Run(c);
+		var h = Boot(release: true);
+		Do(h, "tap StartBtn", "tap ProfileBtn 1", "tap NationSelect 1", "tap SingleBtn", "tap battle", "wait 70");
 		return h;
 	}
 
