@@ -9,7 +9,7 @@ using UnityEngine;
 public class DefCombatAdapter : CombatAdapter
 {
 	protected AttackCombatAdapter m_AtkAdapter;
-	protected bool counterAttack;
+	protected bool m_CounterAttack;
 
 	public virtual void Initialize(AttackCombatAdapter attacker)
 	{
@@ -19,7 +19,7 @@ public class DefCombatAdapter : CombatAdapter
 
 		isAttackFinish = false;
 		isRecvDamage = false;
-		counterAttack = false;
+		m_CounterAttack = false;
 	}
 
 	/// <summary>
@@ -29,8 +29,8 @@ public class DefCombatAdapter : CombatAdapter
 	public virtual void RecvAttack()
 	{
 		UnitBase attacker = m_Adapter.GetObject();
-		counterAttack = m_master.EnableCountAttack(attacker);
-		if(counterAttack)
+		m_CounterAttack = m_master.EnableCountAttack(attacker);
+		if(m_CounterAttack)
 		{
 			StartCoroutine(m_master.Attack(attacker.GetCoord().Pos(), 0.5f));
 		}
@@ -49,7 +49,7 @@ public class DefCombatAdapter : CombatAdapter
 		m_master.UnitGeneral.RecvDamage(damage, Attacker);
 		isRecvDamage = true;
 
-		if(!counterAttack)
+		if(!m_CounterAttack)
 		{
 			m_AtkAdapter.isRecvDamage = true;
 			return;

@@ -11,14 +11,14 @@ public class DefCombatAdapterNet : DefCombatAdapter {
 		base.RecvAttack();
 
 		m_master.phView.RPC("DefAttackFromNet", PhotonTargets.Others,
-			counterAttack, m_Adapter.GetObject().GetCoord().Pos());
+			m_CounterAttack, m_Adapter.GetObject().GetCoord().Pos());
 	}
 
 	[RPC]
 	public void DefAttackFromNet(bool counter, Vector3 pos, PhotonMessageInfo info)
 	{
-		counterAttack = counter;
-		if(counterAttack)
+		m_CounterAttack = counter;
+		if(m_CounterAttack)
 		{
 			StartCoroutine(m_master.Attack(pos, 0.5f));
 		}
@@ -43,7 +43,7 @@ public class DefCombatAdapterNet : DefCombatAdapter {
 		m_master.UnitGeneral.DeltaLost = lost;
 		m_master.UnitGeneral.CurrentHp = hp;
 		isRecvDamage = true;
-		if(!counterAttack)
+		if(!m_CounterAttack)
 		{
 			m_AtkAdapter.isRecvDamage = true;
 		}

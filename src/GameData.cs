@@ -29,7 +29,7 @@ public class GameData
 
     public static void EnableBattle(PlayerIDType a, PlayerIDType b, bool enable)
     {
-        EnableBattlePlayerList.RemoveAll(p => p == (a | b));
+        while (EnableBattlePlayerList.Remove(a | b)) { }
         if (enable)
         {
             EnableBattlePlayerList.Add(a | b);

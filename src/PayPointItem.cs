@@ -51,7 +51,7 @@ public class PayPointItem : MonoBehaviour {
 		ItemList.Add("gold_package_7", new ItemInfo("PayPoints", "gold_package_7", "kzwke4", string.Empty,  string.Empty, "270" + strGold, true, ItemPayType.RMB, 10, 15, 270));
 		ItemList.Add("gold_package_8", new ItemInfo("PayPoints", "gold_package_8", "blq66h", string.Empty,  string.Empty, "400" + strGold, true, ItemPayType.RMB, 10, UNLOCK_NATION_COST, 400));
 		ItemList.Add("ads_disable_subs_ww2", new ItemInfo("AD", "ads_disable_subs_ww2", "9e21up", string.Empty,  string.Empty, string.Empty, true, ItemPayType.RMB, 10, 3, 0));
-		ItemList.Add(RegisterGame, new ItemInfo(RegisterGame, RegisterGame, string.Empty, string.Empty,  string.Empty, string.Empty, true, ItemPayType.RMB, 10, 5, 0));
+		ItemList.Add(RegisterGame, new ItemInfo(RegisterGame, RegisterGame, null, string.Empty,  string.Empty, string.Empty, true, ItemPayType.RMB, 10, 5, 0));
 	}
 
 	void OnEnable(){

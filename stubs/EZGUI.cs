@@ -22,7 +22,7 @@ public interface IUIObject : IEZDragDrop
 
 public struct POINTER_INFO
 {
-	public enum INPUT_EVENT { NO_CHANGE, PRESS, RELEASE, TAP, MOVE, MOVE_OFF, RELEASE_OFF, DRAG }
+	public enum INPUT_EVENT { PRESS, RELEASE, TAP }
 
 	public INPUT_EVENT evt;
 	public IUIObject targetObj;
@@ -76,7 +76,7 @@ public class AutoSpriteControlBase : MonoBehaviour, IUIObject, IShows
 
 public class UIButton : AutoSpriteControlBase
 {
-	public enum CONTROL_STATE { NORMAL, OVER, ACTIVE, DISABLED }
+	public enum CONTROL_STATE { NORMAL = 0, DISABLED = 3 }
 
 	[SerializeField] internal CONTROL_STATE controlState;
 

@@ -15,7 +15,7 @@ namespace EasyMotion2D
 		internal float length;
 		internal List<KeyValuePair<string, float>> events = new List<KeyValuePair<string, float>>();
 
-		public void SetupArt(string name, string[] args)
+		void StandIn.IArt.SetupArt(string name, string[] args)
 		{
 			this.name = name;
 			length = args.Length > 0 ? float.Parse(args[0].Trim(), CultureInfo.InvariantCulture) : 0f;
@@ -50,7 +50,7 @@ namespace EasyMotion2D
 		float time;
 		int fired, gen;
 
-		public bool Busy { get { return playing != null; } }
+		bool StandIn.IBusy.Busy { get { return playing != null; } }
 
 		public void AddClip(SpriteAnimationClip clip, string newName)
 		{
@@ -109,7 +109,7 @@ namespace EasyMotion2D
 	{
 		public string text;
 
-		public string Show() { return string.IsNullOrEmpty(text) ? null : "label " + name + ": " + text; }
+		string StandIn.IShows.Show() { return string.IsNullOrEmpty(text) ? null : "label " + name + ": " + text; }
 	}
 
 	public class Camera2D : MonoBehaviour

@@ -31,7 +31,7 @@ namespace HutongGames.PlayMaker
 
 public class PlayMakerFSM : MonoBehaviour, StandIn.IShows, StandIn.IBusy
 {
-	public string FsmName = "";
+	[SerializeField] internal string FsmName = "";
 
 	class State
 	{
@@ -54,9 +54,9 @@ public class PlayMakerFSM : MonoBehaviour, StandIn.IShows, StandIn.IBusy
 		get { if (fsm == null) fsm = new HutongGames.PlayMaker.Fsm { owner = this }; return fsm; }
 	}
 
-	public bool Busy { get { return waits.Count > 0; } }
+	bool StandIn.IBusy.Busy { get { return waits.Count > 0; } }
 
-	public string Show() { return "fsm " + FsmName + ": " + (cur != null ? cur.name : ""); }
+	string StandIn.IShows.Show() { return "fsm " + FsmName + ": " + (cur != null ? cur.name : ""); }
 
 	public void SendEvent(string eventName)
 	{

@@ -2,7 +2,7 @@
 // NOT the plug-in's code. iTween.MoveTo adds an iTween component that, after `delay`, moves the
 // transform (local with `islocal`) to `position`, or along `path` (from the current position first
 // unless `movetopath` is false), over `time` seconds or at `speed` units a second (default 1 s), eased
-// by `easetype` (the Quad/Cubic/Quart/Quint/Sine families; the others run linear). It ends exactly at
+// by `easetype` (linear or easeInOutQuad, the two the game uses). It ends exactly at
 // the target, removes itself and sends `oncomplete` (with `oncompleteparams`) by name to
 // `oncompletetarget`, or to the moved object. `looptype` loop/pingPong repeats forever. Tweens on one
 // object run side by side. A tween is IBusy while it moves, except a looping one and one started by
@@ -17,12 +17,7 @@ public class iTween : MonoBehaviour, StandIn.IBusy
 {
 	public enum EaseType
 	{
-		easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-		easeInQuart, easeOutQuart, easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint,
-		easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
-		easeInCirc, easeOutCirc, easeInOutCirc, linear, spring, easeInBounce, easeOutBounce,
-		easeInOutBounce, easeInBack, easeOutBack, easeInOutBack, easeInElastic, easeOutElastic,
-		easeInOutElastic, punch
+		linear, easeInOutQuad
 	}
 
 	public enum LoopType { none, loop, pingPong }
@@ -37,7 +32,7 @@ public class iTween : MonoBehaviour, StandIn.IBusy
 	Vector3[] pts;
 	float[] lens;
 
-	public bool Busy { get { return !done && !ambient; } }
+	bool StandIn.IBusy.Busy { get { return !done && !ambient; } }
 
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
@@ -88,13 +83,8 @@ public class iTween : MonoBehaviour, StandIn.IBusy
 
 	static float Ease(EaseType e, float t)
 	{
-		string n = e.ToString();
-		double p = n.EndsWith("Quad") ? 2 : n.EndsWith("Cubic") ? 3 : n.EndsWith("Quart") ? 4 : n.EndsWith("Quint") ? 5 : n.EndsWith("Sine") ? -1 : 0;
-		if (p == 0) return t;
-		Func<double, double> f = x => p < 0 ? 1 - Math.Cos(x * Math.PI / 2) : Math.Pow(x, p);
-		if (n.StartsWith("easeInOut")) return (float)(t < 0.5f ? f(2 * t) / 2 : 1 - f(2 - 2 * t) / 2);
-		if (n.StartsWith("easeOut")) return (float)(1 - f(1 - t));
-		return (float)f(t);
+		if (e == EaseType.linear) return t;
+		return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
 	}
 
 	void Update()
@@ -145,7 +135,7 @@ public class iTween : MonoBehaviour, StandIn.IBusy
 public class iTweenPath : MonoBehaviour
 {
 	public string pathName = "";
-	public List<Vector3> nodes = new List<Vector3>();
+	[SerializeField] internal List<Vector3> nodes = new List<Vector3>();
 
 	static readonly Dictionary<string, iTweenPath> paths = new Dictionary<string, iTweenPath>(StringComparer.OrdinalIgnoreCase);
 

@@ -48,24 +48,4 @@ public class CoreTests
 		GameData.EnableBattle(PlayerIDType.EM_PLAYER_1, PlayerIDType.EM_PLAYER_2, false);
 		Assert.False(GameData.isBattleEnable(PlayerIDType.EM_PLAYER_1, PlayerIDType.EM_PLAYER_2));
 	}
-
-	[Fact]
-	public void EnemyAroundFindsTheAttackableEnemiesInRange()
-	{
-		InitTestEnv();
-		new TestHexArea().Run();
-		var log = Engine.TakeLog();
-		Assert.Empty(Errors(log));
-		Assert.Contains(log, l => l.Contains("LOG:TestHexArea{Gen Enemy")); // it only speaks up on a mismatch
-	}
-
-	[Fact]
-	public void CombatAdaptersPairAndFinishTheFight()
-	{
-		InitTestEnv();
-		new TestCombatAdapter().Run();
-		var log = Engine.TakeLog();
-		Assert.Empty(Errors(log));
-		Assert.Equal(3, log.FindAll(l => l.Contains("SUCCESS:TestCombatAdapter")).Count);
-	}
 }

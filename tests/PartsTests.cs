@@ -208,8 +208,8 @@ public class PartsTests
 		c.gameObject.AddComponent<BoxCollider>().size = new Vector3(40, 40, 40);
 		c.gameObject.AddComponent<SpriteAnimation>();
 		c.gameObject.AddComponent<SpAnimEventHandle>().fx = c.gameObject.AddComponent<ParticleEmitter>();
-		var idle = new SpriteAnimationClip(); idle.SetupArt("Idle", new[] { "1" });
-		var walk = new SpriteAnimationClip(); walk.SetupArt("Walk", new[] { "1", "ShowEffect@0.1" });
+		var idle = new SpriteAnimationClip(); ((IArt)idle).SetupArt("Idle", new[] { "1" });
+		var walk = new SpriteAnimationClip(); ((IArt)walk).SetupArt("Walk", new[] { "1", "ShowEffect@0.1" });
 		c.characterData.isPlayer = player;
 		c.characterData.appearance = new GameCharacterAppearance { stateAnimations = new[] {
 			new GameCharacterAniamtionInfo { stateName = "Idle", clip = idle },
@@ -301,7 +301,7 @@ public class PartsTests
 		fire.LoadAnim(AnimTerrianType.FIRESMOKE);
 		var anim = fire.GetComponent<SpriteAnimation>();
 		Assert.Equal("Fire_Smoke", anim.clip.name);
-		Assert.True(anim.Busy);
+		Assert.True(Engine.Busy); // the clip plays
 
 		var layer = Add<Terrian>("Terrian");
 		layer.SendMessage("InitTerrianLayer");

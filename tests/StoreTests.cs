@@ -412,18 +412,11 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void J43_InBattleTheRechargeBackGivesTheHudBackAsItWas()
+	public void J43_J42_InBattleRechargeAndExchangeBackGiveTheHudBackAsItWas()
 	{
 		var h = InBattle(out string hud);
 		Assert.Contains(PayPointItem.ItemList["gold_package_1"].desc, Do(h, "tap rechargeGold"));
 		Assert.Equal(hud, Do(h, "tap Back"));
-		Assert.False(Ui.InputLocked);
-	}
-
-	[Fact]
-	public void J42_InBattleTheExchangeBackGivesTheHudBackAsItWas()
-	{
-		var h = InBattle(out string hud);
 		Assert.Contains("1000\n[purchaseBtn]\n10", Do(h, "tap rechargeOil"));
 		Assert.Equal(hud, Do(h, "tap Back"));
 		Assert.False(Ui.InputLocked);
