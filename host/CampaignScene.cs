@@ -101,8 +101,6 @@ public static class CampaignScene
 		Hidden(ui.AwardReportPanel);
 		var store = StoreScenes.Build(null); // the stores the recruit button and the resource bar open
 		ui.GeneralBack = store.GeneralBack; ui.SkillBack = store.SkillBack; ui.RechargeBack = store.RechargeBack; ui.StoreMoveCam = store.Store.moveCam;
-		ui.StoreMoveCam.gameObject.AddComponent<CameraLook>();
-		ui.StoreMoveCam.camera.orthographicSize = 384; // a UI camera: 768 high
 		Fill(ui, "OptionPanel");
 		// the tutorial's input filter (UIInputKey.EnableFilterMode): only the control a step points at answers
 		foreach (var b in new[] { ui.DeployBtn, ui.BuildBtn, ui.TurnOverBtn, ui.OptionBtn, ui.ModeBtn, ui.AwardReportBtn, ui.CloseAwardReportBtn, ui.GeneralBack, ui.SkillBack })

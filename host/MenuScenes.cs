@@ -103,10 +103,6 @@ public static class MenuScenes
 		Popups(); // last: drawn over the screens
 		StoreScenes.Menu(camp, cs.store, cut); // the store menu and screens (J35-J46), their windows in GUIPopup
 		OnlineScene.Build(online, mode, cut, bar); // fills OnlineUI; its PanzerClient starts after GUIPopup
-		online.GetComponent<GUIOnlineMode>().movecamera.gameObject.AddComponent<CameraLook>(); // the lists' cameras in `show`
-		var storeCam = GameObject.Find("GUIStore").GetComponent<GUIStore>().moveCam;
-		storeCam.gameObject.AddComponent<CameraLook>();
-		storeCam.camera.orthographicSize = online.GetComponent<GUIOnlineMode>().movecamera.camera.orthographicSize = 384; // UI cameras: 768 high
 	}
 
 	// BackSelect.ButtonAction is bound by nothing in code: it is the button's method to invoke.

@@ -20,11 +20,7 @@ public static class OnlineScene
 		ui.MatchBtn = Button("MatchBtn", online); ui.MatchBtnText = Font("MatchBtnText", ui.MatchBtn);
 		ui.ColumnName = Font("ColumnName", online); ui.ColumnWin = Font("ColumnWin", online);
 		ui.ColumnLost = Font("ColumnLost", online); ui.ColumnScore = Font("ColumnScore", online);
-		var cam = Add<Camera>("ListCamera", online); // scrolls the columns (drag, swipe)
-		cam.orthographic = true;
-		ui.movecamera = cam.gameObject.AddComponent<MoveCamera>();
-		ui.movecamera.swipe = cam.gameObject.AddComponent<SwipeGestureRecognizer>();
-		ui.movecamera.drag = cam.gameObject.AddComponent<DragGestureRecognizer>();
+		ui.movecamera = ListCamera("ListCamera", online); // scrolls the columns (drag, swipe)
 
 		// back to the single/online choice; ConfirmReconnect presses it by name
 		var back = Add<BackSelect>("BackToProfile", online);

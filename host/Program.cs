@@ -103,12 +103,7 @@ public class Commands
 			}
 		}
 		catch (FormatException) { Debug.LogWarning("bad command: " + line.Trim()); }
-		catch (Exception e) // as Unity logs an exception thrown by a handler and goes on
-		{
-			while (e is System.Reflection.TargetInvocationException && e.InnerException != null) e = e.InnerException;
-			var at = e.TargetSite;
-			Debug.LogError(e.GetType().Name + ": " + e.Message + (at != null ? " (" + at.DeclaringType.Name + "." + at.Name + ")" : ""));
-		}
+		catch (Exception e) { Core.LogEx(e); } // as Unity logs an exception thrown by a handler and goes on
 		if (Engine.QuitRequested) Done = true;
 		return Engine.Show();
 	}
@@ -135,9 +130,7 @@ public class Commands
 		GameCamera gc = ui != null ? ui.GetGameMoveCam() : null;
 		Camera cam = gc != null ? gc.camera : null;
 		if (cam == null) { Debug.LogWarning("no map camera"); return; }
-		// the camera's screen-to-world map is affine (orthographic): invert it
-		Vector3 o = cam.ScreenToWorldPoint(Vector3.zero), u = cam.ScreenToWorldPoint(new Vector3(1, 1, 0)), p = xy.Pos();
-		var screen = new Vector3((p.x - o.x) / (u.x - o.x), (p.y - o.y) / (u.y - o.y), 0);
+		Vector3 screen = cam.WorldToScreenPoint(xy.Pos());
 		// the finger lands on the nearest control there (a unit stands in front of the map), else on the map
 		GameObject hit = map.TouchScreen.gameObject;
 		foreach (RaycastHit h in Physics.RaycastAll(cam.ScreenPointToRay(screen), float.PositiveInfinity))

@@ -45,6 +45,18 @@ public static class Scenes
 		return c;
 	}
 
+	/// <summary>A list's scrolling camera (a UI camera, 768 high): MoveCamera with its swipe and drag recognizers, in `show`.</summary>
+	public static MoveCamera ListCamera(string name, object parent)
+	{
+		var cam = Add<Camera>(name, parent);
+		cam.orthographicSize = 384;
+		var m = cam.gameObject.AddComponent<MoveCamera>();
+		m.swipe = cam.gameObject.AddComponent<SwipeGestureRecognizer>();
+		m.drag = cam.gameObject.AddComponent<DragGestureRecognizer>();
+		cam.gameObject.AddComponent<CameraLook>();
+		return m;
+	}
+
 	/// <summary>Deactivates an object and its children (a screen or panel that starts hidden).</summary>
 	public static T Hidden<T>(T o) where T : UnityEngine.Object
 	{

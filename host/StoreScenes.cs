@@ -67,10 +67,7 @@ public static class StoreScenes
 	{
 		Prefabs(PoolManager.Pools["UI"]);
 		var st = Add<GUIStore>("GUIStore", parent);
-		var cam = Add<Camera>("StoreCamera", st);
-		st.moveCam = cam.gameObject.AddComponent<MoveCamera>();
-		st.moveCam.swipe = cam.gameObject.AddComponent<SwipeGestureRecognizer>();
-		st.moveCam.drag = cam.gameObject.AddComponent<DragGestureRecognizer>();
+		st.moveCam = ListCamera("StoreCamera", st);
 		var s = new Screens { Store = st };
 
 		var gen = st.GeneralStore = Add<GUIGeneralStore>("GeneralStore", st);
