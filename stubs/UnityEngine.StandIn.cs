@@ -623,13 +623,17 @@ namespace StandIn
 			var cols = new List<Collider>();
 			foreach (var g in Subtrees(true))
 				if (g.activeInHierarchy) foreach (var c in g._comps) { var col = c as Collider; if (col != null && !col._dead && col._colOn) cols.Add(col); }
-			var hear = cols.FindAll(c => Listens(c._go));
+			var hear = cols.ConvertAll(c => Listens(c._go));
 			var now = new HashSet<(Collider, Collider)>();
+			if (!hear.Contains(true) && Touching.Count == 0) return;
 			Vector3 a0, a1, b0, b1;
-			foreach (var a in hear)
-				foreach (var b in cols)
-					if (a != b && a.Box(out a0, out a1) && b.Box(out b0, out b1) && a0.x <= b1.x && b0.x <= a1.x && a0.y <= b1.y && b0.y <= a1.y && a0.z <= b1.z && b0.z <= a1.z)
-						now.Add(cols.IndexOf(a) < cols.IndexOf(b) ? (a, b) : (b, a));
+			for (int i = 0; i < cols.Count; i++)
+				for (int j = i + 1; j < cols.Count; j++)
+				{
+					Collider a = cols[i], b = cols[j];
+					if ((hear[i] || hear[j]) && a.Box(out a0, out a1) && b.Box(out b0, out b1) && a0.x <= b1.x && b0.x <= a1.x && a0.y <= b1.y && b0.y <= a1.y && a0.z <= b1.z && b0.z <= a1.z)
+						now.Add((a, b));
+				}
 			var was = Touching;
 			Touching = now;
 			foreach (var p in now) Touch(p.Item1, p.Item2, was.Contains(p) ? "Stay" : "Enter");
