@@ -100,6 +100,7 @@ public class NationSelect : MonoBehaviour {
         // reinitialised, discarding what it held.
         if (Profile.IsProfileUsed(ProfileIndex) && Profile.IsNationSelected(ProfileIndex))
         {
+            Profile.SetLoadedDelegate(null);
             StartCoroutine(Profile.LoadProfile(ProfileIndex));
         } 
 

@@ -108,6 +108,7 @@ public class Profile
 		CurrentProfileIndex = profileNO;
 		GeneralMgr.GetIt().ReleaseGeneral();
 		ProfileGamePoints = 0;
+		PlayerPayPoints = PlayerPrefs.GetInt("PayPoints");
 	}
 
 	public static bool IsNationSelected (int profileNO)
@@ -238,8 +239,7 @@ public class Profile
 		ProfileNation = (NationID)PlayerPrefs.GetInt("Profile_" + CurrentProfileIndex + "_Nation");
 		TechGradeList = new Dictionary<string, int>();
 
-		// The delegate is kept after it fires; the next LoadProfile calls it again unless a new
-		// one is set.
+		// The delegate is kept after it fires; each caller sets its own (or null) before loading.
 		if (loadCompleteDelegate != null)
 			loadCompleteDelegate();
 	}

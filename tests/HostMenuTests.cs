@@ -74,6 +74,12 @@ public class HostMenuTests
 		Assert.Equal(1, Profile.CurrentProfileIndex);
 		Assert.Equal(700, Profile.ProfileGamePoints);
 		Assert.Equal(30, Profile.PlayerPayPoints);
+
+		h = Boot(prefs: prefs, before: () => Profile.PlayerPayPoints = 0); // a new slot shows the shared gold and keeps it
+		s = Do(h, "tap StartBtn", "tap ProfileBtn 2", "tap NationSelect 2", "tap SingleBtn", "tap battle", "wait 70");
+		Assert.Contains("img_paypoint_icon\n30\n", string.Join("\n", s));
+		Do(h, "tap SkipBtn", "tap LeftBtn"); // the tutorial's end saves the profile
+		Assert.Equal(30, PlayerPrefs.GetInt("PayPoints"));
 		File.Delete(prefs);
 	}
 
@@ -90,6 +96,11 @@ public class HostMenuTests
 		Assert.Equal(3, Profile.CurrentProfileIndex);
 		Assert.Equal(NationID.EM_SUV, Profile.GetNation(3));
 		Assert.True(Profile.isNationActive(NationID.EM_SUV));
+		// a slot loaded, then a used slot's nation picked: only the mode choice opens
+		s = Do(h, "tap Back", "tap Back", "tap ProfileBtn 3", "tap Back", "tap ProfileBtn 1", "tap NationSelect 3");
+		Assert.Contains(StringTable.OnlineModeTitle, s);
+		Assert.DoesNotContain(StringTable.CampaignTitle, s);
+		Assert.Empty(Errors(s));
 	}
 
 	[Fact]
