@@ -177,8 +177,12 @@ public class OptionsTests
 		Assert.Contains("TutorialSwitch=Off", s);
 		Assert.False(rgGameRunTimeData.TutorialOnOff);
 		Assert.Equal(1, PlayerPrefs.GetInt("Tutorial")); // written when the scene's rgGameRunTimeData goes
-		Commands.Quit();
+		s = Do(h, "tap StartBtn", "tap ProfileBtn 1", "tap NationSelect 1", "tap SingleBtn", "tap battle", "wait 70");
 		Assert.Equal(0, PlayerPrefs.GetInt("Tutorial"));
+		Assert.DoesNotContain(s, l => l.StartsWith("fsm TutorialFSM") || l == "panel Dialog"); // Off: no tutorial
+		Assert.Equal(1, PlayerPrefs.GetInt("Profile_1TutorialOnce")); // marked done and saved, as a skip does
+		s = Do(h, "tap DeployBtn", "tap TurnOverBtn");
+		Assert.Contains("Turn 1 - Your Move", s); // played as a battle
 		rgGameRunTimeData.TutorialOnOff = true;
 		rgGameRunTimeData.Startup(); // the next start reads it back
 		Assert.False(rgGameRunTimeData.TutorialOnOff);

@@ -7,8 +7,8 @@ using StandIn;
 public static class Play
 {
 	// A new process: engine reset, the tables GameInit fills emptied (a second Add throws), first launch,
-	// then `scene` booted on `prefs` and, with `settle`, run until it is still. resetFlags puts music, sound
-	// and the tutorial switch back on; before runs just ahead of the boot (more test data); takeLog drops
+	// then `scene` booted on `prefs` and, with `settle`, run until it is still. the tutorial switch is on, and resetFlags
+	// puts music and sound back on; before runs just ahead of the boot (more test data); takeLog drops
 	// the start-up log; release drops the generals of an earlier test in this process.
 	public static Commands Boot(string scene = "GameStartScene", string prefs = null, bool settle = true,
 		bool release = false, bool resetFlags = false, System.Action before = null, bool takeLog = false)
@@ -17,11 +17,8 @@ public static class Play
 		Skill.SkillTable.Clear();
 		General.GeneralByMoney.Clear();
 		GameStart.EntryType = GameEnterPoint.EM_GAME_START;
-		if (resetFlags)
-		{
-			rgGameRunTimeData.MusicMute = rgGameRunTimeData.SfxMute = false;
-			rgGameRunTimeData.TutorialOnOff = true;
-		}
+		if (resetFlags) rgGameRunTimeData.MusicMute = rgGameRunTimeData.SfxMute = false;
+		rgGameRunTimeData.TutorialOnOff = true;
 		if (before != null) before();
 		var h = Commands.Boot(scene, prefs);
 		if (settle) Commands.Settle(60);
