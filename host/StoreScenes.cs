@@ -75,6 +75,7 @@ public static class StoreScenes
 		gen.RandomGeneralBtn = Button("RandomGeneralBtn", gen); gen.RandomGeneralText = Font("RandomGeneralText", gen.RandomGeneralBtn);
 		gen.ViewGeneralBtn = Button("ViewGeneralBtn", gen); gen.ViewGeneralText = Font("ViewGeneralText", gen.ViewGeneralBtn);
 		gen.PurchaseGeneralBtn = Button("PurchaseGeneralBtn", gen); gen.PurchaseGeneralText = Font("PurchaseGeneralText", gen.PurchaseGeneralBtn);
+		foreach (var b in new[] { gen.RandomGeneralBtn, gen.ViewGeneralBtn, gen.PurchaseGeneralBtn }) b.gameObject.AddComponent<UIInputKey>();
 		gen.engageProgress = Add<exSprite>("engageProgress", gen);
 		s.GeneralBack = Button("Back", gen);
 
@@ -132,7 +133,7 @@ public static class StoreScenes
 	static void SkillIcon(SpawnPool pool, string name, string tap)
 	{
 		var tog = Add<UIStateToggleBtn>(name);
-		tog.gameObject.AddComponent<TapSkillBtn>().TapBtn = Button(tap, tog);
+		(tog.gameObject.AddComponent<TapSkillBtn>().TapBtn = Button(tap, tog)).gameObject.AddComponent<UIInputKey>();
 		Pools.AddPrefab(pool, tog.transform);
 	}
 
@@ -160,6 +161,7 @@ public static class StoreScenes
 		var sk = Add<SkillItem>("SkillInfo");
 		sk.skillItem = Add<UIStateToggleBtn>("skillItem", sk); sk.IntroText = Add<SpriteText>("IntroText", sk);
 		sk.Purchase = Button("Purchase", sk); sk.buyText = Font("buyText", sk.Purchase);
+		foreach (var b in new[] { gi.puchase, tr.purchaseBtn, sk.Purchase }) b.gameObject.AddComponent<UIInputKey>();
 
 		var ui = Add<UnitInfo>("UnitInfo");
 		ui.avatar = Add<exSprite>("avatar", ui);

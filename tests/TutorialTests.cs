@@ -18,19 +18,20 @@ public class TutorialTests
 	}
 
 	// the player's moves, step by step: OK on each message, then the control or hex the arrow points at
+	// (`arrow`: the store control it points at, whatever the store lists)
 	const string Steps =
 		"tap ConfirmNext;tap ConfirmNext;tap DeployBtn;" + // welcome, close the deploy panel
-		"tap ConfirmNext;tap BuildBtn;tap ConfirmNext;tap puchase 1;tap ConfirmNext;tap LeftBtn;tap ConfirmNext;tap MiddleBtn;" + // a tank general
-		"tap ConfirmNext;tap purchaseBtn;tap ConfirmNext;tap LeftBtn;tap ConfirmNext;tap MiddleBtn;tap ConfirmNext;tap Back;" + // his tank
+		"tap ConfirmNext;tap BuildBtn;tap ConfirmNext;arrow;tap ConfirmNext;tap LeftBtn;tap ConfirmNext;tap MiddleBtn;" + // a tank general
+		"tap ConfirmNext;arrow;tap ConfirmNext;tap LeftBtn;tap ConfirmNext;tap MiddleBtn;tap ConfirmNext;tap Back;" + // his tank
 		"tap ConfirmNext;tap DeployBtn;tap ConfirmNext;tap DeployObject 1;tap ConfirmNext;map 5 -7;tap ConfirmNext;tap DeployConfirm;tap ConfirmNext;tap DeployBtn;" +
 		"tap ConfirmNext;map 5 -7;tap ConfirmNext;map 5 -3;tap ConfirmNext;map 5 -1;wait;" + // move, attack
 		"tap ConfirmNext;tap ConfirmNext;map 3 -5;tap ConfirmNext;map 2 0;wait;" + // the cannon
-		"tap ConfirmNext;tap BuildBtn;tap ConfirmNext;tap puchase 3;tap ConfirmNext;tap LeftBtn;tap ConfirmNext;tap MiddleBtn;" + // a bomber general
-		"tap ConfirmNext;tap purchaseBtn;tap ConfirmNext;tap LeftBtn;tap ConfirmNext;tap MiddleBtn;tap ConfirmNext;tap Back;" +
+		"tap ConfirmNext;tap BuildBtn;tap ConfirmNext;arrow;tap ConfirmNext;tap LeftBtn;tap ConfirmNext;tap MiddleBtn;" + // a bomber general
+		"tap ConfirmNext;arrow;tap ConfirmNext;tap LeftBtn;tap ConfirmNext;tap MiddleBtn;tap ConfirmNext;tap Back;" +
 		"tap ConfirmNext;tap DeployBtn;tap ConfirmNext;tap DeployObject 1;tap ConfirmNext;map 4 2;tap ConfirmNext;tap DeployConfirm;tap ConfirmNext;tap DeployBtn;" +
 		"tap ConfirmNext;tap ConfirmNext;map 2 -6;map 2 -6;tap ConfirmNext;tap ConfirmNext;" + // the APC's general
 		"tap ConfirmNext;tap Skill;tap ConfirmNext;tap DeleteBtn;tap ConfirmNext;tap LeftBtn;" + // remove a skill
-		"tap ConfirmNext;tap Slot;tap ConfirmNext;tap Purchase 2;tap ConfirmNext;tap LeftBtn;tap ConfirmNext;tap MiddleBtn;" + // buy one
+		"tap ConfirmNext;tap Slot;tap ConfirmNext;arrow;tap ConfirmNext;tap LeftBtn;tap ConfirmNext;tap MiddleBtn;" + // buy one
 		"tap ConfirmNext;tap ConfirmNext;map 5 -3;tap ConfirmNext;tap SkillAgain;tap ConfirmNext;tap LeftBtn;wait;" +
 		"tap ConfirmNext;map 5 -1;tap ConfirmNext;tap SkillNuclear;tap ConfirmNext;tap LeftBtn;wait;" +
 		"tap ConfirmNext;map 1 -7;tap ConfirmNext;tap SkillOnBoard;tap ConfirmNext;tap LeftBtn;wait;" +
@@ -46,10 +47,21 @@ public class TutorialTests
 		Assert.Equal(3000, Profile.ProfileGamePoints); // the opening oil award
 		int gold = Profile.PlayerPayPoints;
 		var seen = new List<string>();
-		bool checkedFilter = false, checkedHex = false;
+		bool checkedFilter = false, checkedHex = false, checkedStore = false;
+		List<string> s = null;
 		foreach (var cmd in ("show;" + Steps).Split(';'))
 		{
-			var s = h.Run(cmd);
+			if (cmd == "arrow" && !checkedStore) // a wrong store tap is held and the step waits
+			{
+				checkedStore = true;
+				int rolls = GeneralMgr.GetIt().RefreshTimes;
+				var r = h.Run(s.Contains("arrow -> puchase") ? "tap puchase 2" : "tap puchase");
+				Assert.Equal(Fsm(s), Fsm(r));
+				Assert.DoesNotContain("panel ConfirmPanel", r);
+				h.Run("tap RandomGeneralBtn");
+				Assert.Equal(rolls, GeneralMgr.GetIt().RefreshTimes);
+			}
+			s = h.Run(cmd == "arrow" ? "tap " + s.Find(l => l.StartsWith("arrow -> ")).Substring(9) : cmd);
 			Assert.DoesNotContain(s, l => l.StartsWith("Error") || l.StartsWith("Warning: no active control") || l.StartsWith("Warning: tap ignored"));
 			int i = s.IndexOf("panel Dialog");
 			if (i >= 0 && (seen.Count == 0 || seen[seen.Count - 1] != s[i + 2])) seen.Add(s[i + 2]); // after the NPC avatar
@@ -65,7 +77,7 @@ public class TutorialTests
 				Assert.DoesNotContain(h.Run("map 3 -7"), l => l.StartsWith("unit GTank1"));
 			}
 		}
-		Assert.True(checkedFilter && checkedHex);
+		Assert.True(checkedFilter && checkedHex && checkedStore);
 		var keys = new[] { "InitGer", "InitCloseDeploy", "Recruit", "PurchaseGeneral", "PurchaseTank", "PurGeneralDone", "DeployTank",
 			"DeploySelectTank", "TankDeployed", "CloseDeployTank", "MoveTank", "TankAttack", "AttackFinish", "SelectCannon", "CannonAttack",
 			"RecruitAirForce", "PurAirGeneralDone", "DeployBomber", "DeploySelectBomber", "TankDeployed", "CloseDeployBomber", "Award",
