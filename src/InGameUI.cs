@@ -224,12 +224,16 @@ public class InGameUI : MonoBehaviour
 	/// <summary>
 	/// The store's cards go back to the pool, as BackSelect does in the menu. The cutscene showed
 	/// the whole HUD: its panels shown only on demand (closed on the way into a store, or modal
-	/// over the HUD) and the ready button, offline or once ready, are hidden again.
+	/// over the HUD) and the ready button, offline or once ready, are hidden again; the opening
+	/// deploy's panel opens again.
 	/// </summary>
 	void GameSceneEntered()
 	{
 		PoolManager.Pools["UI"].DespawnAll();
-		HideDeployPanel();
+		if(DeployBtnPanel.GetInitDeploy())
+			ShowDeployPanel();
+		else
+			HideDeployPanel();
 		HideSkillPanel();
 		AwardReportPanel.Dismiss();
 		OptionPanel.gameObject.SetActiveRecursively(false);
@@ -285,7 +289,10 @@ public class InGameUI : MonoBehaviour
 		if(!Accept(ref ptr))
 			return;
 		HideSkillPanel();
+		bool initDeploy = DeployBtnPanel.GetInitDeploy();
+		DeployBtnPanel.SetInitDeploy(false);
 		HideDeployPanel();
+		DeployBtnPanel.SetInitDeploy(initDeploy);
 		GUIStore.GetIt().EnterSpecialGeneralStore(ref ptr);
 	}
 

@@ -68,6 +68,11 @@ public class BattleTests
 		Assert.Contains(s, l => l.StartsWith("unit GPanzer1") && l.Contains(" at 4,2 "));
 		Assert.Single(s.FindAll(l => l.StartsWith("card ")));
 		Assert.False(Campaign.GetIt().IsCampaign());
+		s = Do(h, "tap BuildBtn", "tap Back"); // the store in the opening deploy: back to the deploy as it was
+		Assert.Contains("panel DeployBtnPanel", s);
+		Assert.Single(s.FindAll(l => l.StartsWith("card ")));
+		Assert.Contains(s, l => l.StartsWith("unit GPanzer1") && l.Contains(" at 4,2 "));
+		Assert.False(Campaign.GetIt().IsCampaign());
 		s = Do(h, "tap DeployObject 1", "map 4 -6", "tap DeployConfirm", "tap DeployBtn");
 		Assert.Contains(s, l => l.StartsWith("unit GCannon1") && l.Contains(" at 4,-6 "));
 		Assert.DoesNotContain("panel DeployBtnPanel", s);
