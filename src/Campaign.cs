@@ -432,7 +432,6 @@ public class Campaign : MonoBehaviour {
     {
         if(PlayerManager.GetIt().GetLocalPlayer() == PlayerManager.GetIt().GetCurrentPlayer())  {
             UIManager.instance.LockInput();
-            CalcAiProcessPercent();
             AiTurnExchageInfo();
             InGameUI.GetIt().HideSkillPanel();
             InGameUI.GetIt().HideDeployPanel();
@@ -517,14 +516,15 @@ public class Campaign : MonoBehaviour {
     }
 
     /// <summary>
-    /// Gives each AI step's share of the progress bar. For example, 4 processed units give 0.25
-    /// each, and 0 gives 1 to avoid dividing by zero.
+    /// Gives each unit of the player in turn its share of the AI progress bar. For example, 4 units
+    /// give 0.25 each, and 0 gives 1 to avoid dividing by zero.
     /// </summary>
     void CalcAiProcessPercent()
     {
-        if (UnitManager.GetIt().CurrentAiProcessed != 0)
+        int units = UnitManager.GetIt().GetPlayerUnitList(PlayerManager.GetIt().GetCurrentPlayer()).Count;
+        if (units != 0)
         {
-            aiProcessPercent = 1f / (float)UnitManager.GetIt().CurrentAiProcessed;
+            aiProcessPercent = 1f / (float)units;
         }
         else
         {
@@ -577,7 +577,8 @@ public class Campaign : MonoBehaviour {
             return;
 
         UnitManager.GetIt().UpdateUnit();
-        AIProcessBar.process = UnitManager.GetIt().CurrentAiProcessed * aiProcessPercent;
+        CalcAiProcessPercent();
+        AIProcessBar.process = UnitManager.GetIt().GetPlayerUnitList(PlayerManager.GetIt().GetCurrentPlayer()).FindAll(u => u.ActionOver).Count * aiProcessPercent;
 
         if (PanzerClient.GetIt().NetWorkMode() == false )  {
 		    int Condition = CheckCamaignResult();

@@ -4,10 +4,11 @@
 // unless `movetopath` is false), over `time` seconds or at `speed` units a second (default 1 s), eased
 // by `easetype` (linear or easeInOutQuad, the two the game uses). It ends exactly at
 // the target, removes itself and sends `oncomplete` (with `oncompleteparams`) by name to
-// `oncompletetarget`, or to the moved object. `looptype` loop/pingPong repeats forever. Tweens on one
-// object run side by side. A tween is IBusy while it moves, except a looping one and one started by
-// the oncomplete of a tween on the same object (a self-renewing ambient move such as the sea waves),
-// so that waiting for the game to settle ends.
+// `oncompletetarget`, or to the moved object. `looptype` loop/pingPong repeats forever. As in iTween, a
+// move starting on an object stops one still running there, which then sends nothing (of two with the
+// same arguments the new one is dropped instead). A tween is IBusy while it moves, except a looping one
+// and one started by the oncomplete of a tween on the same object (a self-renewing ambient move such as
+// the sea waves), so that waiting for the game to settle ends.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -92,6 +93,7 @@ public class iTween : MonoBehaviour, StandIn.IBusy
 		if (done) return;
 		if (args == null) { done = true; Destroy(this); return; } // a copy made by Instantiate
 		if (delay > 0f) { delay -= Time.deltaTime; return; }
+		if (pts == null && Conflict()) return;
 		if (pts == null) Begin();
 		elapsed += Time.deltaTime;
 		float t = elapsed >= duration - 1e-4f ? 1f : elapsed / duration; // margin: float sum of frame steps
@@ -118,6 +120,22 @@ public class iTween : MonoBehaviour, StandIn.IBusy
 			else to.transform.SendMessage(msg, SendMessageOptions.DontRequireReceiver);
 		}
 		finally { completing = prev; }
+	}
+
+	// iTween's check as a move starts: true when a running move has the same arguments (this one is dropped),
+	// else a running move with other arguments is stopped.
+	bool Conflict()
+	{
+		foreach (iTween tw in GetComponents<iTween>())
+		{
+			if (tw == this || tw.done || tw.pts == null) continue;
+			iTween drop = tw.args.Count == args.Count ? this : tw;
+			foreach (DictionaryEntry e in args) if (!tw.args.ContainsKey(e.Key) || !Equals(tw.args[e.Key], e.Value)) drop = tw;
+			drop.done = true;
+			Destroy(drop);
+			return drop == this;
+		}
+		return false;
 	}
 
 	// Running lengths along the points (after a pingPong turn they run backwards).

@@ -156,13 +156,16 @@ public class BattleTests
 		Engine.Frame();
 		Assert.Contains(StringTable.EnemyTurn, Engine.Show()); // the banner
 		float bar = 0;
+		bool between = false;
 		for (int i = 0; i < 600 && PlayerManager.GetIt().GetCurrentPlayer() != PlayerIDType.EM_PLAYER_1; i++)
 		{
 			Engine.Frame();
+			between |= AIProcessBar.process > 0f && AIProcessBar.process < 1f;
 			bar = Mathf.Max(bar, AIProcessBar.process);
 		}
-		Assert.True(bar >= 1f); // the AI's units all done: the bar is full
+		Assert.True(between && bar >= 1f); // the bar climbs as the AI's units act and is full when all are done
 		var s = h.Run("wait");
+		Assert.DoesNotContain(s, l => l.EndsWith("%")); // no AI bar in the player's turn
 		Assert.Contains(string.Format(StringTable.PlayerTurn, 1), s);
 		Assert.Equal(1, Campaign.GetIt().CurrentTurn);
 		Assert.Equal(PlayerIDType.EM_PLAYER_1, PlayerManager.GetIt().GetCurrentPlayer());
