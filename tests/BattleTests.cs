@@ -68,6 +68,11 @@ public class BattleTests
 		Assert.Contains(s, l => l.StartsWith("unit GPanzer1") && l.Contains(" at 4,2 "));
 		Assert.Single(s.FindAll(l => l.StartsWith("card ")));
 		Assert.False(Campaign.GetIt().IsCampaign());
+		s = Do(h, "tap BuildBtn", "tap Back"); // the store in the opening deploy: back to the deploy as it was
+		Assert.Contains("panel DeployBtnPanel", s);
+		Assert.Single(s.FindAll(l => l.StartsWith("card ")));
+		Assert.Contains(s, l => l.StartsWith("unit GPanzer1") && l.Contains(" at 4,2 "));
+		Assert.False(Campaign.GetIt().IsCampaign());
 		s = Do(h, "tap DeployObject 1", "map 4 -6", "tap DeployConfirm", "tap DeployBtn");
 		Assert.Contains(s, l => l.StartsWith("unit GCannon1") && l.Contains(" at 4,-6 "));
 		Assert.DoesNotContain("panel DeployBtnPanel", s);
@@ -151,13 +156,16 @@ public class BattleTests
 		Engine.Frame();
 		Assert.Contains(StringTable.EnemyTurn, Engine.Show()); // the banner
 		float bar = 0;
+		bool between = false;
 		for (int i = 0; i < 600 && PlayerManager.GetIt().GetCurrentPlayer() != PlayerIDType.EM_PLAYER_1; i++)
 		{
 			Engine.Frame();
+			between |= AIProcessBar.process > 0f && AIProcessBar.process < 1f;
 			bar = Mathf.Max(bar, AIProcessBar.process);
 		}
-		Assert.True(bar >= 1f); // the AI's units all done: the bar is full
+		Assert.True(between && bar >= 1f); // the bar climbs as the AI's units act and is full when all are done
 		var s = h.Run("wait");
+		Assert.DoesNotContain(s, l => l.EndsWith("%")); // no AI bar in the player's turn
 		Assert.Contains(string.Format(StringTable.PlayerTurn, 1), s);
 		Assert.Equal(1, Campaign.GetIt().CurrentTurn);
 		Assert.Equal(PlayerIDType.EM_PLAYER_1, PlayerManager.GetIt().GetCurrentPlayer());
