@@ -75,7 +75,7 @@ public class HostMenuTests
 		Assert.Equal(700, Profile.ProfileGamePoints);
 		Assert.Equal(30, Profile.PlayerPayPoints);
 
-		h = Boot(prefs: prefs, before: () => Profile.PlayerPayPoints = 0); // a new slot shows the shared gold and keeps it
+		h = Boot(prefs: prefs); // a new slot shows the shared gold and keeps it
 		s = Do(h, "tap StartBtn", "tap ProfileBtn 2", "tap NationSelect 2", "tap SingleBtn", "tap battle", "wait 70");
 		Assert.Contains("img_paypoint_icon\n30\n", string.Join("\n", s));
 		Do(h, "tap SkipBtn", "tap LeftBtn"); // the tutorial's end saves the profile

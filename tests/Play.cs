@@ -7,9 +7,10 @@ using StandIn;
 public static class Play
 {
 	// A new process: engine reset, the tables GameInit fills emptied (a second Add throws), first launch,
-	// then `scene` booted on `prefs` and, with `settle`, run until it is still. the tutorial switch is on, and resetFlags
-	// puts music and sound back on; before runs just ahead of the boot (more test data); takeLog drops
-	// the start-up log; release drops the generals of an earlier test in this process.
+	// then `scene` booted on `prefs` and, with `settle`, run until it is still. As in a new process the
+	// tutorial switch is on and no gold is read yet; resetFlags puts music and sound back on; before runs
+	// just ahead of the boot (more test data); takeLog drops the start-up log; release drops the generals
+	// of an earlier test in this process.
 	public static Commands Boot(string scene = "GameStartScene", string prefs = null, bool settle = true,
 		bool release = false, bool resetFlags = false, System.Action before = null, bool takeLog = false)
 	{
@@ -19,6 +20,7 @@ public static class Play
 		GameStart.EntryType = GameEnterPoint.EM_GAME_START;
 		if (resetFlags) rgGameRunTimeData.MusicMute = rgGameRunTimeData.SfxMute = false;
 		rgGameRunTimeData.TutorialOnOff = true;
+		Profile.PlayerPayPoints = 0;
 		if (before != null) before();
 		var h = Commands.Boot(scene, prefs);
 		if (settle) Commands.Settle(60);
