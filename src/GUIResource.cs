@@ -44,8 +44,7 @@ public class GUIResource: MonoBehaviour
 		// survives.
 		if(ptr.evt==POINTER_INFO.INPUT_EVENT.TAP && Profile.isTutorialOnce() && DeployManager.SurviveUnitCount > 0 )
 		{
-			InGameUI.GetIt().HideSkillPanel();
-			InGameUI.GetIt().HideDeployPanel();
+			InGameUI.GetIt().HidePanelsForStore();
 			GUIStore.GetIt().EnterRecharge(ref ptr);
 		}
 	}
@@ -53,8 +52,7 @@ public class GUIResource: MonoBehaviour
 	{
 		if(ptr.evt==POINTER_INFO.INPUT_EVENT.TAP && Profile.isTutorialOnce() && DeployManager.SurviveUnitCount > 0 )
 		{
-			InGameUI.GetIt().HideSkillPanel();
-			InGameUI.GetIt().HideDeployPanel();
+			InGameUI.GetIt().HidePanelsForStore();
 			GUIStore.GetIt().EnterExchange(ref ptr);
 		}
 	}

@@ -288,12 +288,21 @@ public class InGameUI : MonoBehaviour
 	{
 		if(!Accept(ref ptr))
 			return;
+		HidePanelsForStore();
+		GUIStore.GetIt().EnterSpecialGeneralStore(ref ptr);
+	}
+
+	/// <summary>
+	/// Leaving for a store closes the skill and deploy panels without ending the opening deploy;
+	/// GameSceneEntered opens its panel again.
+	/// </summary>
+	public void HidePanelsForStore()
+	{
 		HideSkillPanel();
 		bool initDeploy = DeployBtnPanel.GetInitDeploy();
 		DeployBtnPanel.SetInitDeploy(false);
 		HideDeployPanel();
 		DeployBtnPanel.SetInitDeploy(initDeploy);
-		GUIStore.GetIt().EnterSpecialGeneralStore(ref ptr);
 	}
 
 	/// <summary>

@@ -68,7 +68,7 @@ public class BattleTests
 		Assert.Contains(s, l => l.StartsWith("unit GPanzer1") && l.Contains(" at 4,2 "));
 		Assert.Single(s.FindAll(l => l.StartsWith("card ")));
 		Assert.False(Campaign.GetIt().IsCampaign());
-		s = Do(h, "tap BuildBtn", "tap Back"); // the store in the opening deploy: back to the deploy as it was
+		s = Do(h, "tap BuildBtn", "tap Back", "tap rechargeOil", "tap Back"); // the stores in the opening deploy: back to the deploy as it was
 		Assert.Contains("panel DeployBtnPanel", s);
 		Assert.Single(s.FindAll(l => l.StartsWith("card ")));
 		Assert.Contains(s, l => l.StartsWith("unit GPanzer1") && l.Contains(" at 4,2 "));
