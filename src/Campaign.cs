@@ -297,13 +297,14 @@ public class Campaign : MonoBehaviour {
             // The tutorial overlay appears only on the first run of a map whose name contains
             // "Tutorial", with the title's tutorial switch on; off, the profile is marked as done
             // and saved, as the tutorial's skip does.
-            if (data.mapName.Contains("Tutorial") && !Profile.isTutorialOnce() && !rgGameRunTimeData.TutorialOnOff) {
-                Profile.TutorialOnce();
-                Profile.SaveProfile();
-            }
             if (data.mapName.Contains("Tutorial") && !Profile.isTutorialOnce()) {
-                Instantiate(TutorialPrefab, new Vector3(0, 0, -50), Quaternion.identity);
-                GoogleInApp.Track(GoogleInApp.CAMPAIGN_TRACK_EVENT[0]);
+                if (rgGameRunTimeData.TutorialOnOff) {
+                    Instantiate(TutorialPrefab, new Vector3(0, 0, -50), Quaternion.identity);
+                    GoogleInApp.Track(GoogleInApp.CAMPAIGN_TRACK_EVENT[0]);
+                } else {
+                    Profile.TutorialOnce();
+                    Profile.SaveProfile();
+                }
             }
         }
 
