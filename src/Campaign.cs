@@ -584,7 +584,14 @@ public class Campaign : MonoBehaviour {
 
         UnitManager.GetIt().UpdateUnit();
         CalcAiProcessPercent();
-        AIProcessBar.process = UnitManager.GetIt().GetPlayerUnitList(PlayerManager.GetIt().GetCurrentPlayer()).FindAll(u => u.ActionOver).Count * aiProcessPercent;
+        List<UnitBase> units = UnitManager.GetIt().GetPlayerUnitList(PlayerManager.GetIt().GetCurrentPlayer());
+        int actionOver = 0;
+        for (int i = 0; i < units.Count; i++)
+        {
+            if (units[i].ActionOver)
+                actionOver++;
+        }
+        AIProcessBar.process = actionOver * aiProcessPercent;
 
         if (PanzerClient.GetIt().NetWorkMode() == false )  {
 		    int Condition = CheckCamaignResult();
