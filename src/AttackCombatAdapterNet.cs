@@ -14,7 +14,8 @@ public class AttackCombatAdapterNet : AttackCombatAdapter {
 		
 		isAttackFinish = false;
 		isRecvDamage = false;
-		// Unlike the base class, this leaves CombatOver unchanged.
+		// CombatOver is reset here, as in the base class, and set again in OnDisable.
+		m_master.CombatOver = false;
 		m_Adapter = m_DefAdapter;
 	}
 

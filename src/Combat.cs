@@ -190,6 +190,8 @@ public class Combat {
 				Defender.StartCoroutine(Defender.ShowDamageInfo(0.5f));
 				Defender.StartCoroutine(Defender.ShowExpInfo(1.5f));
 			}
+			Defender = null;
+			Attacker = null;
 			TutorialFSM.SetEvent("AttackFinish");
             UIInputManager.GetIt().UnLock("UnitAttack");
 			ActionOver = true;

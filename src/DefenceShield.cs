@@ -18,7 +18,6 @@ public class DefenceShield : MonoBehaviour
         {
             if (EffectTurn > 0)
             {
-				Debug.Break();
                 EffectTurn -= 1;
             }
             WaitNextTurn = false;

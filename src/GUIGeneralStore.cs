@@ -155,8 +155,11 @@ public class GUIGeneralStore : MonoBehaviour
 		if(UIInputManager.GetIt().GetLock())
 			return;
 		UIInputManager.GetIt().Lock("EnterGeneralStore");
-    // The reroll counters go up even when RefreshGeneralStore fails for lack of fuel.
+    // The reroll counters go up only when RefreshGeneralStore was paid for, not when it fails for lack of fuel.
+    int points = Profile.ProfileGamePoints;
     RefreshGeneralStore();
+    if(points < 500)
+      return;
     GeneralMgr.GetIt().RefreshTimes += 1;
     GeneralMgr.GetIt().RefreshGeneral += 1; 
     engageProgress.width = 164f*(GeneralMgr.EngageProgress());

@@ -114,7 +114,7 @@ public class GUIOnlineMode : MonoBehaviour {
       ColumnLost.text += ("\n" + lost.ToString());
       ColumnScore.text += ("\n" + score.ToString());
 
-     // Down is lowered by 30 per row and is not reset here: 100 rows lower it by 3000.
+     // Down, reset by ResetCamera above, is lowered by 30 per row: 100 rows lower it by 3000.
      movecamera.Down -= 30f;
     }
 	}

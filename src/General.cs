@@ -792,9 +792,9 @@ public class General {
             Debug.LogError("SetSkill id = " + id);
             return -2;
         }
-        UpdateEffect();
         PlayerPrefs.SetInt("General_" + InstId.ToString() + "_Skill" + SkillIDs.Count, id);
         SkillIDs.Add(id, s);
+        UpdateEffect();
         PlayerPrefs.SetInt("General_"+InstId.ToString()+"_SkillNum",SkillIDs.Count);
         return 1;
     }

@@ -237,9 +237,8 @@ public class GeneralMgr
 			General g = new General();
 			General.Load(inst, ref g);
 			AddGeneral(inst, g);
-			// Adds 0.1*i/generalNum for slot i, so the total grows with the square of the count,
-			// e.g. 4 commanders add 0.025+0.05+0.075+0.1 = 0.25 instead of 0.1.
-			LoadingBar.process += 0.1f/generalNum*i;
+			// Adds 0.1/generalNum for each slot, a total of 0.1.
+			LoadingBar.process += 0.1f/generalNum;
 		}
 	}
 
@@ -610,7 +609,7 @@ public class GeneralMgr
 			if (randVia < RandomRatio[RandomtTimes.EM_SKILL_THREE].ratio)
 			{
 				skillNum = 3;
-				times = times - RandomRatio[RandomtTimes.EM_SKILL_TWO].times;
+				times = times - RandomRatio[RandomtTimes.EM_SKILL_THREE].times;
 			}
 		}
 		else

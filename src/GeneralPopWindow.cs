@@ -181,9 +181,8 @@ public class GeneralPopWindow : MonoBehaviour
 		// Recomputed at confirm time rather than passed from PaySupply, so it reflects the HP at
 		// that moment.
 		int costpoint = 5*(general.Hp - general.CurrentHp);
-		// Strictly greater, so a balance exactly equal to the cost is refused, unlike Promote
-		// which uses >=.
-		if(Profile.ProfileGamePoints > costpoint)
+		// A balance equal to the cost suffices, as in Promote.
+		if(Profile.ProfileGamePoints >= costpoint)
 		{
 			Debug.LogWarning("Current Game Point = " + Profile.ProfileGamePoints);
 			GUIPopup.GetIt().success.Popup(MessageBoxType.MB_ONE_BTN);
@@ -212,6 +211,7 @@ public class GeneralPopWindow : MonoBehaviour
 	{
 		if( ptr.evt != POINTER_INFO.INPUT_EVENT.TAP) return;
 		GUIStore.GetIt().EnterRecharge(ref ptr);
+		DespawnItems();
 		gameObject.SetActiveRecursively(false);
 	}
 	
@@ -219,10 +219,26 @@ public class GeneralPopWindow : MonoBehaviour
 	{
 		if( ptr.evt != POINTER_INFO.INPUT_EVENT.TAP) return;
 		Debug.Log("TapRecharge GameObject = " + gameObject.name);
+		DespawnItems();
 		this.gameObject.SetActiveRecursively(false);
 		GUIStore.GetIt().EnterRecharge(ref ptr);
 	}
 	
+	// The pooled skill items and slots are not children of the panel, so hiding it leaves them shown.
+	void DespawnItems()
+	{
+		for(int i=0;i<skills.Count;i++)
+		{
+			PoolManager.Pools["UI"].Despawn(skills[i].transform);
+		}
+		skills.Clear();
+		for(int i=0;i<slots.Count;i++)
+		{
+			PoolManager.Pools["UI"].Despawn(slots[i].transform);
+		}
+		slots.Clear();
+	}
+
 	public UIStateToggleBtn GetFirstSkill()
 	{
 		if(skills.Count > 0) return skills[0];
@@ -446,7 +462,8 @@ public class GeneralPopWindow : MonoBehaviour
 		{
 			if(!InStore)
 			{
-				SupplyBtn.gameObject.SetActiveRecursively(false);
+				if(SupplyBtn != null)
+					SupplyBtn.gameObject.SetActiveRecursively(false);
 				PromptBtn.gameObject.SetActiveRecursively(false);
 			}
 		}
@@ -483,6 +500,7 @@ public class GeneralPopWindow : MonoBehaviour
 				if(s.Value == null)
 				{
 					Debug.LogError("skill = null");
+					continue;
 				}
 				sf.SetToggleState("skill"+s.Value.SkillId);
 				sf.controlIsEnabled = false;

@@ -1,7 +1,8 @@
 using System;
 
 /// <summary>
-/// An airport base: planes deploy here for the player currently holding it, one at a time.
+/// An airport base: planes deploy here for the player currently holding it, one at a time; land
+/// units only while no plane is there.
 /// </summary>
 [Serializable]
 public class HexAirPort : HexBasePoint
@@ -28,5 +29,11 @@ public class HexAirPort : HexBasePoint
     public override bool AirDeploy(PlayerIDType id)
     {
         return Air == null && id == CurrentPlayer;
+    }
+
+    // A land unit may not join a plane on the airport (TestGeneral.TestCanDeployToAirPort).
+    public override bool LandDeploy(PlayerIDType id)
+    {
+        return Air == null && base.LandDeploy(id);
     }
 }

@@ -196,9 +196,8 @@ public class HexAreaManager
 
             SaveDataList.Add(key, point);
 
-            // Progress grows by a weighted share per step; with 4 areas it adds 0.025, 0.05,
-            // 0.075, 0.1, a total of 0.25.
-            LoadingBar.process += (0.1f / AreaCount) * i;
+            // Progress grows by an equal share per step, a total of 0.1.
+            LoadingBar.process += 0.1f / AreaCount;
         }
     }
 

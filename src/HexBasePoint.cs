@@ -216,9 +216,8 @@ public class HexDeployPoint : HexBasePoint
         {
             return false;
         }
-        // Air and land check the original Player, while sea checks CurrentPlayer, so a captured
-        // base's sea point goes to the captor but its air and land points do not.
-        if (canAirDeploy && Air == null && id == Player)
+        // Air, land and sea check CurrentPlayer, so a captured base's points go to the captor.
+        if (canAirDeploy && Air == null && id == CurrentPlayer)
         {
             return true;
         }
@@ -230,7 +229,7 @@ public class HexDeployPoint : HexBasePoint
         {
             return false;
         }
-        if (canLandDeploy && Land == null && id == Player)
+        if (canLandDeploy && Land == null && id == CurrentPlayer)
         {
             return true;
         }

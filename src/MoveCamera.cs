@@ -39,9 +39,15 @@ public class MoveCamera : MonoBehaviour {
   void OnDisable()
   {
       if(swipe != null)
+      {
+        swipe.OnSwipe -= CameraMove;
         swipe.enabled = false;
+      }
       if(drag != null)
+      {
+        drag.OnDragMove -= DragCameraMove;
         drag.enabled = false;
+      }
   }
   
   void Update ()

@@ -177,7 +177,10 @@ public class PanzerClient : Photon.MonoBehaviour
 
     void OnFailedToConnectToPhoton(DisconnectCause cause)
     {
-        if (TimeCounter >= 90f)
+        // TimeCounter holds the time of the first failed attempt; the retries stop 90 seconds after it.
+        if (TimeCounter == 0f)
+            TimeCounter = Time.realtimeSinceStartup;
+        if (Time.realtimeSinceStartup - TimeCounter >= 90f)
         {
             Debug.Log("Fail to Connect Photon " + cause.ToString());
             GUIPopup.GetIt().fail.Popup(MessageBoxType.MB_ONE_BTN);
@@ -187,7 +190,6 @@ public class PanzerClient : Photon.MonoBehaviour
         else
         {            
             PhotonNetwork.ConnectUsingSettings("1.0");
-            TimeCounter += Time.deltaTime;
         }
     }
 
@@ -261,7 +263,7 @@ public class PanzerClient : Photon.MonoBehaviour
         }
         UpdateMatchCount = false;
         PopUpConnectWindow = false;
-        Destroy(PopWindow);
+        PopWindow.GetComponent<UIPanel>().Dismiss();
         PhotonNetwork.isMessageQueueRunning = false;
 
         string data = PhotonNetwork.room.customProperties["map"].ToString();
@@ -357,7 +359,7 @@ public class PanzerClient : Photon.MonoBehaviour
     public void MoveToGameScene()
     {
         PopUpConnectWindow = false;
-        Destroy(PopWindow);
+        PopWindow.GetComponent<UIPanel>().Dismiss();
         PhotonNetwork.isMessageQueueRunning = false;
         PlayerManager.GetIt().SetPlayerControl(PlayerIDType.EM_PLAYER_2, PlayerControl.NONE_PLAYER);
 

@@ -380,9 +380,7 @@ public class Profile
 		//↓↓↓↓--------刷新--------↓↓↓------------
 
 		PlayerPrefs.SetInt("Profile_" + profileNO + "_CampaignIndex", 0);
-		// Uses the static CampainIndex, which may still hold the previous slot's campaign, not the
-		// 0 written just above.
-		PlayerPrefs.SetInt("Profile_" + profileNO + "_Campaign_" + CampainIndex + "_AreaNum", 0);
+		PlayerPrefs.SetInt("Profile_" + profileNO + "_Campaign_0_AreaNum", 0);
 
 		// Walks the nations in enum order from EM_GER to EM_ALI, so this relies on those values
 		// being contiguous in NationID.

@@ -69,7 +69,7 @@ public class ProfileBtn : MonoBehaviour
 
 	void ButtonAction (ref POINTER_INFO ptr)
 	{
-		if(ptr.evt == POINTER_INFO.INPUT_EVENT.TAP)
+		if(ptr.evt == POINTER_INFO.INPUT_EVENT.PRESS)
 		{
 			SelectLight.active = true;
 		}

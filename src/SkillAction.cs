@@ -30,8 +30,8 @@ public class SkillAction
 		damage = damage + attacker.Atk;
 	}
 	/// <summary>
-	/// The attacker's unit and traits supply the defence values here, while the defender's unit
-	/// type only picks which one is used. For a type outside the three branches, defence keeps its
+	/// The defender's unit and traits supply the defence values here, and the defender's unit
+	/// type picks which one is used. For a type outside the three branches, defence keeps its
 	/// incoming value before Def is added.
 	/// </summary>
 	public static void SkillEffectDefence(General defender, General attacker, ref float defence)
@@ -39,12 +39,12 @@ public class SkillAction
 		Unit attUnit = UnitMgr.GetIt().FindUnit(attacker.Troop);
 		Unit defUnit = UnitMgr.GetIt().FindUnit(defender.Troop);
 
-		int HAttack = attUnit.HAttack;
-		int SAttack = attUnit.SAttack;
-		int GDef = attUnit.DefTank;
-		int ADef = attUnit.DefAir;
-		int IDef = attUnit.DefInf;
-		AttackDefencePower(ref HAttack, ref SAttack, ref GDef, ref ADef, ref IDef, attacker);
+		int HAttack = defUnit.HAttack;
+		int SAttack = defUnit.SAttack;
+		int GDef = defUnit.DefTank;
+		int ADef = defUnit.DefAir;
+		int IDef = defUnit.DefInf;
+		AttackDefencePower(ref HAttack, ref SAttack, ref GDef, ref ADef, ref IDef, defender);
 
 		if(defUnit.typeid == Unit.TypeID.EM_TANK || defUnit.typeid == Unit.TypeID.EM_CANNON || defUnit.typeid == Unit.TypeID.EM_AAGUN)
 		{
@@ -104,9 +104,9 @@ public class SkillAction
 		}
 		ATK += attacker.Atk;
 
-		// The return strike uses the same split, but keyed on the attacker's unit. An attacking
-		// APC here draws soft attack, although APC counts as hard in the line above.
-		if(attUnit.typeid == Unit.TypeID.EM_TANK || attUnit.typeid == Unit.TypeID.EM_BOMBER || attUnit.typeid == Unit.TypeID.EM_AAGUN)
+		// The return strike uses the same split, but keyed on the attacker's unit, so an attacking
+		// APC draws hard attack as in the line above.
+		if(attUnit.typeid == Unit.TypeID.EM_APC || attUnit.typeid == Unit.TypeID.EM_TANK || attUnit.typeid == Unit.TypeID.EM_BOMBER || attUnit.typeid == Unit.TypeID.EM_AAGUN)
 		{
 			ATKR = defHAttack;
 		}
@@ -118,7 +118,7 @@ public class SkillAction
 
 		//피격자
 		
-		if(attUnit.typeid == Unit.TypeID.EM_APC || attUnit.typeid == Unit.TypeID.EM_TANK || attUnit.typeid == Unit.TypeID.EM_CANNON || attUnit.typeid == Unit.TypeID.EM_AAGUN)
+		if(attUnit.typeid == Unit.TypeID.EM_TANK || attUnit.typeid == Unit.TypeID.EM_CANNON || attUnit.typeid == Unit.TypeID.EM_AAGUN)
 		{
 			DEF = defDefGun;
 		}
@@ -214,9 +214,8 @@ public class SkillAction
 			++skillcount;
 		}
 
-		// Traits apply in skill enumeration order, and each Action writes absolute values rather
-		// than adding. A later trait that writes the same stat therefore overwrites an earlier
-		// one.
+		// Traits apply in skill enumeration order, and each Action adds to the stat, so traits
+		// that raise the same stat stack.
 		for(int i = 0 ; i < 25 ; ++i )
 		{
 			if(null == traits[i] || traits[i].trigger != Skill.TriggerType.EM_TRAITS_ATKDEF)
@@ -406,8 +405,7 @@ public class SkillAction
 		}
 	}
 	/// <summary>
-	/// This loop scans only slots 0 to 14, which covers the traits of the first three skills. A
-	/// matching trait in a fourth or fifth skill is never applied.
+	/// This loop scans all 25 slots, so a matching trait in any of the five skills is applied.
 	/// </summary>
 	public static void UnitAttackRangeEffect(ref int range, General self) 
 	{
@@ -424,7 +422,7 @@ public class SkillAction
 			++skillcount;
 		}
 		
-		for(int i = 0 ; i < 15 ; ++i )
+		for(int i = 0 ; i < 25 ; ++i )
 		{
 			if(null == traits[i] || traits[i].trigger != Skill.TriggerType.EM_TRAITS_PROPERTY)
 				continue;
@@ -438,8 +436,7 @@ public class SkillAction
 	}
 
 	/// <summary>
-	/// This uses the same 15-slot scan as the attack range, so only the first three skills can
-	/// raise sight.
+	/// This uses the same 25-slot scan as the attack range, so any skill can raise sight.
 	/// </summary>
 	public static void UnitSpotRangeEffect(ref int range, General self) 
 	{
@@ -456,7 +453,7 @@ public class SkillAction
 			++skillcount;
 		}
 		
-		for(int i = 0 ; i < 15 ; ++i )
+		for(int i = 0 ; i < 25 ; ++i )
 		{
 			if(null == traits[i] || traits[i].trigger != Skill.TriggerType.EM_TRAITS_PROPERTY)
 				continue;
@@ -469,7 +466,7 @@ public class SkillAction
 		}
 	}
 	/// <summary>
-	/// This uses the same 15-slot scan. Movement bonuses add, so two matching traits stack, for
+	/// This uses the same 25-slot scan. Movement bonuses add, so two matching traits stack, for
 	/// example 1004 and 1005 on a tank give +3.
 	/// </summary>
 	public static void UnitMovementEffect(ref int max_move, General self) 
@@ -485,7 +482,7 @@ public class SkillAction
 			++skillcount;
 		}
 		
-		for(int i = 0 ; i < 15 ; ++i )
+		for(int i = 0 ; i < 25 ; ++i )
 		{
 			if(null == traits[i] || traits[i].trigger != Skill.TriggerType.EM_TRAITS_PROPERTY)
 				continue;
@@ -516,7 +513,7 @@ public class SkillAction
 	//유닛수
 	static void Action1001(ref int max_num)
 	{
-		// Unlike the ATKDEF actions, these property actions add to the value, so repeated traits
+		// Like the ATKDEF actions, these property actions add to the value, so repeated traits
 		// stack.
 		max_num += 1;
 	}
@@ -587,13 +584,12 @@ public class SkillAction
 		ref int defenceGun, ref int defenceAir, ref int defenceInf, 
 		General self)
 	{
-		// Every ATKDEF action sets the stat to a fixed number and discards the unit's base value.
-		// With this trait, a tank's attack becomes exactly 1 no matter what its base was.
+		// Every ATKDEF action adds to the unit's base value: with this trait, a tank's attacks rise by 1.
 		Unit unitdata = UnitMgr.GetIt().FindUnit(self.Troop);
 		if(unitdata.typeid == Unit.TypeID.EM_TANK)
 		{
-			softAttack = 1;
-			hardAttack = 1;
+			softAttack += 1;
+			hardAttack += 1;
 		}
 	}
 	//전차+2,+2
@@ -604,8 +600,8 @@ public class SkillAction
 		Unit unitdata = UnitMgr.GetIt().FindUnit(self.Troop);
 		if(unitdata.typeid == Unit.TypeID.EM_TANK)
 		{
-			softAttack = 2;
-			hardAttack = 2;
+			softAttack += 2;
+			hardAttack += 2;
 		}
 	}
 	//전차+2.0
@@ -616,7 +612,7 @@ public class SkillAction
 		Unit unitdata = UnitMgr.GetIt().FindUnit(self.Troop);
 		if(unitdata.typeid == Unit.TypeID.EM_TANK)
 		{
-			softAttack = 2;
+			softAttack += 2;
 		}
 	}
 	//전차+0,+2
@@ -627,7 +623,7 @@ public class SkillAction
 		Unit unitdata = UnitMgr.GetIt().FindUnit(self.Troop);
 		if(unitdata.typeid == Unit.TypeID.EM_TANK)
 		{
-			hardAttack = 2;
+			hardAttack += 2;
 		}
 	}
 	//전차+1,+1,+1
@@ -638,9 +634,9 @@ public class SkillAction
 		Unit unitdata = UnitMgr.GetIt().FindUnit(self.Troop);
 		if(unitdata.typeid == Unit.TypeID.EM_TANK)
 		{
-			defenceGun = 1;
-			defenceAir = 1;
-			defenceInf = 1;
+			defenceGun += 1;
+			defenceAir += 1;
+			defenceInf += 1;
 		}
 	}
 	//전차+2,+2,+2
@@ -651,9 +647,9 @@ public class SkillAction
 		Unit unitdata = UnitMgr.GetIt().FindUnit(self.Troop);
 		if(unitdata.typeid == Unit.TypeID.EM_TANK)
 		{
-			defenceGun = 2;
-			defenceAir = 2;
-			defenceInf = 2;
+			defenceGun += 2;
+			defenceAir += 2;
+			defenceInf += 2;
 		}
 	}
 	//보병+1,+1,+1
@@ -664,9 +660,9 @@ public class SkillAction
 		Unit unitdata = UnitMgr.GetIt().FindUnit(self.Troop);
 		if(unitdata.typeid == Unit.TypeID.EM_INFANTRY)
 		{
-			defenceGun = 1;
-			defenceAir = 1;
-			defenceInf = 1;
+			defenceGun += 1;
+			defenceAir += 1;
+			defenceInf += 1;
 		}
 	}
 	//보병+2,+2,+2
@@ -677,9 +673,9 @@ public class SkillAction
 		Unit unitdata = UnitMgr.GetIt().FindUnit(self.Troop);
 		if(unitdata.typeid == Unit.TypeID.EM_INFANTRY)
 		{
-			defenceGun = 2;
-			defenceAir = 2;
-			defenceInf = 2;
+			defenceGun += 2;
+			defenceAir += 2;
+			defenceInf += 2;
 		}
 	}
 	//보병+2,+0,+0
@@ -691,7 +687,7 @@ public class SkillAction
 		Unit unitdata = UnitMgr.GetIt().FindUnit(self.Troop);
 		if(unitdata.typeid == Unit.TypeID.EM_INFANTRY)
 		{
-			softAttack = 2;
+			softAttack += 2;
 		}
 	}
 	//보병+0,+2
@@ -702,7 +698,7 @@ public class SkillAction
 		Unit unitdata = UnitMgr.GetIt().FindUnit(self.Troop);
 		if(unitdata.typeid == Unit.TypeID.EM_INFANTRY)
 		{
-			hardAttack = 2;
+			hardAttack += 2;
 		}
 	}
 	//대포+1,+1
@@ -713,8 +709,8 @@ public class SkillAction
 		Unit unitdata = UnitMgr.GetIt().FindUnit(self.Troop);
 		if(unitdata.typeid == Unit.TypeID.EM_CANNON)
 		{
-			hardAttack = 1;
-			softAttack = 1;
+			hardAttack += 1;
+			softAttack += 1;
 		}
 	}
 
@@ -737,104 +733,104 @@ public class SkillAction
 		ref int defenceGun, ref int defenceAir, ref int defenceInf, 
 		General self)
 	{
-		hardAttack = 1;
-		softAttack = 1;
+		hardAttack += 1;
+		softAttack += 1;
 	}
 	//2,2
 	static void Action2014(ref int hardAttack, ref int softAttack, 
 		ref int defenceGun, ref int defenceAir, ref int defenceInf, 
 		General self)
 	{
-		hardAttack = 2;
-		softAttack = 2;
+		hardAttack += 2;
+		softAttack += 2;
 	}
 	//x,1,1,1
 	static void Action2015(ref int hardAttack, ref int softAttack, 
 		ref int defenceGun, ref int defenceAir, ref int defenceInf, 
 		General self)
 	{
-		defenceGun = 1;
-		defenceAir = 1;
-		defenceInf = 1;
+		defenceGun += 1;
+		defenceAir += 1;
+		defenceInf += 1;
 	}
 	//x,2,2,2
 	static void Action2016(ref int hardAttack, ref int softAttack, 
 		ref int defenceGun, ref int defenceAir, ref int defenceInf, 
 		General self)
 	{
-		defenceGun = 2;
-		defenceAir = 2;
-		defenceInf = 2;
+		defenceGun += 2;
+		defenceAir += 2;
+		defenceInf += 2;
 	}
 	//x,x,+1
 	static void Action2017(ref int hardAttack, ref int softAttack, 
 		ref int defenceGun, ref int defenceAir, ref int defenceInf, 
 		General self)
 	{
-		defenceInf = 1;
+		defenceInf += 1;
 	}
 	//x,x,+2
 	static void Action2018(ref int hardAttack, ref int softAttack, 
 		ref int defenceGun, ref int defenceAir, ref int defenceInf, 
 		General self)
 	{
-		defenceInf = 2;
+		defenceInf += 2;
 	}
 	//x,+1,x
 	static void Action2019(ref int hardAttack, ref int softAttack, 
 		ref int defenceGun, ref int defenceAir, ref int defenceInf, 
 		General self)
 	{
-		defenceAir = 1;
+		defenceAir += 1;
 	}
 	//x,+2,x
 	static void Action2020(ref int hardAttack, ref int softAttack, 
 		ref int defenceGun, ref int defenceAir, ref int defenceInf, 
 		General self)
 	{
-		defenceAir = 2;
+		defenceAir += 2;
 	}
 	//x,x,1,x
 	static void Action2021(ref int hardAttack, ref int softAttack, 
 		ref int defenceGun, ref int defenceAir, ref int defenceInf, 
 		General self)
 	{
-		defenceGun = 1;
+		defenceGun += 1;
 	}
 	//x,x,2,x
 	static void Action2022(ref int hardAttack, ref int softAttack, 
 		ref int defenceGun, ref int defenceAir, ref int defenceInf, 
 		General self)
 	{
-		defenceGun = 2;
+		defenceGun += 2;
 	}
 	//x,1,x,x
 	static void Action2023(ref int hardAttack, ref int softAttack, 
 		ref int defenceGun, ref int defenceAir, ref int defenceInf, 
 		General self)
 	{
-		softAttack = 1;
+		softAttack += 1;
 	}
 	//x,2,x,x
 	static void Action2024(ref int hardAttack, ref int softAttack, 
 		ref int defenceGun, ref int defenceAir, ref int defenceInf, 
 		General self)
 	{
-		softAttack = 2;
+		softAttack += 2;
 	}
 	//1,x,x,x
 	static void Action2025(ref int hardAttack, ref int softAttack, 
 		ref int defenceGun, ref int defenceAir, ref int defenceInf, 
 		General self)
 	{
-		hardAttack = 1;
+		hardAttack += 1;
 	}
 	//2,x,x,x
 	static void Action2026(ref int hardAttack, ref int softAttack, 
 		ref int defenceGun, ref int defenceAir, ref int defenceInf, 
 		General self)
 	{
-		hardAttack = 2;
+		hardAttack += 2;
 	}
 	//보병+1,+1,x
 	static void Action2027(ref int hardAttack, ref int softAttack, 
@@ -844,8 +840,8 @@ public class SkillAction
 		Unit unitdata = UnitMgr.GetIt().FindUnit(self.Troop);
 		if(unitdata.typeid == Unit.TypeID.EM_INFANTRY)
 		{
-			hardAttack = 1;
-			softAttack = 1;
+			hardAttack += 1;
+			softAttack += 1;
 		}
 	}
 	//보병+2,+2,x
@@ -856,8 +852,8 @@ public class SkillAction
 		Unit unitdata = UnitMgr.GetIt().FindUnit(self.Troop);
 		if(unitdata.typeid == Unit.TypeID.EM_INFANTRY)
 		{
-			hardAttack = 2;
-			softAttack = 2;
+			hardAttack += 2;
+			softAttack += 2;
 		}
 	}
 	//intercept1

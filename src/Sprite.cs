@@ -56,4 +56,9 @@ public class Sprite : MonoBehaviour {
 
         m_mesh.Optimize();
     }
+
+    void OnDestroy() {
+        if (m_mesh != null)
+            DestroyImmediate(m_mesh);
+    }
 }

@@ -392,10 +392,14 @@ public class StringTable
 	/// </summary>
 	public static void InitString()
 	{
-        // strs is replaced, but the dictionaries are not cleared, so a second call throws
-        // ArgumentException on the first duplicate Add in InitText, InitTutorial, InitUnitDesc or
-        // InitCampDesc.
+        // strs is replaced and the dictionaries are cleared, so a second call (after a language
+        // change) fills them again.
         strs = new List<string>();
+        CampaignDesc.Clear();
+        UnitDesc.Clear();
+        UnitType.Clear();
+        RankName.Clear();
+        TutorialStepMsg.Clear();
 		// The callback appends rows in file order; every numeric index below assumes this order
 		// and the row count of the shipped table.
 		UniCodeTxtReader.ReadFile("StringTable",1,AnalyseText);
@@ -474,23 +478,20 @@ public class StringTable
         }
         SovSpecialGeneralName = str.ToArray();
         str.Clear();
-        // Rows 162 to 166 plus rows 911 and 912 give seven Germany campaign names; rows placed at
+        // Rows 162 to 167 plus row 911 give seven Germany campaign names; rows placed at
         // the end of the file extend a list without renumbering the earlier rows.
-        for (int i = 162; i < 167; i++)
+        for (int i = 162; i < 168; i++)
         {
             str.Add(strs[i]);
 
         }
         str.Add(strs[911]);
-        str.Add(strs[912]);
         GermanyCampaignName = str.ToArray();
         str.Clear();
         for (int i = 169; i < 173; i++)
         {
             str.Add(strs[i]);
         }
-        // Row 912 is shared with the Germany list above, so editing it changes a name in both
-        // lists.
         str.Add(strs[912]);
         str.Add(strs[913]);
         str.Add(strs[914]);

@@ -24,7 +24,7 @@ public class Terrian : MonoBehaviour {
         z = Mathf.Max((int)TerrianLayer.MapAsset, z);
         TerrianZ = z;
         float height = ((int)TerrianLayer.MapAsset + TerrianZ) * -1;
-        transform.localPosition = new Vector3(transform.position.x, transform.position.y, height);
+        transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, height);
     }
 
 }

@@ -30,7 +30,7 @@ public enum TerrianLayer
     House = 32,
     SnowHouse = 33,
     SnowFort = 34,
-    Fort = 34,
+    Fort = 35,
     Farm = 36,
     LargeFarm = 37,
     SnowLB = 40,

@@ -431,6 +431,7 @@ public class TestGeneral : TestCase
 		LogOutput(errorString); 
 
 		general.typeid = Unit.TypeID.EM_TANK;
+		general.player = PlayerIDType.EM_PLAYER_1;
 		area.Air = airPlayer;
 		area.Land = null;
 		if (general.CanDeploy(area))
@@ -528,6 +529,7 @@ public class TestGeneral : TestCase
 		LogOutput(errorString); 
 
 		general.typeid = Unit.TypeID.EM_BOMBER;
+		general.player = PlayerIDType.EM_PLAYER_1;
 		area.Air = null;
 		area.Land = landPlayer;
 		if (general.CanDeploy(area))

@@ -64,10 +64,14 @@ public class TroopPopWindow : MonoBehaviour {
 		TroopIntro.Text = StringTable.UnitDesc[unit.UnitID];
 
 		// AI-controlled or remote commanders can't be resupplied from here, so the supply button
-		// is hidden.
+		// is hidden; for the player's own commander it is shown again.
 		if(general.AIControl || general.Remote)
 		{
 			SupplyBtn.gameObject.SetActiveRecursively(false);
+		}
+		else
+		{
+			SupplyBtn.gameObject.SetActiveRecursively(true);
 		}
 	}
 
@@ -121,9 +125,8 @@ public class TroopPopWindow : MonoBehaviour {
 		Unit unit = UnitMgr.GetIt().FindUnit(general.Troop);
 		int price = (general.Hp -general.CurrentHp)*5;
 		price = Mathf.Max(0,price);
-		// This uses a strict comparison, unlike the other purchases: a balance exactly equal to
-		// the price is refused.
-		if (Profile.ProfileGamePoints > price)
+		// A balance exactly equal to the price suffices, as in the other purchases.
+		if (Profile.ProfileGamePoints >= price)
 		{
 			
 			GUIPopup.GetIt().success.Popup(MessageBoxType.MB_ONE_BTN);

@@ -624,14 +624,17 @@ public class TutorialFSM : rgFsmAccessor
 		if (ptr.evt != POINTER_INFO.INPUT_EVENT.TAP)
 			return;
 		
-		// Does the same cleanup as ExitState after sending the skip event. Unlike ExitState, it
-		// calls GetComponent without a null check, so it expects the target to carry a UIInputKey.
+		// Does the same cleanup as ExitState after sending the skip event; a target without a
+		// UIInputKey (a unit, the map, a deploy entry) has no key to switch off.
 		gmMainFsm.SendEvent("SkipTutorial");
 		Dialog.Dismiss();
 		
 		if(focusTrans != null)
 		{
-			focusTrans.GetComponent<UIInputKey>().EnableInput(false);
+			if(focusTrans.GetComponent<UIInputKey>() != null)
+			{
+				focusTrans.GetComponent<UIInputKey>().EnableInput(false);
+			}
 			focusTrans = null;
 		}
 		

@@ -12,9 +12,8 @@ public class rgFsmAccessor : MonoBehaviour
         if (gm_fsm_container == null)
         {
             Debug.LogWarning("Could not find fsm machine:"+FsmName);
+            return;
         }
-        // After the warning this line still runs, so a missing object throws instead of leaving
-        // gmMainFsm null.
         gmMainFsm = gm_fsm_container.GetComponent<PlayMakerFSM>();
         if (gmMainFsm == null)
         {

@@ -172,13 +172,13 @@ public class SkillTests
 	[Fact]
 	public void J25_TooLittleOilForSupplySaysSo()
 	{
-		var h = Battle(oil: 500);
-		Tank.CurrentHp = 400; // costs exactly 500: refused (more than the cost is needed)
+		var h = Battle(oil: 499);
+		Tank.CurrentHp = 400; // costs 500: refused
 		var s = Do(h, "map 4 2", "map 4 2", "tap SupplyBtn", "tap LeftBtn");
 		Assert.Contains(StringTable.supplyFail, s);
 		s = Do(h, "tap RightBtn", "tap UnitInfoBtn", "tap SupplyBtn 2", "tap LeftBtn"); // the troop window's Supply: the same
 		Assert.Contains(StringTable.supplyFail, s);
-		Assert.Equal(500, Profile.ProfileGamePoints);
+		Assert.Equal(499, Profile.ProfileGamePoints);
 		Assert.Equal(400, Tank.CurrentHp);
 	}
 

@@ -44,7 +44,7 @@ namespace UnitTest {
 			if(!TestSelectUnitInfo(env, PlayerIDType.EM_PLAYER_2)) {
 				return false;
 			}
-            UnityEngine.Object.Destroy(env);
+            UnityEngine.Object.Destroy(obj);
 			return true;
 		}
 
@@ -478,7 +478,7 @@ namespace UnitTest {
                 Unit.TypeID.EM_APC, false, false, false)) {
                 return false;
             }
-            UnityEngine.Object.Destroy(env);
+            UnityEngine.Object.Destroy(obj);
             return true;
 		}
 
@@ -1000,12 +1000,10 @@ namespace UnitTest {
                 return false;
             }
 			// Infantry, tanks, APCs and AA guns are expected to take over the base's current
-			// nation. The check fails only if the nation is not taken and the base's own Nation
-			// has also changed.
+			// nation.
 			if(type == Unit.TypeID.EM_AAGUN || type == Unit.TypeID.EM_APC || 
 				type == Unit.TypeID.EM_INFANTRY || type == Unit.TypeID.EM_TANK) {
-                if (((HexBasePoint)node1).CurrentNation != unit.UnitGeneral.country
-                    && ((HexBasePoint)node1).Nation != InitNation) {
+                if (((HexBasePoint)node1).CurrentNation != unit.UnitGeneral.country) {
 					str = string.Format(
 						"TestArea2BaseMove:Unit {0} Nation {1}, AreaType = {2}, CurrentNation = {3}, AreaNation = {4}",
                         type, nation, node1.AreaType, ((HexBasePoint)node1).CurrentNation, ((HexBasePoint)node1).Nation);
@@ -1016,8 +1014,7 @@ namespace UnitTest {
 			// The same rule, applied to the player.
 			if(type == Unit.TypeID.EM_AAGUN || type == Unit.TypeID.EM_APC || 
 				type == Unit.TypeID.EM_INFANTRY || type == Unit.TypeID.EM_TANK) {
-                if (((HexBasePoint)node1).CurrentPlayer != unit.UnitGeneral.player
-                    && ((HexBasePoint)node1).Player != InitPlayer) {
+                if (((HexBasePoint)node1).CurrentPlayer != unit.UnitGeneral.player) {
 					str = string.Format(
 						"TestArea2BaseMove:Unit{0} Player {1}, AreaType = {2}, CurrentPlayer = {3}, AreaPlayer = {4}",
                         type, player, node1.AreaType, ((HexBasePoint)node1).CurrentPlayer, ((HexBasePoint)node1).Player);
@@ -1134,8 +1131,8 @@ namespace UnitTest {
 			int topos = UnityEngine.Random.RandomRange(frompos + 1, HexAreaManager.AreaDataList.Count);
 			int count = 0;
 			HexArea node = null;
-            // The base built here is kept only in node. It is never written into AreaDataList, and
-            // the unit is placed on the plain area it.
+            // The base built here takes the place of the area it in AreaDataList, and the unit is
+            // placed on the base.
             foreach (HexArea it in HexAreaManager.AreaDataList.Values) {
 				if (count == frompos) { 
                     node = it;
@@ -1160,14 +1157,15 @@ namespace UnitTest {
                         node.HexPos.x = it.HexPos.x;
                         node.HexPos.y = it.HexPos.y;
                     }
-					unit.UnitGeneral = new MockRoleGeneral(type, false, false, false, it); 
+					unit.UnitGeneral = new MockRoleGeneral(type, false, false, false, node); 
 					unit.UnitGeneral.country = nation;
 				    unit.UnitGeneral.player = player;
-					unit.UpdateAreaInfo();
 					break;
 				}
 				count++;
 			}
+            HexAreaManager.AreaDataList[node.HexPos.Key()] = node;
+            unit.UpdateAreaInfo();
 			String str = string.Format(
 				"TestBase2AreaMove:Unit Type = {0}, At({1}, {2}), Area Air = {3}, Land = {4}, Sea = {5}",
 				type, node.HexPos.x, node.HexPos.y, node.Air, node.Land, node.Sea);
