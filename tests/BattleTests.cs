@@ -234,6 +234,59 @@ public class BattleTests
 		Assert.DoesNotContain("panel LevelUpWindow", s);
 	}
 
+	// a general of the troop with the given Atk, Def and skills (test data)
+	static General Of(string troop, int atk = 0, int def = 0, params int[] skills)
+	{
+		var g = new General { Troop = troop, Atk = atk, Def = def };
+		foreach (int id in skills) g.SkillIDs.Add(id, Skill.Find(id));
+		return g;
+	}
+
+	[Fact]
+	public void SkillAction_DefenceIsTheDefendersAndTraitsAddToTheUnit()
+	{
+		InitTestEnv();
+		float defence = 0;
+		SkillAction.SkillEffectDefence(Of("GTank1", def: 40), Of("GPanzer1"), ref defence);
+		Assert.Equal(2 + 40, defence); // the tank's own ground defence, not the APC's 1
+		int h = 3, s = 3, gd = 2, ad = 7, id = 1;
+		SkillAction.AttackDefencePower(ref h, ref s, ref gd, ref ad, ref id, Of("GTank1", skills: 111)); // trait 2001: +1, +1
+		Assert.Equal(new[] { 4, 4 }, new[] { h, s });
+		// an APC's hit on a bomber meets the bomber's infantry defence (20), as APC and infantry do elsewhere
+		General apc = Of("GPanzer1", atk: 50), bomber = Of("GBomber1"), twin = Of("GBomber1");
+		bomber.Hp = twin.Hp = bomber.CurrentHp = twin.CurrentHp = 600;
+		int atkLost = 0, defLost = 0;
+		SkillAction.SkillEffect(apc, bomber, ref atkLost, ref defLost, false);
+		Assert.Equal(twin.RecvDamage(ref apc, 1 + 50, 20), defLost); // the same frame: the same roll
+	}
+
+	[Fact]
+	public void HexBasePoint_ACapturedBasesPointsDeployForTheCaptor()
+	{
+		InitTestEnv();
+		var fort = new HexBasePoint { Player = PlayerIDType.EM_PLAYER_1, CurrentPlayer = PlayerIDType.EM_PLAYER_1 };
+		var point = new HexDeployPoint { canAirDeploy = true, canLandDeploy = true };
+		point.HexPos.x = 1;
+		fort.AddBaseAttachArea(point);
+		fort.UpdateArea(new General { player = PlayerIDType.EM_PLAYER_2, country = NationID.EM_ALI });
+		Assert.True(point.AirDeploy(PlayerIDType.EM_PLAYER_2) && point.LandDeploy(PlayerIDType.EM_PLAYER_2));
+		Assert.False(point.AirDeploy(PlayerIDType.EM_PLAYER_1) || point.LandDeploy(PlayerIDType.EM_PLAYER_1));
+	}
+
+	[Fact]
+	public void ASecondNetworkedCombatOfAUnitStartsUnfinished()
+	{
+		var h = Deployed();
+		UnitBase apc = UnitAt(4, 2), marshall = Named("Marshall");
+		AttackCombatAdapter first = apc.gameObject.AddComponent<AttackCombatAdapterNet>();
+		first.Initialize(marshall);
+		Object.Destroy(first); // the first combat over
+		Object.Destroy(marshall.GetComponent<DefCombatAdapter>());
+		Assert.True(apc.CombatOver);
+		apc.gameObject.AddComponent<AttackCombatAdapterNet>().Initialize(marshall);
+		Assert.False(apc.CombatOver);
+	}
+
 	[Fact]
 	public void AI_FindWeakEnemyPrefersTheWeakerEnemy()
 	{

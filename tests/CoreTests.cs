@@ -33,6 +33,9 @@ public class CoreTests
 		Assert.Contains("7", string.Format(StringTable.PlayerTurn, 7));
 		Assert.Equal("Stalingrad", StringTable.SovCampaignName[5]); // the last row: nothing missing or shifted
 		Assert.Equal("Rommel", StringTable.GerSpecialGeneralName[0]);
+		Assert.Equal(new[] { "Boot Camp", "Operation Vulture", "Rhineland", "Danzig", "Maginot Line", "Dunkirk", "Narvik" }, StringTable.GermanyCampaignName);
+		StringTable.InitString(); // again, as after a language change: filled anew
+		Assert.Equal("Infantry", StringTable.UnitType[Unit.TypeID.EM_INFANTRY]);
 	}
 
 	[Fact]

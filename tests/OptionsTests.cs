@@ -166,6 +166,9 @@ public class OptionsTests
 		Assert.False((bool)glide.GetValue(GUIStore.GetIt().moveCam)); // the glide has ended (gaps 4.7: it never did)
 		s = h.Run("drag -5000 0");
 		Assert.Equal("camera StoreCamera at 3584,0 size 384", Camera(s, "StoreCamera")); // the last card's edge
+		GUIStore.GetIt().moveCam.enabled = false; // another view; the tech list again switches it on
+		s = Do(h, "tap Back", "tap TechBtn", "wait", "drag -300 0");
+		Assert.InRange(StoreX(s), 300, 301); // one handler: moved once (and the swipe's last speed, under 1)
 	}
 
 	[Fact]

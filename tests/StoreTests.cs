@@ -124,6 +124,7 @@ public class StoreTests
 		s = Do(h, "tap RandomGeneralBtn"); // 200 oil left
 		Assert.Contains(StringTable.failexchangeoil, s);
 		Assert.Equal(200, Oil);
+		Assert.Equal(2, GeneralMgr.GetIt().RefreshGeneral); // an unpaid reroll counts for nothing
 		Assert.Equal(before, new List<General>(GeneralMgr.GetIt().GeneralByCoinGer.Values));
 		Assert.False(Ui.InputLocked);
 	}
