@@ -500,6 +500,7 @@ public class GeneralPopWindow : MonoBehaviour
 				if(s.Value == null)
 				{
 					Debug.LogError("skill = null");
+					PoolManager.Pools["UI"].Despawn(n);
 					continue;
 				}
 				sf.SetToggleState("skill"+s.Value.SkillId);
