@@ -155,10 +155,10 @@ public class GUIGeneralStore : MonoBehaviour
 		if(UIInputManager.GetIt().GetLock())
 			return;
 		UIInputManager.GetIt().Lock("EnterGeneralStore");
-    // The reroll counters go up only when RefreshGeneralStore was paid for, not when it fails for lack of fuel.
+    // The reroll counters go up only when RefreshGeneralStore took the fuel, not when it fails for lack of it.
     int points = Profile.ProfileGamePoints;
     RefreshGeneralStore();
-    if(points < 500)
+    if(Profile.ProfileGamePoints == points)
       return;
     GeneralMgr.GetIt().RefreshTimes += 1;
     GeneralMgr.GetIt().RefreshGeneral += 1; 

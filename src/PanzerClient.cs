@@ -263,7 +263,7 @@ public class PanzerClient : Photon.MonoBehaviour
         }
         UpdateMatchCount = false;
         PopUpConnectWindow = false;
-        PopWindow.GetComponent<UIPanel>().Dismiss();
+        CloseNetWorkInfo();
         PhotonNetwork.isMessageQueueRunning = false;
 
         string data = PhotonNetwork.room.customProperties["map"].ToString();
@@ -359,7 +359,7 @@ public class PanzerClient : Photon.MonoBehaviour
     public void MoveToGameScene()
     {
         PopUpConnectWindow = false;
-        PopWindow.GetComponent<UIPanel>().Dismiss();
+        CloseNetWorkInfo();
         PhotonNetwork.isMessageQueueRunning = false;
         PlayerManager.GetIt().SetPlayerControl(PlayerIDType.EM_PLAYER_2, PlayerControl.NONE_PLAYER);
 

@@ -624,26 +624,12 @@ public class TutorialFSM : rgFsmAccessor
 		if (ptr.evt != POINTER_INFO.INPUT_EVENT.TAP)
 			return;
 		
-		// Does the same cleanup as ExitState after sending the skip event; a target without a
-		// UIInputKey (a unit, the map, a deploy entry) has no key to switch off.
+		// Does the same cleanup as ExitState after sending the skip event, through ExitState, so a
+		// target without a UIInputKey (a unit, the map, a deploy entry) is handled as there.
 		gmMainFsm.SendEvent("SkipTutorial");
 		Dialog.Dismiss();
 		
-		if(focusTrans != null)
-		{
-			if(focusTrans.GetComponent<UIInputKey>() != null)
-			{
-				focusTrans.GetComponent<UIInputKey>().EnableInput(false);
-			}
-			focusTrans = null;
-		}
-		
-		if(TutorialArrow != null)
-		{
-			TutorialArrow.SetActiveRecursively(false);
-		}
-		
-		UIInputKey.EnableFilterMode(false);
+		ExitState();
 	}
 	
 	// fsm

@@ -11,13 +11,11 @@ public class HarnessTests : IDisposable
 {
 	static readonly string[] Cases = { "TestGeneral", "TestInGameUI", "UnitTest.TestUnit", "TestHexArea", "TestAI", "TestCombatAdapter" };
 
-	// A new process opened on the test scene: TestManager's InitTestEnv fills the text table and the
-	// skill table itself, and Adds to them, so both start empty.
+	// A new process opened on the test scene: TestManager's InitTestEnv fills the text table (InitString
+	// clears it first) and the skill table itself, and Adds to the skill table, so that starts empty.
 	static Commands Boot()
 	{
 		Engine.Reset();
-		StringTable.CampaignDesc.Clear(); StringTable.UnitDesc.Clear(); StringTable.UnitType.Clear();
-		StringTable.RankName.Clear(); StringTable.TutorialStepMsg.Clear();
 		Skill.SkillTable.Clear();
 		// and the deploy cards an earlier battle in this process left in DeployManager's static list
 		((System.Collections.IList)typeof(DeployManager).GetField("deployBtns", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
