@@ -14,10 +14,8 @@ public class AI
 	/// </summary>
 	public static int MinStep(TitleMap.PolyXY current,TitleMap.PolyXY moveto)
 	{
-		int x =0;
-		int y=0;
-		x = Mathf.Abs(x -current.x+moveto.x);
-		y = Mathf.Abs(y -current.y+moveto.y);
+		int x = Mathf.Abs(moveto.x - current.x);
+		int y = Mathf.Abs(moveto.y - current.y);
 		int step = 0;
 		if(y>x)
 		{
@@ -39,15 +37,13 @@ public class AI
 		{
 			return;
 		}
-		Vector2 dir = Vector2.zero;
-		int min = MinStep(current,moveto);
 		
 		Dictionary<string,TitleMap.PolyXY> next_points = new Dictionary<string, TitleMap.PolyXY>();
 		TitleMap.AroundCenterPoint(current.x,current.y,ref next_points);
 		
 		// The first pass finds the best distance any neighbour reaches. The second pass keeps only
 		// the neighbours at that distance, inside the box and passable.
-		int tmp_min = min;
+		int tmp_min = MinStep(current,moveto);
 		foreach(KeyValuePair<string,TitleMap.PolyXY> kvp in next_points)
 		{
 			int dis = MinStep(kvp.Value,moveto);
@@ -58,8 +54,8 @@ public class AI
 		}
 		foreach(KeyValuePair<string,TitleMap.PolyXY> kvp in next_points)
 		{
-			float dis_y = Mathf.Abs(kvp.Value.y -(float)moveto.y);
-			float dis_x = Mathf.Abs(kvp.Value.x -(float)moveto.x);
+			float dis_y = Mathf.Abs(kvp.Value.y -moveto.y);
+			float dis_x = Mathf.Abs(kvp.Value.x -moveto.x);
 			if(dis_y > delta_y)
 			{
 				continue;
@@ -89,8 +85,8 @@ public class AI
 			
 			foreach(KeyValuePair<string,TitleMap.PolyXY> kvp in next_points)
 			{
-				float dis_y = Mathf.Abs(kvp.Value.y -(float)moveto.y);
-			    float dis_x = Mathf.Abs(kvp.Value.x -(float)moveto.x);
+				float dis_y = Mathf.Abs(kvp.Value.y -moveto.y);
+			    float dis_x = Mathf.Abs(kvp.Value.x -moveto.x);
 				if(dis_y > delta_y)
 				{
 					continue;
@@ -191,10 +187,8 @@ public class AI
 			find_points = tmp_points;
 			foreach(KeyValuePair<string,HexArea> kvp in find_points)
 			{
-				if(points.ContainsKey(kvp.Key))
+				if(!points.ContainsKey(kvp.Key))
 				{
-
-				}else {
 					kvp.Value.HexPos.step = step;
 					points.Add(kvp.Key,kvp.Value);
 				}
@@ -269,7 +263,6 @@ public class AI
 		{
 			float f = 0;
 			
-			Unit unit =UnitMgr.GetIt().FindUnit(general.Troop);
 			f = general.Atk*general.CurrentHp*1f/(enemies[i].UnitGeneral.Atk*enemies[i].UnitGeneral.CurrentHp);
 			if( f > bestScore)
 			{
@@ -301,7 +294,6 @@ public class AI
 			float score = 0 ;
 			float booster = 0;
 			
-			Unit unit = UnitMgr.GetIt().FindUnit(general.Troop);
 			score = general.Atk * general.CurrentHp*1f/(enemies[i].UnitGeneral.Atk* enemies[i].UnitGeneral.CurrentHp);
 			int dis1 = MinStep(general.Position.HexPos,enemies[i].GetCoord()); // enemy to general
 			int dis2 = MinStep(enemies[i].GetCoord(),general.DefTarget.HexPos);// enemy to def point

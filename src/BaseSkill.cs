@@ -62,7 +62,7 @@ public class BaseSkill : MonoBehaviour
         if (Profile.PlayerPayPoints >= price)
         {
             this.SendMessage("UseSkill", SendMessageOptions.DontRequireReceiver);
-            Profile.SetPlayerPayPoints((int)Profile.PlayerPayPoints - (int)price);
+            Profile.SetPlayerPayPoints(Profile.PlayerPayPoints - price);
             GUIResource.GetIt().Refresh();
             InGameUI.GetIt().SkillBtnPanel.ShowSkillPanel(UnitBase.CurrentUnit);
             TutorialFSM.SetEvent("ConfirmSkill");

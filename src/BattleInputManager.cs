@@ -15,17 +15,17 @@ public class BattleInputManager : MonoBehaviour {
 			// All hits are taken, not just the nearest, so overlapping units are all candidates.
 			RaycastHit[] result = Physics.RaycastAll(ray,10000);
 			if (result.Length > 0) {
-				List<BattleCharacterController> selets = new List<BattleCharacterController>();
+				List<BattleCharacterController> candidates = new List<BattleCharacterController>();
 				foreach (var item in result) {
 					var controller = item.transform.GetComponent<BattleCharacterController>();
-					if (controller != null && controller.characterData.isPlayer && controller != null) {
-						selets.Add(controller);
+					if (controller != null && controller.characterData.isPlayer) {
+						candidates.Add(controller);
 					}
 				}
-				if (selets.Count > 0) {
-					var select = selets[0];
+				if (candidates.Count > 0) {
+					var select = candidates[0];
 					// Among player units under the cursor, the one lowest on screen wins.
-					foreach (var item in selets) {
+					foreach (var item in candidates) {
 						if (item.transform.position.y < select.transform.position.y) {
 							select = item;
 						}

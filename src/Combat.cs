@@ -31,7 +31,7 @@ public class Combat {
         // attacker is among them.
         List<UnitBase> units = area.EnemyAround(Def.UnitGeneral.player, Def.GetGeneralUnit().typeid, UnitMgr.GetIt().FindUnit(Def.UnitGeneral.Troop).AttackRange);
 	
-		bool couterAttack = false;
+		bool counterAttack = false;
 		for (int i = 0; i < units.Count; i++)
         {
 			// An AA gun hitting a bomber counts as a counterattack only when both sit on the same
@@ -40,36 +40,36 @@ public class Combat {
 			{
 				if(Atk.UnitGeneral.Position.HexPos.Key() == Def.UnitGeneral.Position.HexPos.Key())
 				{
-					couterAttack = true;
+					counterAttack = true;
 					break;
 				}
 			}
 			else if(units[i].GetCoord().Key() == Atk.GetCoord().Key())
             {
-                couterAttack = true;
+                counterAttack = true;
                 break;
             }
         }
 		// A bomber attacking a cannon never draws a counterattack.
 		if(Atk.UnitGeneral.typeid == Unit.TypeID.EM_BOMBER && Defender.UnitGeneral.typeid == Unit.TypeID.EM_CANNON)
 		{
-			couterAttack = false;
+			counterAttack = false;
 		}
 		int Damage = 0;
 		int TroopLost = 0;
 		// Damage and troop loss are worked out once here and then sent to the other side by
 		// RemoteAttack.
-		SkillAction.SkillEffect(Atk.UnitGeneral, Def.UnitGeneral, ref Damage, ref TroopLost, couterAttack);
+		SkillAction.SkillEffect(Atk.UnitGeneral, Def.UnitGeneral, ref Damage, ref TroopLost, counterAttack);
 		
 		Attacker.StartCoroutine(Attacker.Attack(area.HexPos.Pos(), 0));
 		
 		//counter attack
-		if(Attacker.GetGeneralUnit().typeid != Unit.TypeID.EM_BOMBER && couterAttack)
+		if(Attacker.GetGeneralUnit().typeid != Unit.TypeID.EM_BOMBER && counterAttack)
 		{	
 			// The 0.5 s delay plays the counterattack after the main attack animation begins.
 			Defender.StartCoroutine(Defender.Attack(Attacker.UnitGeneral.Position.HexPos.Pos(), .5f));
 		}
-		else if(Attacker.GetGeneralUnit().typeid == Unit.TypeID.EM_BOMBER && Defender.GetGeneralUnit().typeid == Unit.TypeID.EM_AAGUN && couterAttack)
+		else if(Attacker.GetGeneralUnit().typeid == Unit.TypeID.EM_BOMBER && Defender.GetGeneralUnit().typeid == Unit.TypeID.EM_AAGUN && counterAttack)
 		{
 			Defender.StartCoroutine(Defender.Attack(Attacker.UnitGeneral.Position.HexPos.Pos(), .5f));
 		}
@@ -99,20 +99,20 @@ public class Combat {
         
         List<UnitBase> units = area.EnemyAround(Defender.UnitGeneral.player, Defender.GetGeneralUnit().typeid, UnitMgr.GetIt().FindUnit(Defender.UnitGeneral.Troop).AttackRange);
 		
-		bool couterAttack = false;
+		bool counterAttack = false;
 		for (int i = 0; i < units.Count; i++)
         {
 			if(Defender.GetGeneralUnit().typeid == Unit.TypeID.EM_BOMBER && Attacker.GetGeneralUnit().typeid == Unit.TypeID.EM_AAGUN)
 			{
 				if(Attacker.UnitGeneral.Position.HexPos.Key() == Defender.UnitGeneral.Position.HexPos.Key())
 				{
-					couterAttack = true;
+					counterAttack = true;
 					break;
 				}
 			}
 			else if(units[i].GetCoord().Key() == Attacker.GetCoord().Key())
             {
-                couterAttack = true;
+                counterAttack = true;
                 break;
             }
         }
@@ -140,7 +140,7 @@ public class Combat {
             UIInputManager.GetIt().UnLock("UnitAttack");
 			ActionOver = true;
 		}
-		else if(Attacker.GetGeneralUnit().typeid == Unit.TypeID.EM_CANNON && Attacker.AnimAttackFinish && !couterAttack)
+		else if(Attacker.GetGeneralUnit().typeid == Unit.TypeID.EM_CANNON && Attacker.AnimAttackFinish && !counterAttack)
 		{
 			if(Attacker.UnitGeneral.CurrentHp == 0)
 			{
@@ -168,7 +168,7 @@ public class Combat {
             UIInputManager.GetIt().UnLock("UnitAttack");
 			ActionOver = true;
 		}
-		else if(Attacker.GetGeneralUnit().typeid == Unit.TypeID.EM_CANNON && Attacker.AnimAttackFinish && Defender.AnimAttackFinish && couterAttack)
+		else if(Attacker.GetGeneralUnit().typeid == Unit.TypeID.EM_CANNON && Attacker.AnimAttackFinish && Defender.AnimAttackFinish && counterAttack)
 		{
 			if(Attacker.UnitGeneral.CurrentHp == 0)
 			{
@@ -196,7 +196,7 @@ public class Combat {
             UIInputManager.GetIt().UnLock("UnitAttack");
 			ActionOver = true;
 		}
-		else if(Attacker.GetGeneralUnit().typeid == Unit.TypeID.EM_AAGUN && Defender.GetGeneralUnit().typeid == Unit.TypeID.EM_BOMBER && Attacker.AnimAttackFinish && !couterAttack)
+		else if(Attacker.GetGeneralUnit().typeid == Unit.TypeID.EM_AAGUN && Defender.GetGeneralUnit().typeid == Unit.TypeID.EM_BOMBER && Attacker.AnimAttackFinish && !counterAttack)
 		{
 			if(Attacker.UnitGeneral.CurrentHp == 0)
 			{

@@ -48,7 +48,7 @@ public class CombineMesh : MonoBehaviour {
                 exSprite sp = goSub.AddComponent<exSprite>();
                 goSub.AddComponent<Map>();
                 goSub.transform.parent = goMapMesh.transform;
-                goSub.transform.localPosition = node.localPositon;
+                goSub.transform.localPosition = node.localPosition;
 
                 sp.textureGUID = node.TexGUID;
             }

@@ -82,7 +82,7 @@ public class DeployManager : MonoBehaviour
 		
 		current_index--;
 		RefreshSort();
-		Debug.Log (("Current Index = "+current_index));
+		Debug.Log ("Current Index = "+current_index);
 		
 		if(current_index == 0)
 			PrevBtn.SetControlState(UIButton.CONTROL_STATE.DISABLED);
@@ -103,7 +103,7 @@ public class DeployManager : MonoBehaviour
 		
 		current_index++;
 		RefreshSort();
-		Debug.Log (("Current Index = "+current_index));
+		Debug.Log ("Current Index = "+current_index);
 		
 		if(current_index == deployBtns.Count - 1)
 			NextBtn.SetControlState(UIButton.CONTROL_STATE.DISABLED);
@@ -143,7 +143,7 @@ public class DeployManager : MonoBehaviour
 			DeployObject depObj = t.GetComponent<DeployObject>();
 			depObj.Initialize(entry.Value);
 			
-			deployBtns.Add(t.GetComponent<DeployObject>());
+			deployBtns.Add(depObj);
 			deploy_pos.x -= 180.0f;
 			if(deployBtns.Count > 3)
 				deploy_pos.x = -1000.0f;
@@ -205,7 +205,7 @@ public class DeployManager : MonoBehaviour
 		DeployObject depObj = t.GetComponent<DeployObject>();
 		depObj.Initialize(general);
 		
-		deployBtns.Add(t.GetComponent<DeployObject>());
+		deployBtns.Add(depObj);
 		Refresh();
 	}
 	

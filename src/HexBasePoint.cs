@@ -120,7 +120,7 @@ public class HexBasePoint : HexArea
         // ArgumentException.
         if (AttachArea.ContainsKey(area.HexPos.Key()))
         {
-            Debug.LogError("Repeat base attack area key = " + area.HexPos.Key());
+            Debug.LogError("Repeat base attach area key = " + area.HexPos.Key());
             Debug.Break();
         }
         area.Nation = this.Nation;

@@ -16,7 +16,7 @@ public class SubMapInfo {
     public string TexGUID {
         get { return m_strTexGUID; }
     }
-    public Vector3 localPositon {
+    public Vector3 localPosition {
         get { return m_localPos; }
     }
 

@@ -18,9 +18,9 @@ public class OnBoardLight : MonoBehaviour
 
     void OnEnable()
     {
-        SpriteAnimation spineAni = GetComponent<SpriteAnimation>() as SpriteAnimation;
-        spineAni.Rewind();
-        spineAni.Play();
+        SpriteAnimation anim = GetComponent<SpriteAnimation>();
+        anim.Rewind();
+        anim.Play();
     }
 
 }

@@ -157,7 +157,6 @@ public class Skill
         SkillTable.Add(909, new Skill(StringTable.SkillName909, 909, new Traits[] { t2004, t2005, null, null, null }, 10, 0, SkillType.EM_SKILL_ULTRA));
         SkillTable.Add(910, new Skill(StringTable.SkillName910, 910, new Traits[] { t2008, t1002, null, null, null }, 10, 0, SkillType.EM_SKILL_ULTRA));
         SkillTable.Add(911, new Skill(StringTable.SkillName911, 911, new Traits[] { t2007, t2028, null, null, null }, 10, 0, SkillType.EM_SKILL_ULTRA));
-        // This is the only advanced skill here with a nonzero rndRatio (0.06f).
         SkillTable.Add(912, new Skill(StringTable.SkillName912, 912, new Traits[5], 10, 0, SkillType.EM_SKILL_ULTRA));
         SkillTable.Add(913, new Skill(StringTable.SkillName913, 913, new Traits[5], 10, 0, SkillType.EM_SKILL_ULTRA));
         SkillTable.Add(914, new Skill(StringTable.SkillName914, 914, new Traits[] { t1002, t2028, null, null, null }, 10, 0, SkillType.EM_SKILL_ULTRA));

@@ -36,7 +36,6 @@ public class SkillAction
 	/// </summary>
 	public static void SkillEffectDefence(General defender, General attacker, ref float defence)
 	{
-		Unit attUnit = UnitMgr.GetIt().FindUnit(attacker.Troop);
 		Unit defUnit = UnitMgr.GetIt().FindUnit(defender.Troop);
 
 		int HAttack = defUnit.HAttack;
@@ -149,10 +148,8 @@ public class SkillAction
 		}
 		DEFR += attacker.Def;
 
-		float ATTACK = 0; //데미지 계산
-		float DEFEND = 0;
-		ATTACK = ATK - DEF;
-		DEFEND = ATKR - DEFR;
+		float ATTACK = ATK - DEF; //데미지 계산
+		float DEFEND = ATKR - DEFR;
 
 		// The counter-hit is only applied when the attacker stands inside the defender's range.
 		// AtkResult is otherwise left as the caller passed it. The counter is resolved before the

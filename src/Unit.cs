@@ -77,7 +77,7 @@ public class Unit
 	/// Starting value for generated unit IDs.
 	/// </summary>
 	static int UnitInitID   = 2000;
-	#region Unit Attack Sfx ，Move Sfx ，Exosion Sfx ，Rocket Attack Sfx
+	#region Unit Attack Sfx ，Move Sfx ，Explosion Sfx ，Rocket Attack Sfx
 	/// <summary>
 	/// Static caches shared by every Unit, keyed by resource name plus suffix. A failed
 	/// Resources.Load still stores null under its key, so a later call returns that null without
@@ -170,8 +170,8 @@ public class Unit
 		// that caches under the resource name will not share this entry.
 		if( !AnimClipList.ContainsKey("UnitMask"))
 		{
-			EasyMotion2D.SpriteAnimationClip	attackClip = Resources.Load("QuestionMark") as EasyMotion2D.SpriteAnimationClip;
-			AnimClipList.Add("UnitMask",attackClip);
+			EasyMotion2D.SpriteAnimationClip	maskClip = Resources.Load("QuestionMark") as EasyMotion2D.SpriteAnimationClip;
+			AnimClipList.Add("UnitMask",maskClip);
 		}
 		
 		return EasyMotion2D.SpriteAnimationClip.Duplicate(AnimClipList["UnitMask"],true);	
@@ -298,12 +298,12 @@ public class Unit
 		case Unit.TypeID.EM_APC:
 		case Unit.TypeID.EM_CANNON:
 		case Unit.TypeID.EM_AAGUN:
-			if( !AudioClipList.ContainsKey("PanzerExlosion"))
+			if( !AudioClipList.ContainsKey("PanzerExplosion"))
 			{
 				AudioClip clip = Resources.Load("cannon_exp") as AudioClip;
-				AudioClipList.Add("PanzerExlosion",clip);
+				AudioClipList.Add("PanzerExplosion",clip);
 			}
-			return AudioClipList["PanzerExlosion"];
+			return AudioClipList["PanzerExplosion"];
 			
 		case Unit.TypeID.EM_BOMBER:
 			if( !AudioClipList.ContainsKey("PlaneCrash"))

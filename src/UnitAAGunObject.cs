@@ -4,14 +4,14 @@ using Photon;
 
 public class UnitAAGunObject : UnitBase
 {
-	private	bool							AnitAir = false;
+	private	bool							AntiAir = false;
 	
 	public override void ShowAttack()
 	{
 		
 		base.ShowAttack();
 
-		AnitAir = true;
+		AntiAir = true;
 
 	}
 	
@@ -90,7 +90,7 @@ public class UnitAAGunObject : UnitBase
 			}
 			else
 			{
-				Debug.LogError("Can not at area key = "+poly.Key()+"Becase of Land = "+area.Land);
+				Debug.LogError("Can not at area key = "+poly.Key()+"Because of Land = "+area.Land);
 				return;
 			}
 					

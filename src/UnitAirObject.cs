@@ -238,7 +238,7 @@ public class UnitAirObject : UnitBase
 			}
 			else
 			{
-				Debug.LogError("Can not at area key = "+poly.Key()+"Becase of Land = "+area.Air);
+				Debug.LogError("Can not at area key = "+poly.Key()+"Because of Air = "+area.Air);
 				return;
 			}
 			

@@ -130,7 +130,7 @@ public class UnitBase : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		TouchButton = GetComponent<UIButton>() as UIButton;
+		TouchButton = GetComponent<UIButton>();
 		TouchButton.SetInputDelegate(TapSelect);
 		phView = GetComponent<PhotonView>();
 	}
@@ -150,7 +150,7 @@ public class UnitBase : MonoBehaviour
 
 		UnitGeneral.CurrentMove = UnitGeneral.MaxMove;
 		SetAnimation();
-		AudioSfx = GetComponent<AudioSource>() as AudioSource;
+		AudioSfx = GetComponent<AudioSource>();
 
 		ShowAttackIcon(false);
 		if(ActionOver)
@@ -171,8 +171,8 @@ public class UnitBase : MonoBehaviour
 			Transform fx = PoolManager.Pools["Objects"].Spawn(prefab, transform.position,Quaternion.identity);
 			ShieldFx = fx.gameObject;
 			fx.parent = this.transform;
-			DefenceShield Fx = fx.GetComponent<DefenceShield>();
-			Fx.Target = this;
+			DefenceShield shield = fx.GetComponent<DefenceShield>();
+			shield.Target = this;
 		}
 	}
 
@@ -183,12 +183,12 @@ public class UnitBase : MonoBehaviour
 			Debug.LogError("UnitObject can not SetAnimation when general is null");
 		}
 		
-		anim = GetComponent<SpriteAnimation>() as SpriteAnimation;
+		anim = GetComponent<SpriteAnimation>();
 		if(anim==null)
 		{
 			anim = gameObject.AddComponent<SpriteAnimation>();
 		}
-		animRenderer = GetComponent<SpriteRenderer>() as SpriteRenderer;
+		animRenderer = GetComponent<SpriteRenderer>();
 		if(null == animRenderer)
 		{
 			animRenderer = gameObject.AddComponent<SpriteRenderer>();
@@ -449,8 +449,8 @@ public class UnitBase : MonoBehaviour
 		Transform prefab = PoolManager.Pools["Objects"].prefabs["AnimAgain"];
 		Transform Fx = PoolManager.Pools["Objects"].Spawn(prefab, GetCoord().Pos(),Quaternion.identity);
 		Fx.parent = this.transform;
-		AgainBuffer Flag = Fx.GetComponent<AgainBuffer>();
-		Flag.Target = this;
+		AgainBuffer buffer = Fx.GetComponent<AgainBuffer>();
+		buffer.Target = this;
 		if(PanzerClient.GetIt().NetWorkMode())
 		{
 			phView.RPC("RPCMoveAgain", PhotonTargets.Others);
@@ -463,8 +463,8 @@ public class UnitBase : MonoBehaviour
 		Transform prefab = PoolManager.Pools["Objects"].prefabs["AnimAgain"];
 		Transform Fx = PoolManager.Pools["Objects"].Spawn(prefab, GetCoord().Pos(),Quaternion.identity);
 		Fx.parent = this.transform;
-		AgainBuffer Flag = Fx.GetComponent<AgainBuffer>();
-		Flag.Target = this;
+		AgainBuffer buffer = Fx.GetComponent<AgainBuffer>();
+		buffer.Target = this;
 	}
 
 	public void AirBoard()
@@ -472,8 +472,8 @@ public class UnitBase : MonoBehaviour
 		Transform prefab = PoolManager.Pools["Objects"].prefabs["OnBoardLight"];
 		Transform Fx = PoolManager.Pools["Objects"].Spawn(prefab, GetCoord().Pos(),Quaternion.identity);
 		Fx.parent = this.transform;
-		OnBoardLight Flag = Fx.GetComponent<OnBoardLight>();
-		Flag.Target = this;
+		OnBoardLight light = Fx.GetComponent<OnBoardLight>();
+		light.Target = this;
 		if(PanzerClient.GetIt().NetWorkMode())
 		{		
 			phView.RPC("RPCAirBoard", PhotonTargets.Others);
@@ -486,8 +486,8 @@ public class UnitBase : MonoBehaviour
 		Transform prefab = PoolManager.Pools["Objects"].prefabs["OnBoardLight"];
 		Transform Fx = PoolManager.Pools["Objects"].Spawn(prefab, GetCoord().Pos(),Quaternion.identity);
 		Fx.parent = this.transform;
-		OnBoardLight Flag = Fx.GetComponent<OnBoardLight>();
-		Flag.Target = this;
+		OnBoardLight light = Fx.GetComponent<OnBoardLight>();
+		light.Target = this;
 	}
 	#endregion
 
@@ -636,8 +636,8 @@ public class UnitBase : MonoBehaviour
 	{
 		Transform prefab = PoolManager.Pools["Objects"].prefabs["NuClear"];
 		Transform Bomb = PoolManager.Pools["Objects"].Spawn(prefab, GetCoord().Pos(),Quaternion.identity);
-		NuClearBomb Flag = Bomb.GetComponent<NuClearBomb>();
-		Flag.Target = this;
+		NuClearBomb nuclearBomb = Bomb.GetComponent<NuClearBomb>();
+		nuclearBomb.Target = this;
 		if(PanzerClient.GetIt().NetWorkMode())
 		{
 			phView.RPC("RPCNuClearAttack", PhotonTargets.Others);
@@ -651,8 +651,8 @@ public class UnitBase : MonoBehaviour
 		UIInputManager.GetIt().Lock("UseNuclearBomb");
 		Transform prefab = PoolManager.Pools["Objects"].prefabs["NuClear"];
 		Transform Bomb = PoolManager.Pools["Objects"].Spawn(prefab, GetCoord().Pos(),Quaternion.identity);
-		NuClearBomb Flag = Bomb.GetComponent<NuClearBomb>();
-		Flag.Target = this;
+		NuClearBomb nuclearBomb = Bomb.GetComponent<NuClearBomb>();
+		nuclearBomb.Target = this;
 	}
 
 	public void AddShield()
@@ -662,8 +662,8 @@ public class UnitBase : MonoBehaviour
 		fx.parent = this.transform;
 		ShieldFx = fx.gameObject;
 		UnitGeneral.isShield=true;
-		DefenceShield Fx = fx.GetComponent<DefenceShield>();
-		Fx.Target = this;
+		DefenceShield shield = fx.GetComponent<DefenceShield>();
+		shield.Target = this;
 		if(PanzerClient.GetIt().NetWorkMode())
 		{
 			phView.RPC("RPCAddShield", PhotonTargets.Others);
@@ -678,8 +678,8 @@ public class UnitBase : MonoBehaviour
 		fx.parent = this.transform;
 		ShieldFx = fx.gameObject;
 		UnitGeneral.isShield=true;
-		DefenceShield Fx = fx.GetComponent<DefenceShield>();
-		Fx.Target = this;
+		DefenceShield shield = fx.GetComponent<DefenceShield>();
+		shield.Target = this;
 	}
 	#endregion
 	
@@ -1002,7 +1002,7 @@ public class UnitBase : MonoBehaviour
 			}
 			else
 			{
-				Debug.LogError(this.name+" Can not at area key = "+destiny.Key()+"Becase of Land = "+ area.Land);
+				Debug.LogError(this.name+" Can not at area key = "+destiny.Key()+"Because of Land = "+ area.Land);
 				return;
 			}
 			if(area.AreaType != StrongPointType.EM_NONE)

@@ -37,7 +37,7 @@ public class UnitCannonObject : UnitBase
             }
             else
             {
-				Debug.LogError("Can not at area key = " + poly.Key() + "Becase of Land = "+area.Land);
+				Debug.LogError("Can not at area key = " + poly.Key() + "Because of Land = "+area.Land);
                 return;
             }
             UnitGeneral.Position = area;
@@ -81,7 +81,7 @@ public class UnitCannonObject : UnitBase
 	    UnitBase target = view.GetComponent<UnitBase>();
 		if (target == null)
 			return;
-		AttackCombatAdapterNet net = (AttackCombatAdapterNet)gameObject.AddComponent<AttackCombatAdapterNet>();
+		AttackCombatAdapterNet net = gameObject.AddComponent<AttackCombatAdapterNet>();
 		net.Initialize(target);
 	    net.RegisterFinishCB(ShowAttackFinishInfo);
 		net.PairAdapter().RegisterFinishCB(target.ShowAttackFinishInfo);

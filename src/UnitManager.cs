@@ -64,17 +64,17 @@ public class UnitManager : MonoBehaviour
 
 		List<UnitBase> list = UnitList[PlayerManager.GetIt().GetCurrentPlayer()];
 		
-		bool flag = true;
+		bool allActionOver = true;
 		for(int i=0;i<list.Count;i++)
 		{
 			if(list[i].ActionOver == false)
 			{
-				flag = false;
+				allActionOver = false;
 				break;
 			}
 		}
 
-		if(flag)
+		if(allActionOver)
 		{
 			Move = null;
 			Attack = null;
@@ -165,17 +165,17 @@ public class UnitManager : MonoBehaviour
     public virtual UnitBase Deploy(General general)
     {
         Transform trans = null;
-        Unit GeneralType =  UnitMgr.GetIt().FindUnit(general.Troop);
-        if (GeneralType.typeid == Unit.TypeID.EM_APC)
+        Unit troop =  UnitMgr.GetIt().FindUnit(general.Troop);
+        if (troop.typeid == Unit.TypeID.EM_APC)
             trans = PoolManager.Pools["Objects"].Spawn(prefab_panzer);
         else
-        if (GeneralType.typeid == Unit.TypeID.EM_BOMBER)
+        if (troop.typeid == Unit.TypeID.EM_BOMBER)
             trans = PoolManager.Pools["Objects"].Spawn(prefab_plane);
         else
-		if(GeneralType.typeid == Unit.TypeID.EM_AAGUN)
+		if(troop.typeid == Unit.TypeID.EM_AAGUN)
 			trans = PoolManager.Pools["Objects"].Spawn(prefab_AA);
 		else
-		if(GeneralType.typeid == Unit.TypeID.EM_CANNON)
+		if(troop.typeid == Unit.TypeID.EM_CANNON)
 			trans = PoolManager.Pools["Objects"].Spawn(prefab_Cannon);
         else 
             trans = PoolManager.Pools["Objects"].Spawn(prefab_unit);
@@ -196,8 +196,7 @@ public class UnitManager : MonoBehaviour
     {
         UIInputManager.GetIt().Lock("AirBorne");
 
-        Vector3 orig = Vector3.zero;
-        orig = area.HexPos.Pos();
+        Vector3 orig = area.HexPos.Pos();
         orig.y += 500.0f;
         general.Position = area;
 
@@ -283,7 +282,7 @@ public class UnitManager : MonoBehaviour
 
 		if(UnitBase.CurrentUnit!=null)
 		{
-			UnitBase.CurrentUnit.UndoSelect();;
+			UnitBase.CurrentUnit.UndoSelect();
 		}
 
 	}
@@ -339,7 +338,7 @@ public class UnitManager : MonoBehaviour
     {
 		List<UnitBase> list = UnitList[PlayerManager.GetIt().GetCurrentPlayer()];
 
-        for (int i = 0; i < UnitList[PlayerManager.GetIt().GetCurrentPlayer()].Count; i++)
+        for (int i = 0; i < list.Count; i++)
         {
             if (list[i].GetGeneralUnit().typeid == id)
             {

@@ -88,7 +88,7 @@ public class UnitPanzer : UnitBase
 	    UnitBase target = view.GetComponent<UnitBase>();
 		if (target == null)
 			return;
-		AttackCombatAdapterNet net = (AttackCombatAdapterNet)gameObject.AddComponent<AttackCombatAdapterNet>();
+		AttackCombatAdapterNet net = gameObject.AddComponent<AttackCombatAdapterNet>();
 		net.Initialize(target);
 	    net.RegisterFinishCB(ShowAttackFinishInfo);
 		net.PairAdapter().RegisterFinishCB(target.ShowAttackFinishInfo);

@@ -96,9 +96,8 @@ public class rgCameraController : MonoBehaviour
 		size = Mathf.Clamp(size,minSize,maxSize);
 		cam.orthographicSize = size;
 		Vector3 pos = transform.position;
-		float tmp = cam.orthographicSize;
 		
-		CameraBound(ref pos, tmp);
+		CameraBound(ref pos, size);
 		
 		transform.position = pos;
 	}

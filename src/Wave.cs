@@ -14,12 +14,12 @@ public class Wave : MonoBehaviour {
     private static int instance;
 
     void Start() {
-        exSprite go = base.gameObject.GetComponent<exSprite>();
+        exSprite sprite = base.gameObject.GetComponent<exSprite>();
         //刷新按比例大小
-        go.width = TileMapWidth * 2;
-        go.height = TileMapHeight * 2;
+        sprite.width = TileMapWidth * 2;
+        sprite.height = TileMapHeight * 2;
         //设质素材延展比例
-        go.renderer.material.mainTextureScale = new Vector2((TileMapWidth * 2) / Tile, (TileMapHeight * 2) / Tile);
+        sprite.renderer.material.mainTextureScale = new Vector2((TileMapWidth * 2) / Tile, (TileMapHeight * 2) / Tile);
 
         // This static counter is shared by all waves. It gives each wave a different seed when
         // several start in the same frame.
@@ -46,16 +46,16 @@ public class Wave : MonoBehaviour {
     /// </summary>
     void GeneratorNewWave() {
         Vector3 v = RandomMoveTo();
-        Hashtable hash1 = new Hashtable();
+        Hashtable hash = new Hashtable();
 
-        hash1.Add("islocal", false);
-        hash1.Add("position", v);
-        hash1.Add("easetype", iTween.EaseType.easeInOutQuad);
-        hash1.Add("speed", 30f);
-        hash1.Add("oncomplete", "RemoveToZero");
-        hash1.Add("oncompletetarget", base.gameObject);
+        hash.Add("islocal", false);
+        hash.Add("position", v);
+        hash.Add("easetype", iTween.EaseType.easeInOutQuad);
+        hash.Add("speed", 30f);
+        hash.Add("oncomplete", "RemoveToZero");
+        hash.Add("oncompletetarget", base.gameObject);
 
-        iTween.MoveTo(base.gameObject, hash1);
+        iTween.MoveTo(base.gameObject, hash);
     }
 
     void RemoveToZero() {
