@@ -27,7 +27,7 @@ public class Campaign : MonoBehaviour {
     //turn
     int                 TurnNum;
     static bool         NewTurn;
-    Transform           turnExchageTip;
+    Transform           turnExchangeTip;
 
     //sync
     public LoadingBar loadingBar;
@@ -191,9 +191,9 @@ public class Campaign : MonoBehaviour {
 
             HexAirPort new_area = (HexAirPort)data.Airport[i].Clone();
 
-            HexAreaManager.AreaDataList.Add(new_area.HexPos.Key(), (HexArea)new_area);
+            HexAreaManager.AreaDataList.Add(new_area.HexPos.Key(), new_area);
             // The airport is stored as a HexBasePoint, so it counts as a capturable strongpoint.
-            CheckPoint.Add((HexBasePoint)new_area);
+            CheckPoint.Add(new_area);
 
             if (Profile.IsCampaignSelected()) {
                 if (HexAreaManager.SaveDataList.ContainsKey(new_area.HexPos.Key())) {
@@ -221,7 +221,7 @@ public class Campaign : MonoBehaviour {
             }
 
 			HexDeployPoint new_area = (HexDeployPoint)data.DeployArea[i].Clone();
-			HexAreaManager.AreaDataList.Add(new_area.HexPos.Key(), (HexArea)new_area);
+			HexAreaManager.AreaDataList.Add(new_area.HexPos.Key(), new_area);
 
             if (Profile.IsCampaignSelected()) {
                 if (HexAreaManager.SaveDataList.ContainsKey(new_area.HexPos.Key())) {
@@ -438,7 +438,7 @@ public class Campaign : MonoBehaviour {
     {
         if(PlayerManager.GetIt().GetLocalPlayer() == PlayerManager.GetIt().GetCurrentPlayer())  {
             UIManager.instance.LockInput();
-            AiTurnExchageInfo();
+            AiTurnExchangeInfo();
             InGameUI.GetIt().HideSkillPanel();
             InGameUI.GetIt().HideDeployPanel();
         }
@@ -478,7 +478,7 @@ public class Campaign : MonoBehaviour {
     public void TurnBegin()
     {
         NewTurn = true;
-        PlayerExchageInfo();
+        PlayerExchangeInfo();
 
         UIManager.instance.UnlockInput();
     }
@@ -488,20 +488,20 @@ public class Campaign : MonoBehaviour {
         return NewTurn;
     }
 
-    public void PlayerExchageInfo()
+    public void PlayerExchangeInfo()
     {
         aiProcessBar.gameObject.SetActiveRecursively(false);
 
-        if (turnExchageTip != null)
+        if (turnExchangeTip != null)
         {
-            PoolManager.Pools["Turn"].Despawn(turnExchageTip);
-            turnExchageTip = null;
+            PoolManager.Pools["Turn"].Despawn(turnExchangeTip);
+            turnExchangeTip = null;
         }
 
         Transform prefab = PoolManager.Pools["Turn"].prefabs["TurnTip"];
         Vector3 pos = new Vector3(800, 0, 0);
-        turnExchageTip = PoolManager.Pools["Turn"].Spawn(prefab, pos, Quaternion.identity);
-        exSpriteFont font = turnExchageTip.GetComponent<exSpriteFont>();
+        turnExchangeTip = PoolManager.Pools["Turn"].Spawn(prefab, pos, Quaternion.identity);
+        exSpriteFont font = turnExchangeTip.GetComponent<exSpriteFont>();
 
         font.text = string.Format(StringTable.PlayerTurn, TurnNum);
         pos.x = -800;
@@ -512,7 +512,7 @@ public class Campaign : MonoBehaviour {
         itweenValue.Add("speed", 500f);
         itweenValue.Add("delay", 0f);
         itweenValue.Add("oncompletetarget", gameObject);
-        iTween.MoveTo(turnExchageTip.gameObject, itweenValue);
+        iTween.MoveTo(turnExchangeTip.gameObject, itweenValue);
 
         Transform idleTransform = UnitManager.GetIt().GetIdleUnit();
         if (idleTransform != null)
@@ -530,7 +530,7 @@ public class Campaign : MonoBehaviour {
         int units = UnitManager.GetIt().GetPlayerUnitList(PlayerManager.GetIt().GetCurrentPlayer()).Count;
         if (units != 0)
         {
-            aiProcessPercent = 1f / (float)units;
+            aiProcessPercent = 1f / units;
         }
         else
         {
@@ -539,18 +539,18 @@ public class Campaign : MonoBehaviour {
     }
 
     //AiTurn;
-    void AiTurnExchageInfo()
+    void AiTurnExchangeInfo()
     {
-        if (turnExchageTip != null)
+        if (turnExchangeTip != null)
         {
-            PoolManager.Pools["Turn"].Despawn(turnExchageTip);
-            turnExchageTip = null;
+            PoolManager.Pools["Turn"].Despawn(turnExchangeTip);
+            turnExchangeTip = null;
         }
 
         Transform prefab = PoolManager.Pools["Turn"].prefabs["TurnTip"];
         Vector3 pos = new Vector3(800, 0, 0);
-        turnExchageTip = PoolManager.Pools["Turn"].Spawn(prefab, pos, Quaternion.identity);
-        exSpriteFont font = turnExchageTip.GetComponent<exSpriteFont>();
+        turnExchangeTip = PoolManager.Pools["Turn"].Spawn(prefab, pos, Quaternion.identity);
+        exSpriteFont font = turnExchangeTip.GetComponent<exSpriteFont>();
 
         font.text = StringTable.EnemyTurn;
         pos.x = -800;
@@ -565,7 +565,7 @@ public class Campaign : MonoBehaviour {
         itweenValue.Add("oncomplete", "ShowAiBar");
         itweenValue.Add("oncompletetarget", gameObject);
 
-        iTween.MoveTo(turnExchageTip.gameObject, itweenValue);
+        iTween.MoveTo(turnExchangeTip.gameObject, itweenValue);
     }
 
     void ShowAiBar()
@@ -594,14 +594,14 @@ public class Campaign : MonoBehaviour {
         AIProcessBar.process = actionOver * aiProcessPercent;
 
         if (PanzerClient.GetIt().NetWorkMode() == false )  {
-		    int Condition = CheckCamaignResult();
+		    int Condition = CheckCampaignResult();
 		    if (Condition == 1 ){
 			    CalcCampaignEnd();
 		    }
             else if (Condition == -1 && PanzerClient.GetIt().NetWorkMode() == false || TurnNum >= data.AddFailTurn + data.PoorVictory)
             {
                 Profile.SetCampaignRank(0);
-                AwardPopWindow.Popup(0, 0, StringTable.AwardMsg, StringTable.CampainFailText);
+                AwardPopWindow.Popup(0, 0, StringTable.AwardMsg, StringTable.CampaignFailText);
                 Profile.CampaignSelected(false);
                 campaignBegin = false;
                 UIManager.instance.UnlockInput();
@@ -614,7 +614,7 @@ public class Campaign : MonoBehaviour {
     /// by the local player; holding none is a loss. With an empty CheckPoint list the capture check
     /// reports a win.
     /// </summary>
-    public int CheckCamaignResult()
+    public int CheckCampaignResult()
     {
         if (PlayerManager.GetIt().GetCurrentPlayer() != PlayerIDType.EM_PLAYER_1 && PlayerManager.GetIt().GetCurrentPlayer() != PlayerIDType.EM_PLAYER_2)
             return 0;
@@ -649,16 +649,8 @@ public class Campaign : MonoBehaviour {
 
 		bool findCheck = true;
         for (int i = 0; i < CheckPoint.Count; i++) {
-            if (PanzerClient.GetIt().NetWorkMode() == true)
-            {
-                if (CheckPoint[i].CurrentPlayer != PlayerManager.GetIt().GetLocalPlayer())
-                    findCheck = false;
-            }
-            else
-            {
-                if (CheckPoint[i].CurrentPlayer != PlayerManager.GetIt().GetLocalPlayer())
-                    findCheck = false;
-            }
+            if (CheckPoint[i].CurrentPlayer != PlayerManager.GetIt().GetLocalPlayer())
+                findCheck = false;
 		}
 		if (findCheck) {
             return 1;
@@ -666,16 +658,8 @@ public class Campaign : MonoBehaviour {
 
 		findCheck	= false;
         for (int i = 0; i < CheckPoint.Count; i++) {
-            if (PanzerClient.GetIt().NetWorkMode() == true)
-            {
-                if (CheckPoint[i].CurrentPlayer == PlayerManager.GetIt().GetLocalPlayer())
-                    findCheck = true;
-            }
-            else
-            {
-                if (CheckPoint[i].CurrentPlayer == PlayerManager.GetIt().GetLocalPlayer())
-                    findCheck = true;
-            }
+            if (CheckPoint[i].CurrentPlayer == PlayerManager.GetIt().GetLocalPlayer())
+                findCheck = true;
         }
 		if (!findCheck) {
             return -1;
@@ -694,8 +678,6 @@ public class Campaign : MonoBehaviour {
         int money = 0;
         int oil = 0;
         string title;
-        int VictoryScore = data.PoorVictory - TurnNum;
-        VictoryScore = VictoryScore < 0 ? 0 : VictoryScore;
 
         int rank = 0;
         if (TurnNum >= data.PoorVictory)
@@ -703,7 +685,7 @@ public class Campaign : MonoBehaviour {
             rank = 0;
             money = 500;
             oil = 0;
-            title = StringTable.CampainFailText;
+            title = StringTable.CampaignFailText;
         }
         else if (TurnNum >= data.Victory)
         {
@@ -732,7 +714,7 @@ public class Campaign : MonoBehaviour {
             int index = Profile.GetCampaign();
             index ++;
 
-            int next_id = CampaignInfo.GetCampainId(Profile.GetNation(), index );
+            int next_id = CampaignInfo.GetCampaignId(Profile.GetNation(), index );
             Profile.SetCampaignLock(next_id, false);     
         }
 
@@ -751,9 +733,7 @@ public class Campaign : MonoBehaviour {
            GoogleInApp.Track(GoogleInApp.CAMPAIGN_TRACK_EVENT[index2 + 1]);
         }
 
-        NationID nation = Profile.GetNation();
-        // Packs nation and campaign into one id. For example, nation 1 and campaign 2 give 2003.
-        int goalId = ((int)nation + 1) * 1000 + (Profile.GetCampaign() + 1);
+        int goalId = CampaignInfo.GetCampaignId(Profile.GetNation(), Profile.GetCampaign());
         GA.API.Design.NewEvent(goalIdString + "CampaignFinish", goalId);
     }
 
@@ -792,7 +772,7 @@ public class Campaign : MonoBehaviour {
         }
     }
 
-    public string Describle
+    public string Description
     {
         get
         {
@@ -802,12 +782,12 @@ public class Campaign : MonoBehaviour {
         }
     }
 
-    public bool DataReaded
+    public bool DataLoaded
     {
         get { return data != null; }
     }
 
-    public string CampainName
+    public string CampaignName
     {
         get
         {

@@ -15,7 +15,7 @@ public class CampaignInfo
     /// (nation + 1) * 1000 + index + 1, the ids Profile locks when a profile starts: Germany's first
     /// campaign is 1001.
     /// </summary>
-    public static int GetCampainId(NationID nation, int index)
+    public static int GetCampaignId(NationID nation, int index)
     {
         return ((int)nation + 1) * 1000 + index + 1;
     }

@@ -256,7 +256,7 @@ public class CampaignSelect : MonoBehaviour {
 		
 		// The lock check uses the mission id built from nation and index, but the rank lookup
 		// below uses the bare index.
-		int MissionId = CampaignInfo.GetCampainId(Profile.GetNation(),CampaignIndex);
+		int MissionId = CampaignInfo.GetCampaignId(Profile.GetNation(),CampaignIndex);
         bool lockF = Profile.IsCampaignLock(MissionId);
         int rank = Profile.GetCampaignRank(CampaignIndex);
         // Star i is lit when i is at most the rank. For example, rank 2 with 3 stars gives Rank,
@@ -388,7 +388,7 @@ public class CampaignSelect : MonoBehaviour {
 		// Holds the input lock while loading, so a second tap cannot start a second load.
 		UIInputManager.GetIt().Lock("Battle");
 
-		int MissionId = CampaignInfo.GetCampainId(Profile.GetNation(),CampaignIndex);
+		int MissionId = CampaignInfo.GetCampaignId(Profile.GetNation(),CampaignIndex);
 		bool lockF = Profile.IsCampaignLock(MissionId);
 		if(lockF)
 		{

@@ -8,7 +8,6 @@ public class CommandSingleton : MonoBehaviour
     public string FindCommandEvent(CommandSystem.CollisionOcurType trigger_type, string type1, string type2)
     {
         CommandSystem cmdsys = (CommandSystem)Resources.Load("_CommandSystem");
-        string str = cmdsys.FindCommandEvent(trigger_type, type1, type2);
-        return str;
+        return cmdsys.FindCommandEvent(trigger_type, type1, type2);
     }
 }

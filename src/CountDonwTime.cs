@@ -63,9 +63,9 @@ public class CountDonwTime : MonoBehaviour
             CountDownOver = true;
         }
 
-        int num = Mathf.FloorToInt(CountDown);
-        num = Mathf.Clamp(num, 0, 60);
-        TimeSecond.text = num.ToString();
+        int seconds = Mathf.FloorToInt(CountDown);
+        seconds = Mathf.Clamp(seconds, 0, 60);
+        TimeSecond.text = seconds.ToString();
 	}
 
     public bool Over()

@@ -10,5 +10,5 @@ public class Define  {
     public static readonly string Scriptable_Object_SavePath = "SavedMap/";
     public static readonly string Mesh_SavePath = "SavedMesh/";
     public static readonly string Suffix = ".asset";
-    public static readonly string CampainPath = "Assets/Panzer/CampaignData/Resources";
+    public static readonly string CampaignPath = "Assets/Panzer/CampaignData/Resources";
 }

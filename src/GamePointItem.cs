@@ -101,7 +101,7 @@ public class GamePointItem : MonoBehaviour {
             Profile.SetPlayerPayPoints(Profile.PlayerPayPoints - price);
             Profile.SetPlayerGamePoints(Profile.ProfileGamePoints + point_num);
             GUIResource.GetIt().Refresh();
-            GUIPopup.GetIt().success.SetConfirmMsg(StringTable.SuccessExchageOil(point_num));
+            GUIPopup.GetIt().success.SetConfirmMsg(StringTable.SuccessExchangeOil(point_num));
             GUIPopup.GetIt().success.SetConfirmDelegate(null, null, null, null, StringTable.buttonok, null);
         } else {
             GUIPopup.GetIt().fail.Popup(MessageBoxType.MB_TWO_BTN);

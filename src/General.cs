@@ -102,16 +102,16 @@ public class General {
 
         Atk = atk;
 	    Def = def;
-		int math = 0;
+		int skillCount = 0;
 		for(int i = 0; i < Skillid.Length; i++)
 		{
 			if(Skillid[i] != 0)
 			{
-				math++;
+				skillCount++;
                 SkillIDs.Add(Skillid[i], Skill.Find(Skillid[i]));
 			}
 		}
-		MaxSkillNum = math;
+		MaxSkillNum = skillCount;
         typeid = tid;
 
         this.RegisterLevelUpCB(new MessageLevelUp(LevelUpMessage));
@@ -569,8 +569,8 @@ public class General {
         if (save)
         {
            
-            PlayerPrefs.SetInt("General_"+InstId.ToString()+"_Hp", Hp);
-            PlayerPrefs.SetInt("General_" + InstId.ToString() + "_CurrentHp", CurrentHp);
+            PlayerPrefs.SetInt("General_"+InstId+"_Hp", Hp);
+            PlayerPrefs.SetInt("General_" + InstId + "_CurrentHp", CurrentHp);
         }
         isRefresh = true;
     }
@@ -582,37 +582,37 @@ public class General {
 			return;
 		}
 
-		PlayerPrefs.SetInt("General_"+InstId.ToString()+"_MaxSkillNum",MaxSkillNum);
-        PlayerPrefs.SetInt("General_"+InstId.ToString()+"_Level",Level);
-        PlayerPrefs.SetInt("General_"+InstId.ToString()+"_Exp",Exp);
-		PlayerPrefs.SetInt("General_"+InstId.ToString()+"_Special",(isSpecial == true ? 1 : 0) );
+		PlayerPrefs.SetInt("General_"+InstId+"_MaxSkillNum",MaxSkillNum);
+        PlayerPrefs.SetInt("General_"+InstId+"_Level",Level);
+        PlayerPrefs.SetInt("General_"+InstId+"_Exp",Exp);
+		PlayerPrefs.SetInt("General_"+InstId+"_Special",(isSpecial ? 1 : 0) );
 
         SaveUpgrade();
 
-        PlayerPrefs.SetInt("General_" + InstId.ToString() + "_Hp", Hp);
-		PlayerPrefs.SetString("General_"+InstId.ToString()+"_Avatar",avatar_name);
-		PlayerPrefs.SetInt("General_"+InstId.ToString()+"_Name",nameIndex);
-		PlayerPrefs.SetInt("General_"+InstId.ToString()+"_Nation",(int)country);
-		PlayerPrefs.SetInt("General_"+InstId.ToString()+"_UnitType",(int)typeid);
-		int num = 0;
+        PlayerPrefs.SetInt("General_" + InstId + "_Hp", Hp);
+		PlayerPrefs.SetString("General_"+InstId+"_Avatar",avatar_name);
+		PlayerPrefs.SetInt("General_"+InstId+"_Name",nameIndex);
+		PlayerPrefs.SetInt("General_"+InstId+"_Nation",(int)country);
+		PlayerPrefs.SetInt("General_"+InstId+"_UnitType",(int)typeid);
+		int skillCount = 0;
 		foreach(KeyValuePair<int,Skill> pair in SkillIDs)
 		{
-			PlayerPrefs.SetInt("General_"+InstId.ToString()+"_Skill"+num,pair.Key);
-			num++;
+			PlayerPrefs.SetInt("General_"+InstId+"_Skill"+skillCount,pair.Key);
+			skillCount++;
 		}
-		PlayerPrefs.SetInt("General_"+InstId.ToString()+"_SkillNum",num);
-        PlayerPrefs.SetInt("General_" + InstId.ToString() + "_Atk", Atk);
-        PlayerPrefs.SetInt("General_" + InstId.ToString() + "_Defence", Def);
+		PlayerPrefs.SetInt("General_"+InstId+"_SkillNum",skillCount);
+        PlayerPrefs.SetInt("General_" + InstId + "_Atk", Atk);
+        PlayerPrefs.SetInt("General_" + InstId + "_Defence", Def);
         if (AIControl)
         {
-            PlayerPrefs.SetInt("General_" + InstId.ToString() + "_AIControl", 1);
-            PlayerPrefs.SetInt("General_" + InstId.ToString() + "_AIAction",(int) aiAction);
+            PlayerPrefs.SetInt("General_" + InstId + "_AIControl", 1);
+            PlayerPrefs.SetInt("General_" + InstId + "_AIAction",(int) aiAction);
         }else
         {
-            PlayerPrefs.SetInt("General_" + InstId.ToString() + "_AIControl", 0);
+            PlayerPrefs.SetInt("General_" + InstId + "_AIControl", 0);
         }
       
-        PlayerPrefs.SetInt("General_" + InstId.ToString() + "_PlayerID", (int)player);
+        PlayerPrefs.SetInt("General_" + InstId + "_PlayerID", (int)player);
        
 
 
@@ -624,20 +624,19 @@ public class General {
 
 	public static void Load(string id,ref General g)
 	{
-		g.MaxSkillNum = PlayerPrefs.GetInt("General_"+id.ToString()+"_MaxSkillNum");
-        g.Level = PlayerPrefs.GetInt("General_"+id.ToString()+"_Level");
-        g.Exp = PlayerPrefs.GetInt("General_"+id.ToString()+"_Exp");
+		g.MaxSkillNum = PlayerPrefs.GetInt("General_"+id+"_MaxSkillNum");
+        g.Level = PlayerPrefs.GetInt("General_"+id+"_Level");
+        g.Exp = PlayerPrefs.GetInt("General_"+id+"_Exp");
 
-        string troid = PlayerPrefs.GetString("General_" + id.ToString() + "_Troop");
-		g.Troop = troid;
+		g.Troop = PlayerPrefs.GetString("General_" + id + "_Troop");
 
-		g.Hp = PlayerPrefs.GetInt("General_"+id.ToString()+"_Hp");
+		g.Hp = PlayerPrefs.GetInt("General_"+id+"_Hp");
         g.CurrentHp = g.Hp;
 
 
-        g.isSpecial = (PlayerPrefs.GetInt("General_"+id.ToString()+"_Special") == 1 ? true : false);
-		g.nameIndex = PlayerPrefs.GetInt("General_"+id.ToString()+"_Name");
-		g.country = (NationID)PlayerPrefs.GetInt("General_"+id.ToString()+"_Nation");
+        g.isSpecial = (PlayerPrefs.GetInt("General_"+id+"_Special") == 1);
+		g.nameIndex = PlayerPrefs.GetInt("General_"+id+"_Name");
+		g.country = (NationID)PlayerPrefs.GetInt("General_"+id+"_Nation");
 
 		if(g.country == NationID.EM_GER)
         {
@@ -674,28 +673,27 @@ public class General {
 			}
 		}
 
-		g.avatar_name = PlayerPrefs.GetString("General_"+id.ToString()+"_Avatar");
+		g.avatar_name = PlayerPrefs.GetString("General_"+id+"_Avatar");
 		g.InstId = id;
-		int skillnum = PlayerPrefs.GetInt("General_"+id.ToString()+"_SkillNum");
+		int skillnum = PlayerPrefs.GetInt("General_"+id+"_SkillNum");
 		for(int i = 0;i < skillnum;i++)
         {
-			int sid = PlayerPrefs.GetInt("General_"+id.ToString()+"_Skill"+i);
-		    Skill tempskill = Skill.Find(sid);
-			g.SkillIDs.Add(sid,tempskill);
+			int sid = PlayerPrefs.GetInt("General_"+id+"_Skill"+i);
+			g.SkillIDs.Add(sid,Skill.Find(sid));
 		}
 
-        g.AIControl = (PlayerPrefs.GetInt("General_" + id.ToString() + "_AIControl") == 1 ? true : false);
+        g.AIControl = (PlayerPrefs.GetInt("General_" + id + "_AIControl") == 1);
 
         if (g.AIControl)
         {
-            g.aiAction = (AIAction)PlayerPrefs.GetInt("General_" + id.ToString() + "_AIAction");
+            g.aiAction = (AIAction)PlayerPrefs.GetInt("General_" + id + "_AIAction");
         } 
-		g.player = (PlayerIDType)PlayerPrefs.GetInt("General_"+id.ToString()+"_PlayerID");
+		g.player = (PlayerIDType)PlayerPrefs.GetInt("General_"+id+"_PlayerID");
 
 
-        g.Atk = PlayerPrefs.GetInt("General_"+id.ToString()+"_Atk");
-        g.Def = PlayerPrefs.GetInt("General_" + id.ToString() + "_Defence");
-        g.typeid = (Unit.TypeID)PlayerPrefs.GetInt("General_"+id.ToString()+"_UnitType");
+        g.Atk = PlayerPrefs.GetInt("General_"+id+"_Atk");
+        g.Def = PlayerPrefs.GetInt("General_" + id + "_Defence");
+        g.typeid = (Unit.TypeID)PlayerPrefs.GetInt("General_"+id+"_UnitType");
 
 
         g.UpdateEffect();
@@ -735,9 +733,9 @@ public class General {
         Def++;
         if (save)
         {
-            PlayerPrefs.SetInt("General_" + InstId.ToString() + "_Atk", Atk);
-            PlayerPrefs.SetInt("General_" + InstId.ToString() + "_Defence", Def);
-            PlayerPrefs.SetInt("General_" + InstId.ToString() + "_Level", Level);
+            PlayerPrefs.SetInt("General_" + InstId + "_Atk", Atk);
+            PlayerPrefs.SetInt("General_" + InstId + "_Defence", Def);
+            PlayerPrefs.SetInt("General_" + InstId + "_Level", Level);
         }
         Hp += 50;
 
@@ -756,10 +754,10 @@ public class General {
     {
         if (Troop != string.Empty)
         {
-            PlayerPrefs.SetString("General_" + InstId.ToString() + "_Troop", Troop);
+            PlayerPrefs.SetString("General_" + InstId + "_Troop", Troop);
         }
         else {
-            PlayerPrefs.SetString("General_" + InstId.ToString() + "_Troop", "empty");
+            PlayerPrefs.SetString("General_" + InstId + "_Troop", "empty");
         }
             
     }
@@ -792,10 +790,10 @@ public class General {
             Debug.LogError("SetSkill id = " + id);
             return -2;
         }
-        PlayerPrefs.SetInt("General_" + InstId.ToString() + "_Skill" + SkillIDs.Count, id);
+        PlayerPrefs.SetInt("General_" + InstId + "_Skill" + SkillIDs.Count, id);
         SkillIDs.Add(id, s);
         UpdateEffect();
-        PlayerPrefs.SetInt("General_"+InstId.ToString()+"_SkillNum",SkillIDs.Count);
+        PlayerPrefs.SetInt("General_"+InstId+"_SkillNum",SkillIDs.Count);
         return 1;
     }
 
@@ -813,10 +811,7 @@ public class General {
             Lost = 0;
         }
 
-        if (LostUnit(Lost))
-        {
-            return Lost;
-        }
+        LostUnit(Lost);
         return Lost;
     }
 

@@ -15,7 +15,7 @@ public class GeneralMgr
 	/// Keys into RandomRatio; each entry pairs a refresh-count threshold with a success probability
 	/// for one kind of roll.
 	/// </summary>
-	enum RandomtTimes
+	enum RandomTimes
 	{
 		EM_SKILL_ONE = 0,
 		EM_SKILL_TWO, 
@@ -107,7 +107,7 @@ public class GeneralMgr
 	public Dictionary<int,General> GeneralByCoinSuv = new Dictionary<int, General>();
 	public Dictionary<int,General> GeneralByCoinAli = new Dictionary<int, General>();
 
-	private static Dictionary<RandomtTimes, RndRatio> RandomRatio = new Dictionary<RandomtTimes, RndRatio>();
+	private static Dictionary<RandomTimes, RndRatio> RandomRatio = new Dictionary<RandomTimes, RndRatio>();
 
 	/// <summary>
 	/// Clears RandomRatio before adding so a second Init does not throw on duplicate keys.
@@ -117,15 +117,15 @@ public class GeneralMgr
 		sm_mgr = new GeneralMgr();
 
 		RandomRatio.Clear();
-		RandomRatio.Add(RandomtTimes.EM_SKILL_ONE, new RndRatio(5, 1.0f));
-		RandomRatio.Add(RandomtTimes.EM_SKILL_TWO, new RndRatio(7, 0.3f));
-		RandomRatio.Add(RandomtTimes.EM_SKILL_THREE, new RndRatio(15, 0.5f));
-		RandomRatio.Add(RandomtTimes.EM_ATTACK, new RndRatio(15, 0.65f));
-		RandomRatio.Add(RandomtTimes.EM_ATTACK_NORMAL, new RndRatio(0, 0.3f));
-		RandomRatio.Add(RandomtTimes.EM_DEFENCE, new RndRatio(15, 0.65f));
-		RandomRatio.Add(RandomtTimes.EM_DEFENCE_NORMAL, new RndRatio(0, 0.3f));
-		RandomRatio.Add(RandomtTimes.EM_SP_GENERAL_CONTINUE, new RndRatio(70, 0.5f));
-		RandomRatio.Add(RandomtTimes.EM_SP_GENERAL_DISCRETE, new RndRatio(10, 0.2f));
+		RandomRatio.Add(RandomTimes.EM_SKILL_ONE, new RndRatio(5, 1.0f));
+		RandomRatio.Add(RandomTimes.EM_SKILL_TWO, new RndRatio(7, 0.3f));
+		RandomRatio.Add(RandomTimes.EM_SKILL_THREE, new RndRatio(15, 0.5f));
+		RandomRatio.Add(RandomTimes.EM_ATTACK, new RndRatio(15, 0.65f));
+		RandomRatio.Add(RandomTimes.EM_ATTACK_NORMAL, new RndRatio(0, 0.3f));
+		RandomRatio.Add(RandomTimes.EM_DEFENCE, new RndRatio(15, 0.65f));
+		RandomRatio.Add(RandomTimes.EM_DEFENCE_NORMAL, new RndRatio(0, 0.3f));
+		RandomRatio.Add(RandomTimes.EM_SP_GENERAL_CONTINUE, new RndRatio(70, 0.5f));
+		RandomRatio.Add(RandomTimes.EM_SP_GENERAL_DISCRETE, new RndRatio(10, 0.2f));
 	}
 
 	public static GeneralMgr GetIt()
@@ -214,7 +214,7 @@ public class GeneralMgr
 		int count = PlayerPrefs.GetInt("Profile_"+Profile.CurrentProfileIndex+"_GeneralNum");
 		count ++;
 		Debug.LogWarning("Save new general index = " + count + " id = " + g.InstId);
-		PlayerPrefs.SetString("Profile_"+Profile.CurrentProfileIndex+"_General_"+count.ToString(), g.InstId.ToString());
+		PlayerPrefs.SetString("Profile_"+Profile.CurrentProfileIndex+"_General_"+count.ToString(), g.InstId);
 		PlayerPrefs.SetInt("Profile_"+Profile.CurrentProfileIndex+"_GeneralNum", count);
 		g.Save();
 	}
@@ -322,44 +322,43 @@ public class GeneralMgr
 		// Reseeds Unity's global random state, which also changes every later Random call
 		// elsewhere in the game.
 		Random.seed = GeneralByCoinGer.Count + System.DateTime.Now.Minute + Time.frameCount;
-		int rnd = 0;
-		bool via = false;
-		rnd = Profile.GetDiscreteRefreshTimes();
-		float randVia = UnityEngine.Random.RandomRange(0.0f,1.0f);
-		Debug.Log("Discrete times = "+  rnd + "Rnd = " + randVia);
-		if (RefreshGeneral > RandomRatio[RandomtTimes.EM_SP_GENERAL_CONTINUE].times)
+		int discreteTimes = Profile.GetDiscreteRefreshTimes();
+		bool special = false;
+		float roll = UnityEngine.Random.RandomRange(0.0f,1.0f);
+		Debug.Log("Discrete times = "+  discreteTimes + "Rnd = " + roll);
+		if (RefreshGeneral > RandomRatio[RandomTimes.EM_SP_GENERAL_CONTINUE].times)
 		{
-			if (randVia < RandomRatio[RandomtTimes.EM_SP_GENERAL_CONTINUE].ratio)
-				via = true;
+			if (roll < RandomRatio[RandomTimes.EM_SP_GENERAL_CONTINUE].ratio)
+				special = true;
 		}
 		else
 		{
-			if (rnd > 10)
+			if (discreteTimes > RandomRatio[RandomTimes.EM_SP_GENERAL_DISCRETE].times)
 			{
-				if (randVia < RandomRatio[RandomtTimes.EM_SP_GENERAL_DISCRETE].ratio)
+				if (roll < RandomRatio[RandomTimes.EM_SP_GENERAL_DISCRETE].ratio)
 				{
-					via = true;
+					special = true;
 				}
 			}
 		}
 
 		General g = null;
-		if (via)
+		if (special)
 		{
-			List<General> spGerList = new List<General>();
+			List<General> specialList = new List<General>();
 			// Special commanders are filtered by the profile's nation, not by this method's
 			// nation.
 			foreach (General item in General.GeneralByMoney.Values)
 			{
 				if (item.country == Profile.GetNation())
 				{
-					spGerList.Add(item);
+					specialList.Add(item);
 					RefreshGeneral = 0;
 				}
 			}
 			// Random.Range with int bounds excludes the upper bound, so any index in the list can
 			// be picked.
-			g = spGerList[Random.Range(0,spGerList.Count)];
+			g = specialList[Random.Range(0,specialList.Count)];
 			Profile.SaveDiscreteRefreshTime(0);
 		}
 		else
@@ -400,40 +399,39 @@ public class GeneralMgr
 	public General GenerateAliGeneral()
 	{
 		Random.seed = GeneralByCoinAli.Count + System.DateTime.Now.Minute + Time.frameCount;
-		int rnd = 0;
-		bool via = false;
-		rnd = Profile.GetDiscreteRefreshTimes();
+		int discreteTimes = Profile.GetDiscreteRefreshTimes();
+		bool special = false;
 		
-		float randVia = UnityEngine.Random.RandomRange(0.0f,1.0f);
-		if (RefreshGeneral > RandomRatio[RandomtTimes.EM_SP_GENERAL_CONTINUE].times)
+		float roll = UnityEngine.Random.RandomRange(0.0f,1.0f);
+		if (RefreshGeneral > RandomRatio[RandomTimes.EM_SP_GENERAL_CONTINUE].times)
 		{
-			if (randVia < RandomRatio[RandomtTimes.EM_SP_GENERAL_CONTINUE].ratio)
-				via = true;
+			if (roll < RandomRatio[RandomTimes.EM_SP_GENERAL_CONTINUE].ratio)
+				special = true;
 		}
 		else
 		{
-			if (rnd > 10)
+			if (discreteTimes > RandomRatio[RandomTimes.EM_SP_GENERAL_DISCRETE].times)
 			{
-				if (randVia < RandomRatio[RandomtTimes.EM_SP_GENERAL_DISCRETE].ratio)
+				if (roll < RandomRatio[RandomTimes.EM_SP_GENERAL_DISCRETE].ratio)
 				{
-					via = true;
+					special = true;
 				}
 			}
 		}
 		
 		General g = null;
-		if (via)
+		if (special)
 		{
-			List<General> spGerList = new List<General>();
+			List<General> specialList = new List<General>();
 			foreach (General item in General.GeneralByMoney.Values)
 			{
 				if (item.country == Profile.GetNation())
 				{
-					spGerList.Add(item);
+					specialList.Add(item);
 					RefreshGeneral = 0;
 				}
 			}
-			g = spGerList[Random.Range(0,spGerList.Count)];
+			g = specialList[Random.Range(0,specialList.Count)];
 			Profile.SaveDiscreteRefreshTime(0);
 		}
 		else
@@ -468,40 +466,39 @@ public class GeneralMgr
 	public General GenerateSovietGeneral()
 	{
 		Random.seed = GeneralByCoinSuv.Count + System.DateTime.Now.Minute + Time.frameCount;
-		int rnd = 0;
-		bool via = false;
-		rnd = Profile.GetDiscreteRefreshTimes();
+		int discreteTimes = Profile.GetDiscreteRefreshTimes();
+		bool special = false;
 		
-		float randVia = UnityEngine.Random.RandomRange(0.0f,1.0f);
-		if (RefreshGeneral > RandomRatio[RandomtTimes.EM_SP_GENERAL_CONTINUE].times)
+		float roll = UnityEngine.Random.RandomRange(0.0f,1.0f);
+		if (RefreshGeneral > RandomRatio[RandomTimes.EM_SP_GENERAL_CONTINUE].times)
 		{
-			if (randVia < RandomRatio[RandomtTimes.EM_SP_GENERAL_CONTINUE].ratio)
-				via = true;
+			if (roll < RandomRatio[RandomTimes.EM_SP_GENERAL_CONTINUE].ratio)
+				special = true;
 		}
 		else
 		{
-			if (rnd > 10)
+			if (discreteTimes > RandomRatio[RandomTimes.EM_SP_GENERAL_DISCRETE].times)
 			{
-				if (randVia < RandomRatio[RandomtTimes.EM_SP_GENERAL_DISCRETE].ratio)
+				if (roll < RandomRatio[RandomTimes.EM_SP_GENERAL_DISCRETE].ratio)
 				{
-					via = true;
+					special = true;
 				}
 			}
 		}
 		
 		General g = null;
-		if (via)
+		if (special)
 		{
-			List<General> spGerList = new List<General>();
+			List<General> specialList = new List<General>();
 			foreach (General item in General.GeneralByMoney.Values)
 			{
 				if (item.country == Profile.GetNation())
 				{
-					spGerList.Add(item);
+					specialList.Add(item);
 					RefreshGeneral = 0;
 				}
 			}
-			g = spGerList[Random.Range(0,spGerList.Count)];
+			g = specialList[Random.Range(0,specialList.Count)];
 			Profile.SaveDiscreteRefreshTime(0);
 		}
 		else
@@ -538,27 +535,27 @@ public class GeneralMgr
 	/// </summary>
 	public int RandomAttack(ref int times)
 	{
-		float randVia = UnityEngine.Random.RandomRange(0.0f,1.0f);
+		float roll = UnityEngine.Random.RandomRange(0.0f,1.0f);
 		int attack = UnityEngine.Random.RandomRange(GeneralMgr.GetIt().MinAttack,
 		                                            GeneralMgr.GetIt().StdAttack);                          
-		if (times > RandomRatio[RandomtTimes.EM_ATTACK].times)
+		if (times > RandomRatio[RandomTimes.EM_ATTACK].times)
 		{
-			if (randVia < RandomRatio[RandomtTimes.EM_ATTACK].ratio)
+			if (roll < RandomRatio[RandomTimes.EM_ATTACK].ratio)
 			{
 				attack = UnityEngine.Random.RandomRange(GeneralMgr.GetIt().StdAttack,
 				                                        GeneralMgr.GetIt().MaxAttack);
-				times = times -RandomRatio[RandomtTimes.EM_ATTACK].times;
+				times = times -RandomRatio[RandomTimes.EM_ATTACK].times;
 			}
 		}
 		else
 		{
-			if (times > RandomRatio[RandomtTimes.EM_ATTACK_NORMAL].times)
+			if (times > RandomRatio[RandomTimes.EM_ATTACK_NORMAL].times)
 			{
-				if (randVia < RandomRatio[RandomtTimes.EM_ATTACK_NORMAL].ratio)
+				if (roll < RandomRatio[RandomTimes.EM_ATTACK_NORMAL].ratio)
 				{
 					attack = UnityEngine.Random.RandomRange(GeneralMgr.GetIt().StdAttack,
 					                                        GeneralMgr.GetIt().MaxAttack);
-					times = times - RandomRatio[RandomtTimes.EM_ATTACK_NORMAL].times;
+					times = times - RandomRatio[RandomTimes.EM_ATTACK_NORMAL].times;
 				}
 			}
 		}
@@ -570,27 +567,27 @@ public class GeneralMgr
 	/// </summary>
 	public int RandomDefence(ref int times)
 	{
-		float randVia = UnityEngine.Random.RandomRange(0.0f,1.0f);
+		float roll = UnityEngine.Random.RandomRange(0.0f,1.0f);
 		int defence = UnityEngine.Random.RandomRange(GeneralMgr.GetIt().MinDefence,
 		                                             GeneralMgr.GetIt().StdDefence);
-		if (times > RandomRatio[RandomtTimes.EM_DEFENCE].times)
+		if (times > RandomRatio[RandomTimes.EM_DEFENCE].times)
 		{
-			if (randVia < RandomRatio[RandomtTimes.EM_DEFENCE].ratio)
+			if (roll < RandomRatio[RandomTimes.EM_DEFENCE].ratio)
 			{
 				defence = UnityEngine.Random.RandomRange(GeneralMgr.GetIt().StdDefence,
 				                                         GeneralMgr.GetIt().MaxDefence);
-				times = times -RandomRatio[RandomtTimes.EM_DEFENCE].times;
+				times = times -RandomRatio[RandomTimes.EM_DEFENCE].times;
 			}
 		}
 		else
 		{
-			if (times > RandomRatio[RandomtTimes.EM_DEFENCE_NORMAL].times)
+			if (times > RandomRatio[RandomTimes.EM_DEFENCE_NORMAL].times)
 			{
-				if (randVia < RandomRatio[RandomtTimes.EM_DEFENCE_NORMAL].ratio)
+				if (roll < RandomRatio[RandomTimes.EM_DEFENCE_NORMAL].ratio)
 				{
 					defence = UnityEngine.Random.RandomRange(GeneralMgr.GetIt().StdDefence,
 					                                         GeneralMgr.GetIt().MaxDefence);
-					times = times -RandomRatio[RandomtTimes.EM_DEFENCE_NORMAL].times;
+					times = times -RandomRatio[RandomTimes.EM_DEFENCE_NORMAL].times;
 				}
 			}
 		}
@@ -603,20 +600,20 @@ public class GeneralMgr
 	public int[] RandomSkill(ref int times)
 	{
 		int skillNum = UnityEngine.Random.RandomRange(0,2);                                      
-		float randVia = UnityEngine.Random.RandomRange(0.0f,1.0f);
-		if (times > RandomRatio[RandomtTimes.EM_SKILL_THREE].times)
+		float roll = UnityEngine.Random.RandomRange(0.0f,1.0f);
+		if (times > RandomRatio[RandomTimes.EM_SKILL_THREE].times)
 		{
-			if (randVia < RandomRatio[RandomtTimes.EM_SKILL_THREE].ratio)
+			if (roll < RandomRatio[RandomTimes.EM_SKILL_THREE].ratio)
 			{
 				skillNum = 3;
-				times = times - RandomRatio[RandomtTimes.EM_SKILL_THREE].times;
+				times = times - RandomRatio[RandomTimes.EM_SKILL_THREE].times;
 			}
 		}
 		else
 		{
-			if (times > RandomRatio[RandomtTimes.EM_SKILL_TWO].times)
+			if (times > RandomRatio[RandomTimes.EM_SKILL_TWO].times)
 			{
-				if (randVia < RandomRatio[RandomtTimes.EM_SKILL_TWO].ratio)
+				if (roll < RandomRatio[RandomTimes.EM_SKILL_TWO].ratio)
 				{
 					skillNum = 2;
 				}
@@ -630,16 +627,16 @@ public class GeneralMgr
 		while (skillNum>0)
 		{
 			int id = Random.RandomRange(0,General.RandomSkill.Length);
-			bool flag = false;
+			bool taken = false;
 			for (int i = 0;i < skill.Length;i++)
 			{
 				if (General.RandomSkill[id] == skill[i])
 				{
-					flag = true;	
+					taken = true;	
 					break;
 				}
 			}
-			if (!flag)
+			if (!taken)
 			{
 				skill[j] = General.RandomSkill[id];
 				skillNum--;
@@ -783,6 +780,6 @@ public class GeneralMgr
 	/// </summary>
 	public static float EngageProgress()
 	{
-		return (Mathf.Min(1.0f, (GeneralMgr.GetIt().RefreshGeneral * 1.0f) / RandomRatio[RandomtTimes.EM_SP_GENERAL_CONTINUE].times)); 
+		return (Mathf.Min(1.0f, (GeneralMgr.GetIt().RefreshGeneral * 1.0f) / RandomRatio[RandomTimes.EM_SP_GENERAL_CONTINUE].times)); 
 	}
 }

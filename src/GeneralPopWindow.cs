@@ -416,7 +416,7 @@ public class GeneralPopWindow : MonoBehaviour
 		else if(u == null && TroopNum != null)
 		{
 			TroopNum.text = "HP0/0";
-			TroopName.text = StringTable.Unknow;
+			TroopName.text = StringTable.Unknown;
 			if(HpBarSprite != null)
 			{
 				HpBarSprite.width = 38f;

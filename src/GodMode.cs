@@ -102,7 +102,7 @@ public class GodMode : MonoBehaviour
                         // Covers campaign indices 0 to 9 of the current nation only.
                         for (int i = 0; i < 10; i++)
                         {
-                            int campaignId = CampaignInfo.GetCampainId(Profile.GetNation(), i);
+                            int campaignId = CampaignInfo.GetCampaignId(Profile.GetNation(), i);
                             Profile.SetCampaignLock(campaignId, false);
                         }
                     }

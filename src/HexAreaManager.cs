@@ -178,20 +178,20 @@ public class HexAreaManager
             // Indices run 1..AreaNum, as Load reads them, and skip EM_NONE and EM_DEPLOY areas, so
             // saved slots are contiguous among bases only.
             AreaIndex++;
-            PlayerPrefs.SetString("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampainIndex + "_AreaIndex" + AreaIndex + "_Key", p.Value.HexPos.Key());
+            PlayerPrefs.SetString("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampaignIndex + "_AreaIndex" + AreaIndex + "_Key", p.Value.HexPos.Key());
 
             p.Value.Save();
         }
-        PlayerPrefs.SetInt("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampainIndex + "_AreaNum", AreaIndex);
+        PlayerPrefs.SetInt("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampaignIndex + "_AreaNum", AreaIndex);
     }
     public void Load()
     {
         SaveDataList.Clear();
-        int AreaCount = PlayerPrefs.GetInt("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampainIndex + "_AreaNum");
+        int AreaCount = PlayerPrefs.GetInt("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampaignIndex + "_AreaNum");
         for (int i = 1; i <= AreaCount;i++ )
         {
             HexBasePoint point = new HexBasePoint();
-            string key = PlayerPrefs.GetString("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampainIndex + "_AreaIndex" + i + "_Key");
+            string key = PlayerPrefs.GetString("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampaignIndex + "_AreaIndex" + i + "_Key");
             point.Load(key);
 
             SaveDataList.Add(key, point);

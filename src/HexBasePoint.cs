@@ -154,13 +154,13 @@ public class HexBasePoint : HexArea
     /// </summary>
     public override void Save()
     {
-        PlayerPrefs.SetInt("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampainIndex + "_Area_" + HexPos.Key() + "_Nation", (int)this.CurrentNation);
-        PlayerPrefs.SetInt("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampainIndex + "_Area_" + HexPos.Key() + "_Player", (int)this.CurrentPlayer);
+        PlayerPrefs.SetInt("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampaignIndex + "_Area_" + HexPos.Key() + "_Nation", (int)this.CurrentNation);
+        PlayerPrefs.SetInt("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampaignIndex + "_Area_" + HexPos.Key() + "_Player", (int)this.CurrentPlayer);
     }
     public override void Load(string key)
     {
-        CurrentNation = (NationID)PlayerPrefs.GetInt("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampainIndex + "_Area_" + key + "_Nation");
-        CurrentPlayer = (PlayerIDType)PlayerPrefs.GetInt("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampainIndex + "_Area_" + key + "_Player");
+        CurrentNation = (NationID)PlayerPrefs.GetInt("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampaignIndex + "_Area_" + key + "_Nation");
+        CurrentPlayer = (PlayerIDType)PlayerPrefs.GetInt("Profile_" + Profile.CurrentProfileIndex + "_Campaign_" + Profile.CampaignIndex + "_Area_" + key + "_Player");
     }
 }
 

@@ -1,6 +1,5 @@
 /// <summary>
 /// Game nation id.
-/// Not use.
 /// </summary>
 public enum NationID
 {

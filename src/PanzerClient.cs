@@ -454,7 +454,7 @@ public class PanzerClient : Photon.MonoBehaviour
         int victory = 0;
         while (victory == 0)
         {
-            victory = Campaign.GetIt().CheckCamaignResult();
+            victory = Campaign.GetIt().CheckCampaignResult();
             yield return new WaitForSeconds(1f);
         }
 
@@ -477,7 +477,7 @@ public class PanzerClient : Photon.MonoBehaviour
         opParameters[(byte)204] = PlayerId;        
         if (!flag)
         {
-            Campaign.GetIt().ActiveAward(100, 0, StringTable.AwardMsg, StringTable.CampainFailText);
+            Campaign.GetIt().ActiveAward(100, 0, StringTable.AwardMsg, StringTable.CampaignFailText);
             opParameters[(byte)199] = false;
         }
         else

@@ -19,7 +19,7 @@ public class Profile
 	//战役
 	public static bool InCampaign = false;
 	//战役索引号
-	public static int CampainIndex;
+	public static int CampaignIndex;
 	//当前存档阵营
 	public static NationID ProfileNation;
 
@@ -50,16 +50,14 @@ public class Profile
 	//存储地图上敌机离开时间
 	public static void SaveDiscreteRefreshTime (int times)
 	{
-		string refreshkey;
-		refreshkey = "Profile_" + CurrentProfileIndex + "_DiscreteRefreshTimes";
+		string refreshkey = "Profile_" + CurrentProfileIndex + "_DiscreteRefreshTimes";
 		PlayerPrefs.SetInt(refreshkey, times);
 	}
 
 	//获取敌机离开地图的时间记录
 	public static int GetDiscreteRefreshTimes ()
 	{
-		string refreshkey;
-		refreshkey = "Profile_" + CurrentProfileIndex + "_DiscreteRefreshTimes";
+		string refreshkey = "Profile_" + CurrentProfileIndex + "_DiscreteRefreshTimes";
 		return PlayerPrefs.GetInt(refreshkey);
 	}
 
@@ -173,7 +171,7 @@ public class Profile
 	public static void SetCampaign (int index)
 	{
 		PlayerPrefs.SetInt("Profile_" + CurrentProfileIndex + "_CampaignIndex", index);
-		CampainIndex = index;
+		CampaignIndex = index;
 	}
 
 	public static int GetCampaign ()
@@ -224,11 +222,11 @@ public class Profile
 
 		int incampaign = PlayerPrefs.GetInt("Profile_" + CurrentProfileIndex + "_InCampaign");
 
-		InCampaign = incampaign == 1 ? true : false;
+		InCampaign = incampaign == 1;
 
 		if (InCampaign)
 		{
-			CampainIndex = PlayerPrefs.GetInt("Profile_" + CurrentProfileIndex + "_CampaignIndex");
+			CampaignIndex = PlayerPrefs.GetInt("Profile_" + CurrentProfileIndex + "_CampaignIndex");
 			//加载最后一次记录的area信息
 			HexAreaManager.GetIt().Load();
 			// Gives one physics frame after the area load before completing, only when the slot is
@@ -403,13 +401,12 @@ public class Profile
 			}
 			for (int m = 0; m < num; m++)
 			{
-				bool flag = m == 0 ? false : true;
-				// Campaign lock ids are (nation value + 1) * 1000 + position + 1. With EM_GER as
-				// 0, Germany's first campaign is 1001 and stays unlocked; 1002 onward are locked.
-				int n = ((int)nation + 1) * 1000 + m + 1;
+				bool locked = m != 0;
+				// Germany's first campaign, 1001, stays unlocked; 1002 onward are locked.
+				int campaignId = CampaignInfo.GetCampaignId(nation, m);
 				// SetCampaignLock writes under CurrentProfileIndex. NewProfile above has just set
 				// that to profileNO, which keeps these keys on the new slot.
-				SetCampaignLock(n, flag);
+				SetCampaignLock(campaignId, locked);
 			}
 		}
 
@@ -430,11 +427,11 @@ public class Profile
 	public static void SetCampaignRank (int rank)
 	{
 		// Keeps the best rank only: a lower or equal rank leaves the stored value unchanged.
-		int lastRank = GetCampaignRank(CampainIndex);
+		int lastRank = GetCampaignRank(CampaignIndex);
 		if (rank > lastRank)
 		{
 			Debug.LogWarning("Save Campaign Rank = " + rank);
-			PlayerPrefs.SetInt("Profile_" + CurrentProfileIndex + "_Campaign_" + CampainIndex + "_Rank", rank);
+			PlayerPrefs.SetInt("Profile_" + CurrentProfileIndex + "_Campaign_" + CampaignIndex + "_Rank", rank);
 		}
 	}
 
@@ -474,7 +471,7 @@ public class Profile
 		PlayerPrefs.SetInt("Profile" + CurrentProfileIndex + "SkillOnBoardCD", num);
 	}
 
-	public static void SaveSkillShiledCD (int num)
+	public static void SaveSkillShieldCD (int num)
 	{
 		PlayerPrefs.SetInt("Profile" + CurrentProfileIndex + "SkillShieldCD", num);
 	}
@@ -494,7 +491,7 @@ public class Profile
 		return PlayerPrefs.GetInt("Profile" + CurrentProfileIndex + "SkillOnBoardCD");
 	}
 
-	public static int LoadSkillShiledCD ()
+	public static int LoadSkillShieldCD ()
 	{
 		return PlayerPrefs.GetInt("Profile" + CurrentProfileIndex + "SkillShieldCD");
 	}

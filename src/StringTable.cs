@@ -239,7 +239,7 @@ public class StringTable
     public static string MGeneral;
     public static string LGeneral;
     public static string Commander;
-    public static string Unknow;
+    public static string Unknown;
 
 	public static string TitleGeneral;
 	public static string TitleRecharge;
@@ -304,7 +304,7 @@ public class StringTable
     public static string Buttonok;
 	public static string ButtonUpgrade;
 	public static string ButtonGeneralStore;
-	public static string ButtonArchieveRoom;
+	public static string ButtonArchiveRoom;
 	public static string ButtonRechargeStore;
     public static string ButtonTechStore;
 	public static string ButtonNuclear;
@@ -350,7 +350,7 @@ public class StringTable
 	
 	public static string PayPointUnit;
 	public static string AwardMsg;
-	public static string CampainFailText;
+	public static string CampaignFailText;
 	public static string PoorVictoryText;				
 	public static string VictoryText;					
 	public static string PerfectVictoryText;		    
@@ -421,10 +421,10 @@ public class StringTable
         FailBuyTroop();
         FailBuyGeneral();
         FailBuySkill();
-        ConfrimActiveSkillSlot();
+        ConfirmActiveSkillSlot();
         PromoteFail();
         PromoteFail2();
-        FailExchageOil();
+        FailExchangeOil();
         FailRefreshGeneral();
         FailMaxSkill();
 
@@ -741,7 +741,7 @@ public class StringTable
         MGeneral = strs[startIndex++];
         LGeneral = strs[startIndex++];	
 		Commander = strs[startIndex++];		
-		Unknow = strs[startIndex++];
+		Unknown = strs[startIndex++];
 
         // Rows 700 to 732 map to rank keys 1 to 33; there is no key 0.
         startIndex = 700;
@@ -823,7 +823,7 @@ public class StringTable
         confirmSave = strs[startIndex++];
 
         startIndex = 401;
-        CampainFailText = strs[startIndex++];
+        CampaignFailText = strs[startIndex++];
         PoorVictoryText = strs[startIndex++];
         VictoryText = strs[startIndex++];
         PerfectVictoryText = strs[startIndex++];
@@ -849,7 +849,7 @@ public class StringTable
 
         startIndex = 421;
         ButtonGeneralStore = strs[startIndex++];
-        ButtonArchieveRoom = strs[startIndex++];
+        ButtonArchiveRoom = strs[startIndex++];
         ButtonRechargeStore = strs[startIndex++];
         ButtonTechStore = strs[startIndex++];
 
@@ -941,8 +941,7 @@ public class StringTable
 	/// </summary>
 	public static string ConfirmSupply(int points)
 	{
-		string rt = string.Format(strs[472],points);
-		return rt;
+		return string.Format(strs[472],points);
 	}
 	
 	public static void ConfirmYes()
@@ -987,8 +986,7 @@ public class StringTable
 	
 	public static string ConfirmEnlarge(int cost)
 	{
-		string rt = string.Format(strs[485],cost);
-		return rt;
+		return string.Format(strs[485],cost);
 	}
 	
 	public static void CantEnlarge()
@@ -1008,8 +1006,7 @@ public class StringTable
 	
 	public static string ConfirmBuyTroop(int points,string name)
 	{
-		string rt = string.Format(strs[493],points,name);
-		return rt;
+		return string.Format(strs[493],points,name);
 	}
 
 	public static string SuccessBuyTroop(string name)
@@ -1024,8 +1021,7 @@ public class StringTable
 	
 	public static string ConfirmUpgradeUnit(int price,string name)
 	{
-		string rt = string.Format(strs[499],price,name);
-		return rt;
+		return string.Format(strs[499],price,name);
 	}
 	
 	public static string SuccessUpgradeUnit(string name)
@@ -1040,20 +1036,17 @@ public class StringTable
 	
 	public static string ConfirmAssignUnit(string name)
 	{
-		string rt = string.Format(strs[505],name);
-		return rt;
+		return string.Format(strs[505],name);
 	}
 	
 	public static string ConfirmBuySkill(string name)
 	{
-		string rt = string.Format(strs[507],name);
-		return rt;
+		return string.Format(strs[507],name);
 	}
 
 	public static string SuccessBuySkill(string gname,string sname)
 	{
-		string rt = string.Format(strs[509],gname,sname);
-		return rt;
+		return string.Format(strs[509],gname,sname);
 	}	
 
 	public static void FailBuySkill()
@@ -1068,43 +1061,37 @@ public class StringTable
 
 	public static string FailHasSkill(string gname,string sname)
 	{
-		string rt = string.Format(strs[515],gname,sname);
-		return rt;
+		return string.Format(strs[515],gname,sname);
 	}
 	
 	public static string ConfirmRemoveSkill(string name)
 	{
-		string rt = string.Format(strs[517],name);
-		return rt;
+		return string.Format(strs[517],name);
 	}
 	
 	public static string ConfirmPurchaseGold(string price,string name)
 	{
-		string rt = string.Format(strs[519],price,name);
-		return rt;
+		return string.Format(strs[519],price,name);
 	}
 	
-	public static void ConfrimActiveSkillSlot()
+	public static void ConfirmActiveSkillSlot()
 	{
 		activeskillslot = strs[521];
 	}
 	
 	public static string ConfirmPromote(int cost,string name,int rank)
 	{
-		string rt = string.Format(strs[523],cost,name,rank);
-		return rt;
+		return string.Format(strs[523],cost,name,rank);
 	}
 
 	public static string CantPromote(string name)
 	{
-		string rt = string.Format(strs[525],name);
-		return rt;
+		return string.Format(strs[525],name);
 	}
 	
 	public static string PromoteSuccess(string name,int rank)
 	{
-		string rt = string.Format(strs[527],name,rank);
-		return rt;
+		return string.Format(strs[527],name,rank);
 	}	
 
 	public static void PromoteFail()
@@ -1119,20 +1106,17 @@ public class StringTable
 	
 	public static string ConfirmBuyGeneral(int cost,string rank,string name)
 	{
-		string rt = string.Format(strs[531],cost,rank,name);
-		return rt;
+		return string.Format(strs[531],cost,rank,name);
 	}
 	
 	public static string ConfirmBuyGeneralWithOil(int cost,string rank,string name)
 	{
-		string rt = string.Format(strs[533],cost,rank,name);
-		return rt;
+		return string.Format(strs[533],cost,rank,name);
 	}	
 	
 	public static string SuccessBuyGeneral(string rank,string name)
 	{
-		string rt = string.Format(strs[535],rank,name);
-		return rt;
+		return string.Format(strs[535],rank,name);
 	}	
 	
 	public static void FailBuyGeneral()
@@ -1142,14 +1126,13 @@ public class StringTable
 	
 	public static string ConfirmPurchaseOil(int price,string name)
 	{
-		string rt = string.Format(strs[539],price,name);
-		return rt;
+		return string.Format(strs[539],price,name);
 	}
 	
 	/// <summary>
 	/// Shares row 575 with FailRefreshGeneral, which writes notEnoughOil.
 	/// </summary>
-	public static void FailExchageOil()
+	public static void FailExchangeOil()
 	{
 		failexchangeoil = strs[575];
 	}
@@ -1158,7 +1141,7 @@ public class StringTable
     /// Also stores the formatted text in successexchange, so that field holds the last message
     /// built and is null until this is first called.
     /// </summary>
-    public static string SuccessExchageOil(int num)
+    public static string SuccessExchangeOil(int num)
     {
         successexchange = string.Format(strs[790], num);
         return successexchange;
@@ -1166,8 +1149,7 @@ public class StringTable
 
 	public static string LevelUpMessage(string name)
 	{
-		string rt = string.Format(strs[545],name);
-		return rt;
+		return string.Format(strs[545],name);
 	}	
 	
 	/// <summary>
@@ -1210,8 +1192,7 @@ public class StringTable
             sTypeName = strs[561];
 		}		
 		
-		string rt = string.Format(strs[563],sTypeName);
-		return rt;
+		return string.Format(strs[563],sTypeName);
 	}
 
     /// <summary>
@@ -1220,39 +1201,32 @@ public class StringTable
     /// </summary>
     public static string ConfirmUpgradeTech(string name,int num)
     {
-        string rt = string.Format(strs[793], num, name);
-        return rt; 
+        return string.Format(strs[793], num, name); 
     }
 
     public static string SuccessUpgradeTech(string name)
     {
-        string rt = string.Format(strs[794], name);
-        return 
-            rt;
+        return string.Format(strs[794], name);
     }
 
     public static string FailUpgradeTech(string name)
     {
-        string rt = string.Format(strs[795], name);
-        return rt;
+        return string.Format(strs[795], name);
     }
 
 	public static string ConfirmRefreshGeneral(int price)
 	{
-		string rt = string.Format(strs[569],price);
-		return rt;
+		return string.Format(strs[569],price);
 	}
 
 	public static string ConfirmCoolDown(int price,string name)
 	{
-		string rt = string.Format(strs[571],price,name);
-		return rt;
+		return string.Format(strs[571],price,name);
 	}
 
 	public static string CoolDownSuccess(string name)
 	{
-		string rt = string.Format(strs[573],name);
-		return rt;
+		return string.Format(strs[573],name);
 	}	
 	
 	public static void FailRefreshGeneral()

@@ -56,8 +56,7 @@ public class TechUpdate : MonoBehaviour {
 		else
 		{
 			GUIPopup.GetIt().ConfirmPanel.Popup (MessageBoxType.MB_TWO_BTN);
-			int u_price = unit.techCost;
-			GUIPopup.GetIt().ConfirmPanel.SetConfirmMsg (StringTable.ConfirmUpgradeTech (unit.name, u_price));
+			GUIPopup.GetIt().ConfirmPanel.SetConfirmMsg (StringTable.ConfirmUpgradeTech (unit.name, unit.techCost));
 			GUIPopup.GetIt().ConfirmPanel.SetConfirmDelegate (
 			StringTable.confirmYes, 
 			Upgrade, 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Threading;
 /// <summary>
 /// Store card for buying a troop for a commander. A purchase only goes ahead when the commander's
 /// typeid matches the unit's typeid.
@@ -47,8 +46,7 @@ public class TroopInfo : MonoBehaviour {
 		if(general.typeid == unit.typeid)
 		{
 			GUIPopup.GetIt().ConfirmPanel.Popup (MessageBoxType.MB_TWO_BTN);
-			int price = unit.price;
-			GUIPopup.GetIt().ConfirmPanel.SetConfirmMsg (StringTable.ConfirmBuyTroop (price, unit.name));
+			GUIPopup.GetIt().ConfirmPanel.SetConfirmMsg (StringTable.ConfirmBuyTroop (unit.price, unit.name));
 			GUIPopup.GetIt().ConfirmPanel.SetConfirmDelegate (
 				StringTable.confirmYes, 
 				Purchase, 

@@ -225,7 +225,7 @@ public class UnitInfo : MonoBehaviour {
 			EasyMotion2D.SpriteAnimationClip clip = Unit.GetUnitMask();
 			Avatar.AddClip(clip, "Mask");
 			Avatar.Play("Mask");
-			UnitName.text = StringTable.Unknow;
+			UnitName.text = StringTable.Unknown;
 			UnitNum.text = "HP0";
 			HpBar.width =0;
 		}

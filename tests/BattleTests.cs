@@ -37,7 +37,7 @@ public class BattleTests
 		s = h.Run("wait 70");
 		Assert.DoesNotContain(s, l => l.EndsWith("%"));
 		Assert.False(Ui.InputLocked);
-		Assert.Equal("Tutorial", Campaign.GetIt().CampainName);
+		Assert.Equal("Tutorial", Campaign.GetIt().CampaignName);
 		Assert.Contains("base EM_FORTRESS at 4,-8 owner EM_PLAYER_1 EM_GER", s);
 		Assert.Contains("base EM_FORTRESS at -2,8 owner EM_PLAYER_2 EM_ALI", s);
 		Assert.Contains("base EM_STRONGHOLD at 0,0 owner EM_PLAYER_NONE EM_NONE", s);
@@ -190,7 +190,7 @@ public class BattleTests
 		Assert.Contains("+5000", s); // oil (shown in OilNum)
 		Assert.Contains("+3", s);    // gold
 		Assert.Equal(3, Profile.GetCampaignRank(0));
-		Assert.False(Profile.IsCampaignLock(CampaignInfo.GetCampainId(NationID.EM_GER, 1)));
+		Assert.False(Profile.IsCampaignLock(CampaignInfo.GetCampaignId(NationID.EM_GER, 1)));
 		int oil = Profile.ProfileGamePoints, gold = Profile.PlayerPayPoints;
 		s = Do(h, "tap okBtn", "wait");
 		Assert.Equal("GameStartScene", s[0]);
@@ -206,13 +206,13 @@ public class BattleTests
 		var h = Battle(recruit: false);
 		var s = Do(h, "wait 70", "tap DeployBtn");
 		Assert.Contains("panel AwardPopWindow", s);
-		Assert.Contains(StringTable.CampainFailText, s);
+		Assert.Contains(StringTable.CampaignFailText, s);
 		Assert.Equal(2, s.FindAll(l => l == "+0").Count);
 		Assert.False(Campaign.GetIt().IsCampaign());
 		s = Do(h, "tap okBtn", "wait");
 		Assert.Equal("GameStartScene", s[0]);
 		Assert.Equal(0, Profile.GetCampaignRank(0));
-		Assert.True(Profile.IsCampaignLock(CampaignInfo.GetCampainId(NationID.EM_GER, 1)));
+		Assert.True(Profile.IsCampaignLock(CampaignInfo.GetCampaignId(NationID.EM_GER, 1)));
 	}
 
 	[Fact]

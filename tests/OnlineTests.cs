@@ -192,7 +192,7 @@ public class OnlineTests
 		Do(h, "tap DeployObject 1", "map 0 -4", "tap DeployConfirm", "tap DeployBtn", "tap NetReadyBtn");
 		Named("Rundstedt").UnitGeneral.CurrentHp = 1; // test data: a worn-out unit, the only one
 		var s = Do(h, "tap TurnOverBtn", "wait 2"); // the AI destroys it: lost
-		Assert.Contains(StringTable.CampainFailText, s);
+		Assert.Contains(StringTable.CampaignFailText, s);
 		Assert.Contains("+100", s);
 		Assert.False(Campaign.GetIt().IsCampaign());
 		int points = Profile.ProfileGamePoints;

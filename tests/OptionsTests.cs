@@ -58,7 +58,7 @@ public class OptionsTests
 		Assert.DoesNotContain("panel AwardPopWindow", s); // the rebuilt battle is not judged half-built
 		foreach (var a in HexAreaManager.AreaDataList.Values)
 			if (a is HexBasePoint) ((HexBasePoint)a).CurrentPlayer = PlayerIDType.EM_PLAYER_1;
-		Assert.Equal(1, Campaign.GetIt().CheckCamaignResult()); // only the rebuilt map's bases count
+		Assert.Equal(1, Campaign.GetIt().CheckCampaignResult()); // only the rebuilt map's bases count
 	}
 
 	[Fact]

@@ -295,7 +295,7 @@ public class StoreTests
 			"15000\n[purchaseBtn]\n100", "32000\n[purchaseBtn]\n200", "100000\n[purchaseBtn]\n500", "200000\n[purchaseBtn]\n1000" })
 			Assert.Contains(t, s);
 		s = Do(h, "tap purchaseBtn 3", "tap LeftBtn");
-		Assert.Contains(StringTable.SuccessExchageOil(3500), s);
+		Assert.Contains(StringTable.SuccessExchangeOil(3500), s);
 		Assert.Equal(10, Gold);
 		Assert.Equal(3500, Oil);
 		s = Do(h, "tap MiddleBtn", "tap purchaseBtn 2", "tap LeftBtn"); // 20 gold: too little
