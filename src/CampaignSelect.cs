@@ -257,7 +257,7 @@ public class CampaignSelect : MonoBehaviour {
 		// The lock check uses the mission id built from nation and index, but the rank lookup
 		// below uses the bare index.
 		int MissionId = CampaignInfo.GetCampaignId(Profile.GetNation(),CampaignIndex);
-        bool lockF = Profile.IsCampaignLock(MissionId);
+        bool locked = Profile.IsCampaignLock(MissionId);
         int rank = Profile.GetCampaignRank(CampaignIndex);
         // Star i is lit when i is at most the rank. For example, rank 2 with 3 stars gives Rank,
         // Rank, UnRank.
@@ -269,7 +269,7 @@ public class CampaignSelect : MonoBehaviour {
                 Rank[i-1].SetToggleState("UnRank");
             }
         }
-        if (lockF)
+        if (locked)
         {
             Lock.gameObject.active = true;
             Lock.SetToggleState("Lock");
@@ -389,8 +389,8 @@ public class CampaignSelect : MonoBehaviour {
 		UIInputManager.GetIt().Lock("Battle");
 
 		int MissionId = CampaignInfo.GetCampaignId(Profile.GetNation(),CampaignIndex);
-		bool lockF = Profile.IsCampaignLock(MissionId);
-		if(lockF)
+		bool locked = Profile.IsCampaignLock(MissionId);
+		if(locked)
 		{
 			// Releases the lock on the locked-campaign path, or every later tap would be ignored.
 			UIInputManager.GetIt().UnLock("Battle");

@@ -143,7 +143,7 @@ public class GUIStore : MonoBehaviour {
 			  (Profile.GetNation() == NationID.EM_ALI && kt.Value.country == NationID.EM_ALI) ||
 			  (Profile.GetNation() == NationID.EM_SUV && kt.Value.country == NationID.EM_SUV)) {
             t = PoolManager.Pools["UI"].Spawn(TechUnit).GetComponent<TechUpdate>();
-            t.Initialize(UnitMgr.Units[kt.Value.UnitID]);
+            t.Initialize(kt.Value);
             t.transform.localPosition = Pos;
 			TechLists.Add(t);
             Pos.x += 250;

@@ -172,13 +172,8 @@ public class GeneralInfoUI : MonoBehaviour {
         UIInputManager.GetIt().Lock("TapSkill");
         int skillId = (int)(ptr.targetObj as IEZDragDrop).Data;
         Skill sk = Skill.Find(skillId);
-        if (InStore) {
-            GUIPopup.GetIt().SkillInfoPanel.GetComponent<UIPanel>().BringIn();
-            GUIPopup.GetIt().SkillInfoPanel.Initialize(sk, general, true);
-        } else {
-            GUIPopup.GetIt().SkillInfoPanel.GetComponent<UIPanel>().BringIn();
-            GUIPopup.GetIt().SkillInfoPanel.Initialize(sk, general, false);
-        }
+        GUIPopup.GetIt().SkillInfoPanel.GetComponent<UIPanel>().BringIn();
+        GUIPopup.GetIt().SkillInfoPanel.Initialize(sk, general, InStore);
         UIInputManager.GetIt().UnLock("TapSkill");
     }
 

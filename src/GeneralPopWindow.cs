@@ -152,7 +152,7 @@ public class GeneralPopWindow : MonoBehaviour
 	private void PaySupply(ref POINTER_INFO ptr)
 	{
 		if( ptr.evt != POINTER_INFO.INPUT_EVENT.TAP) return;
-		UIInputKey ik = (UIInputKey)ptr.targetObj.gameObject.GetComponent<UIInputKey>();
+		UIInputKey ik = ptr.targetObj.gameObject.GetComponent<UIInputKey>();
 		if(ik != null && !ik.EnableInput()) return;
 		
 		Unit u = UnitMgr.GetIt().FindUnit(general.Troop);
@@ -177,7 +177,6 @@ public class GeneralPopWindow : MonoBehaviour
 	private void Supply(ref POINTER_INFO ptr)
 	{
 		if( ptr.evt != POINTER_INFO.INPUT_EVENT.TAP) return;
-		Unit u = UnitMgr.GetIt().FindUnit(general.Troop);
 		// Recomputed at confirm time rather than passed from PaySupply, so it reflects the HP at
 		// that moment.
 		int costpoint = 5*(general.Hp - general.CurrentHp);
@@ -260,24 +259,16 @@ public class GeneralPopWindow : MonoBehaviour
 		Skill sk = Skill.Find(skid);
 		
 		if(InStore)
-		{
-			Debug.LogError("GenerlPopWindow in store");
-			GUIPopup.GetIt().SkillInfoPanel.GetComponent<UIPanel>().BringIn();
-			GUIPopup.GetIt().SkillInfoPanel.Initialize(sk, general, this, true);
-			TutorialFSM.SetEvent("ClickSkill");
-		}
-		else
-		{
-			GUIPopup.GetIt().SkillInfoPanel.GetComponent<UIPanel>().BringIn();
-			GUIPopup.GetIt().SkillInfoPanel.Initialize(sk, general, this, false);
-			TutorialFSM.SetEvent("ClickSkill");
-		}
+			Debug.LogError("GeneralPopWindow in store");
+		GUIPopup.GetIt().SkillInfoPanel.GetComponent<UIPanel>().BringIn();
+		GUIPopup.GetIt().SkillInfoPanel.Initialize(sk, general, this, InStore);
+		TutorialFSM.SetEvent("ClickSkill");
 	}
 	
 	private void TapEmptySkillSlot( ref POINTER_INFO ptr )
 	{
 		if( ptr.evt != POINTER_INFO.INPUT_EVENT.TAP) return;
-		UIInputKey ik = (UIInputKey)ptr.targetObj.gameObject.GetComponent<UIInputKey>();
+		UIInputKey ik = ptr.targetObj.gameObject.GetComponent<UIInputKey>();
 		if(ik != null && !ik.EnableInput()) return;
 		ActiveSkillStore(ref ptr);
 	}
@@ -289,16 +280,7 @@ public class GeneralPopWindow : MonoBehaviour
 	private void ActiveSkillStore( ref POINTER_INFO ptr)
 	{
 		if( ptr.evt != POINTER_INFO.INPUT_EVENT.TAP) return;
-		for(int i=0;i<skills.Count;i++)
-		{
-			PoolManager.Pools["UI"].Despawn(skills[i].transform);
-		}
-		skills.Clear();
-		for(int i=0;i<slots.Count;i++)
-		{
-			PoolManager.Pools["UI"].Despawn(slots[i].transform);
-		}
-		slots.Clear();
+		DespawnItems();
 		gameObject.SetActiveRecursively(false);
 		GeneralMgr.GetIt().CurSelectGeneral = general;
 		GUIStore.GetIt().EnterSkillStore(ref ptr);
@@ -311,18 +293,9 @@ public class GeneralPopWindow : MonoBehaviour
 	private void CloseWindow( ref POINTER_INFO ptr)
 	{
 		if( ptr.evt != POINTER_INFO.INPUT_EVENT.TAP) return;
-		UIInputKey ik = (UIInputKey)ptr.targetObj.gameObject.GetComponent<UIInputKey>();
+		UIInputKey ik = ptr.targetObj.gameObject.GetComponent<UIInputKey>();
 		if(ik != null && !ik.EnableInput()) return;
-		for(int i=0;i<skills.Count;i++)
-		{
-			PoolManager.Pools["UI"].Despawn(skills[i].transform);
-		}
-		skills.Clear();
-		for(int i=0;i<slots.Count;i++)
-		{
-			PoolManager.Pools["UI"].Despawn(slots[i].transform);
-		}
-		slots.Clear();
+		DespawnItems();
 		this.gameObject.SetActiveRecursively(false);
 		info = null;
 	}
@@ -330,45 +303,23 @@ public class GeneralPopWindow : MonoBehaviour
 	private void PayPromote( ref POINTER_INFO ptr)
 	{
 		if( ptr.evt != POINTER_INFO.INPUT_EVENT.TAP) return;
-		UIInputKey ik = (UIInputKey)ptr.targetObj.gameObject.GetComponent<UIInputKey>();
+		UIInputKey ik = ptr.targetObj.gameObject.GetComponent<UIInputKey>();
 		if(ik != null && !ik.EnableInput()) return;
-		if(InStore)
+		// Cost is looked up for the level being reached, so LevelCost must have entries up to
+		// MaxLevel.
+		int nextLevel = general.Level+1;
+		if(nextLevel <= General.MaxLevel)
 		{
-			int prompoint = 0;
-			// Cost is looked up for the level being reached, so LevelCost must have entries up to
-			// MaxLevel.
-			int nextLevel = general.Level+1;
-			if(nextLevel <= General.MaxLevel)
-			{
-				prompoint = General.LevelCost[nextLevel];
-				GUIPopup.GetIt().ConfirmPanel.Popup(MessageBoxType.MB_TWO_BTN);
-				GUIPopup.GetIt().ConfirmPanel.SetConfirmMsg( StringTable.ConfirmPromote(prompoint, general.name, nextLevel) );
-				GUIPopup.GetIt().ConfirmPanel.SetConfirmDelegate(StringTable.confirmYes, Promote, StringTable.confirmNo, null, null, null);
-			}
-			else
-			{
-				GUIPopup.GetIt().ConfirmPanel.Popup(MessageBoxType.MB_ONE_BTN);
-				GUIPopup.GetIt().ConfirmPanel.SetConfirmMsg( StringTable.CantPromote(general.name) );
-				GUIPopup.GetIt().ConfirmPanel.SetConfirmDelegate(null,null,null,null,StringTable.buttonok,null);
-			}
+			int prompoint = General.LevelCost[nextLevel];
+			GUIPopup.GetIt().ConfirmPanel.Popup(MessageBoxType.MB_TWO_BTN);
+			GUIPopup.GetIt().ConfirmPanel.SetConfirmMsg( StringTable.ConfirmPromote(prompoint, general.name, nextLevel) );
+			GUIPopup.GetIt().ConfirmPanel.SetConfirmDelegate(StringTable.confirmYes, Promote, StringTable.confirmNo, null, null, null);
 		}
 		else
 		{
-			int prompoint = 0;
-			int nextLevel = general.Level+1;
-			if(nextLevel <= General.MaxLevel)
-			{
-				prompoint = General.LevelCost[nextLevel];
-				GUIPopup.GetIt().ConfirmPanel.Popup(MessageBoxType.MB_TWO_BTN);
-				GUIPopup.GetIt().ConfirmPanel.SetConfirmMsg( StringTable.ConfirmPromote(prompoint, general.name, nextLevel) );
-				GUIPopup.GetIt().ConfirmPanel.SetConfirmDelegate(StringTable.confirmYes, Promote, StringTable.confirmNo, null, null, null);
-			}
-			else
-			{
-				GUIPopup.GetIt().ConfirmPanel.Popup(MessageBoxType.MB_ONE_BTN);
-				GUIPopup.GetIt().ConfirmPanel.SetConfirmMsg( StringTable.CantPromote(general.name) );
-				GUIPopup.GetIt().ConfirmPanel.SetConfirmDelegate(null,null,null,null,StringTable.buttonok,null);
-			}
+			GUIPopup.GetIt().ConfirmPanel.Popup(MessageBoxType.MB_ONE_BTN);
+			GUIPopup.GetIt().ConfirmPanel.SetConfirmMsg( StringTable.CantPromote(general.name) );
+			GUIPopup.GetIt().ConfirmPanel.SetConfirmDelegate(null,null,null,null,StringTable.buttonok,null);
 		}
 	}
 	
@@ -470,16 +421,7 @@ public class GeneralPopWindow : MonoBehaviour
 		
 		// Refresh rebuilds every item, so old ones are despawned first to avoid duplicates piling
 		// up on repeated refreshes.
-		for(int i=0;i<skills.Count;i++)
-		{
-			PoolManager.Pools["UI"].Despawn(skills[i].transform);
-		}
-		skills.Clear();
-		for(int i=0;i<slots.Count;i++)
-		{
-			PoolManager.Pools["UI"].Despawn(slots[i].transform);
-		}
-		slots.Clear();
+		DespawnItems();
 		// Only logged; the slot loop below then runs zero times, so no empty slots appear.
 		if(general.SkillIDs.Count > general.MaxSkillNum) Debug.LogError("General Skill can not more than " + general.MaxSkillNum);
 		Vector3 vpos = skillpos;
@@ -496,7 +438,7 @@ public class GeneralPopWindow : MonoBehaviour
 			{								
 				Transform n = PoolManager.Pools["UI"].Spawn(tprefab);
 				n.position = vpos+this.transform.position;
-				UIStateToggleBtn sf = (UIStateToggleBtn)n.GetComponent<UIStateToggleBtn>();
+				UIStateToggleBtn sf = n.GetComponent<UIStateToggleBtn>();
 				if(s.Value == null)
 				{
 					Debug.LogError("skill = null");
@@ -505,7 +447,7 @@ public class GeneralPopWindow : MonoBehaviour
 				}
 				sf.SetToggleState("skill"+s.Value.SkillId);
 				sf.controlIsEnabled = false;
-				TapSkillBtn tapskill = (TapSkillBtn)n.GetComponent<TapSkillBtn>();
+				TapSkillBtn tapskill = n.GetComponent<TapSkillBtn>();
 				tapskill.TapBtn.Data = s.Value.SkillId;
 				sf.Text = s.Value.name;
 				// Only player-controlled generals get tap handlers; for others the items are
@@ -526,11 +468,11 @@ public class GeneralPopWindow : MonoBehaviour
 				tprefab = PoolManager.Pools["UI"].prefabs["UISkillSlotInGame"];
 			Transform n = PoolManager.Pools["UI"].Spawn(tprefab);			
 			n.position = vpos+this.transform.position;
-			UIStateToggleBtn sf = (UIStateToggleBtn)n.GetComponent<UIStateToggleBtn>();
+			UIStateToggleBtn sf = n.GetComponent<UIStateToggleBtn>();
 			sf.SetToggleState("Empty");
 			sf.controlIsEnabled = false;
 			sf.Text = StringTable.EmptyProfile;
-			TapSkillBtn tapskill = (TapSkillBtn)n.GetComponent<TapSkillBtn>();
+			TapSkillBtn tapskill = n.GetComponent<TapSkillBtn>();
 			if(!general.AIControl && !general.Remote) tapskill.TapBtn.SetInputDelegate(TapEmptySkillSlot);
 			slots.Add(sf);
 			vpos.x += skill_y;

@@ -29,19 +29,16 @@ public class NationSelect : MonoBehaviour {
 
 		if(nation == NationID.EM_ALI)
 		{
-			UIRadioBtn butt = GetComponent<UIRadioBtn>();
 			NationName.text = StringTable.SelectAli;
 		}
 
 		else if (nation == NationID.EM_GER)
 		{
-			UIRadioBtn butt = GetComponent<UIRadioBtn>();
 			NationName.text = StringTable.SelectGer;
 		}
 
 		else if (nation == NationID.EM_SUV)
 		{
-			UIRadioBtn butt = GetComponent<UIRadioBtn>();
 			NationName.text = StringTable.SelectSov;
 		}
         
@@ -80,14 +77,7 @@ public class NationSelect : MonoBehaviour {
 			return;
 		}
 		
-		if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP)
-		{
-			SelectLight.active = true;
-		}
-		else if (ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE)
-		{
-            SelectLight.active = false;
-		}
+		SelectLight.active = true;
 
 		if (UIInputManager.GetIt().GetLock())
 		{

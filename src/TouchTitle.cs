@@ -228,15 +228,15 @@ public class TitleMap
         }
     }
 
-    public static void AroundPoint(int ranger, int _col, int _row, ref Dictionary<string, PolyXY> cps)
+    public static void AroundPoint(int range, int _col, int _row, ref Dictionary<string, PolyXY> cps)
     {
-        if (ranger == 0)
+        if (range == 0)
             return;
 
         AroundCenterPoint(_col, _row, ref cps);
-        --ranger;
+        --range;
 
-        while (ranger > 0)
+        while (range > 0)
         {
             Dictionary<string, PolyXY> tmp = new Dictionary<string, PolyXY>(cps);
             foreach (KeyValuePair<string, PolyXY> kvp in tmp)
@@ -244,7 +244,7 @@ public class TitleMap
                 PolyXY np = kvp.Value;
                 AroundCenterPoint(np.x, np.y, ref cps);
             }
-            --ranger;
+            --range;
         }
     }
 
@@ -386,7 +386,7 @@ public class TitleMapClick : MonoBehaviour
         TouchScreen.SetInputDelegate(ClickScreen);
         if (InputKeyLock == null)
         {
-            InputKeyLock = GetComponent<UIInputKey>() as UIInputKey;
+            InputKeyLock = GetComponent<UIInputKey>();
         }
     }
 
@@ -397,8 +397,8 @@ public class TitleMapClick : MonoBehaviour
 
     public void SetScreenBound(float w, float h)
     {
-        BoxCollider boxColiider = (BoxCollider)TouchScreen.gameObject.collider;
-        boxColiider.size = new Vector3(w,h,0f);
+        BoxCollider boxCollider = (BoxCollider)TouchScreen.gameObject.collider;
+        boxCollider.size = new Vector3(w,h,0f);
     }
 
     public void ClickScreen(ref POINTER_INFO ptr)
@@ -406,7 +406,7 @@ public class TitleMapClick : MonoBehaviour
 		if(ptr.evt != POINTER_INFO.INPUT_EVENT.TAP)
             return;
 		
-		UIInputKey inputKey = ptr.targetObj.gameObject.GetComponent<UIInputKey>() as UIInputKey;
+		UIInputKey inputKey = ptr.targetObj.gameObject.GetComponent<UIInputKey>();
 		if(inputKey != null && !inputKey.EnableInput())
 		   return;
 		

@@ -122,7 +122,6 @@ public class TroopPopWindow : MonoBehaviour {
 	{
 		if (ptr.evt != POINTER_INFO.INPUT_EVENT.TAP)
 			return;
-		Unit unit = UnitMgr.GetIt().FindUnit(general.Troop);
 		int price = (general.Hp -general.CurrentHp)*5;
 		price = Mathf.Max(0,price);
 		// A balance exactly equal to the price suffices, as in the other purchases.

@@ -47,9 +47,9 @@ public class TutorialFSM : rgFsmAccessor
 	public static TutorialFSM GetIt()
 	{	return sm_instance;	}
 	
-	private void FindFoucus()
+	private void FindFocus()
 	{
-		FindFoucus(gmMainFsm.ActiveStateName);
+		FindFocus(gmMainFsm.ActiveStateName);
 		
 		if (focusTrans != null)
 		{
@@ -58,7 +58,7 @@ public class TutorialFSM : rgFsmAccessor
 			if(gmMainFsm.ActiveStateName == "TankSelected" || gmMainFsm.ActiveStateName == "MoveTank" || gmMainFsm.ActiveStateName == "AirBorneSelected")
 			{
 				// In the map-click states the arrow points at the one hex set in LimitClickXY by
-				// FindFoucus(string), not at the map object itself; that overload must run first
+				// FindFocus(string), not at the map object itself; that overload must run first
 				// so the tile coordinates are current.
 				arrowPos = HexAreaManager.AreaDataList[TitleMapClick.LimitClickXY.Key()].HexPos.Pos();
 				// Z here is a base value; the shared offset below subtracts 30, so map-tile arrows
@@ -150,7 +150,7 @@ public class TutorialFSM : rgFsmAccessor
 	/// and turns input on for that object only. States not listed leave focusTrans as it was, so
 	/// ExitState must clear it between steps.
 	/// </summary>
-	private Transform FindFoucus(string stateName)
+	private Transform FindFocus(string stateName)
 	{
 		// Filter mode is switched on before the lookup, so every control stays blocked unless its
 		// UIInputKey is turned on below.
@@ -807,7 +807,7 @@ public class TutorialFSM : rgFsmAccessor
     private void CloseDialog()
 	{
 		Dialog.Dismiss();
-		FindFoucus();
+		FindFocus();
 	}
     private void OpenDialog()
 	{
