@@ -8,7 +8,7 @@ using System.Collections;
 /// </summary>
 public class GUIOnlineMode : MonoBehaviour {
 
-	public delegate void RecvPlayerData(string name, int win, int lost, int socre);
+	public delegate void RecvPlayerData(string name, int win, int lost, int score);
 
 	public exSpriteFont Title;
 	public exSpriteFont PlayerBtnText;
@@ -45,8 +45,8 @@ public class GUIOnlineMode : MonoBehaviour {
 
 		// The callbacks are registered once, in Start; the connection is made again on each
 		// OnEnable.
-		PanzerClient.GetIt().RegistterDelegatePlayerData(new RecvPlayerData(RecvPlayerDataDel));
-		PanzerClient.GetIt().RegistterDelegateLBData(new RecvLeadBoardData(RecvLeadBoardDataDel));
+		PanzerClient.GetIt().RegisterDelegatePlayerData(new RecvPlayerData(RecvPlayerDataDel));
+		PanzerClient.GetIt().RegisterDelegateLBData(new RecvLeadBoardData(RecvLeadBoardDataDel));
 	}
 
 	void OnEnable(){

@@ -8,16 +8,14 @@ public class MockDeployManager : DeployManager
 	
     public override void Initialize()
     {
-		string msg = string.Format("Mock Run DeployManager:Initialize()");
-		Debug.Log(msg);
+		Debug.Log("Mock Run DeployManager:Initialize()");
 		
         active = true;
     }
 	
     public override void Release()
     {
-		string msg = string.Format("Mock Run DeployManager:Release()");
-		Debug.Log(msg);
+		Debug.Log("Mock Run DeployManager:Release()");
 		active = false;
 		
         DeployManager.CurDeployObj = null;		

@@ -4,22 +4,22 @@ using UnityEngine;
 /// Test commander on fixed instance id 9999. It clears that id's saved skills, HP and current HP
 /// before setting the given stats.
 /// </summary>
-public class MockGenral : General
+public class MockGeneral : General
 {
-	public MockGenral(int maxhp, int currhp, int skillnum, int lv)
+	public MockGeneral(int maxhp, int currhp, int skillnum, int lv)
 	{
 		InstId = "9999";
-		int i = PlayerPrefs.GetInt("General_" + InstId.ToString() + "_SkillNum");
+		int i = PlayerPrefs.GetInt("General_" + InstId + "_SkillNum");
 		// Clears skill slots from the saved count down to 0 inclusive, so slot 0 is always written
 		// even when the count is 0.
 		while (i >= 0)
 		{
-			PlayerPrefs.SetInt("General_" + InstId.ToString() + "_Skill" + i, 0);
+			PlayerPrefs.SetInt("General_" + InstId + "_Skill" + i, 0);
 			i--;
 		}
-		PlayerPrefs.SetInt("General_" + InstId.ToString() + "_SkillNum", 0);
-		PlayerPrefs.SetInt("General_" + InstId.ToString() + "_Hp", 0);
-		PlayerPrefs.SetInt("General_" + InstId.ToString() + "_CurrentHp", 0);
+		PlayerPrefs.SetInt("General_" + InstId + "_SkillNum", 0);
+		PlayerPrefs.SetInt("General_" + InstId + "_Hp", 0);
+		PlayerPrefs.SetInt("General_" + InstId + "_CurrentHp", 0);
 
 		Hp = maxhp;
 		CurrentHp = currhp;
@@ -30,15 +30,14 @@ public class MockGenral : General
 		RegisterLevelUpCB(LevelUp);
 	}
 
-	public MockGenral(bool deploy)
+	public MockGeneral(bool deploy)
 	{
 		Deploy = deploy;
 	}
 
 	public void LevelUp(General general)
 	{
-		string str = string.Format("MockGenral: LevelUp");
-		Debug.Log(str);
+		Debug.Log("MockGeneral: LevelUp");
 	}
 };
 

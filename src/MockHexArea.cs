@@ -300,24 +300,24 @@ public class TestHexArea : TestCase
 		GameObject go = new GameObject ();
 		// Bombers take the air slot; every other type takes the land slot.
 		if (unit.typeid == Unit.TypeID.EM_BOMBER) {
-			MockAirPlayerUnit go2 = go.AddComponent<MockAirPlayerUnit> ();
-			go2.UnitGeneral = gen;
-			area.Air = go2 as UnitAirObject;
+			MockAirPlayerUnit mockUnit = go.AddComponent<MockAirPlayerUnit> ();
+			mockUnit.UnitGeneral = gen;
+			area.Air = mockUnit;
 		} 
 		else if(unit.typeid == Unit.TypeID.EM_AAGUN){
-			MockPlayerUnit go1 = go.AddComponent<MockPlayerUnit> ();
-			go1.UnitGeneral = gen;
-			area.Land = go1 as UnitBase;
+			MockPlayerUnit mockUnit = go.AddComponent<MockPlayerUnit> ();
+			mockUnit.UnitGeneral = gen;
+			area.Land = mockUnit;
 		} 
 		else if (unit.typeid == Unit.TypeID.EM_APC) {
-			MockPlayerUnit go3 = go.AddComponent<MockPlayerUnit> ();
-			go3.UnitGeneral = gen;
-			area.Land = go3 as UnitBase;
+			MockPlayerUnit mockUnit = go.AddComponent<MockPlayerUnit> ();
+			mockUnit.UnitGeneral = gen;
+			area.Land = mockUnit;
 		} 
 		else {
-			MockPlayerUnit go4 = go.AddComponent<MockPlayerUnit> ();
-			go4.UnitGeneral = gen;
-			area.Land = go4 as UnitBase;
+			MockPlayerUnit mockUnit = go.AddComponent<MockPlayerUnit> ();
+			mockUnit.UnitGeneral = gen;
+			area.Land = mockUnit;
 		}
 
 		GenPlayerEnemy (unit.AttackRange, unit.typeid, area);
@@ -349,7 +349,7 @@ public class TestHexArea : TestCase
 		
 		TitleMap.AroundPoint(range, area.HexPos.x, area.HexPos.y, ref aroundArea);
 		
-		List<UnitBase> tempAlocate = new List<UnitBase>();
+		List<UnitBase> tempAllocate = new List<UnitBase>();
 
 		int total = 0;
 		foreach(TitleMap.PolyXY pos in aroundArea.Values)
@@ -382,31 +382,31 @@ public class TestHexArea : TestCase
 					
 					if(unit.typeid == Unit.TypeID.EM_BOMBER)
 					{
-						MockAirPlayerUnit go2 = go.AddComponent<MockAirPlayerUnit>();
-						go2.UnitGeneral = gen;
-						Data.Air = go2 as UnitAirObject;
-						tempAlocate.Add(go2);
+						MockAirPlayerUnit mockUnit = go.AddComponent<MockAirPlayerUnit>();
+						mockUnit.UnitGeneral = gen;
+						Data.Air = mockUnit;
+						tempAllocate.Add(mockUnit);
 					}
 					else if(unit.typeid == Unit.TypeID.EM_AAGUN)
 					{
-						MockPlayerUnit go1 = go.AddComponent<MockPlayerUnit>();
-						go1.UnitGeneral = gen;
-						Data.Land = go1 as UnitBase;
-						tempAlocate.Add(go1);
+						MockPlayerUnit mockUnit = go.AddComponent<MockPlayerUnit>();
+						mockUnit.UnitGeneral = gen;
+						Data.Land = mockUnit;
+						tempAllocate.Add(mockUnit);
 					}
 					else if(unit.typeid == Unit.TypeID.EM_APC)
 					{
-						MockPlayerUnit go3 = go.AddComponent<MockPlayerUnit>();
-						go3.UnitGeneral = gen;
-						Data.Land = go3 as UnitBase;
-						tempAlocate.Add(go3);
+						MockPlayerUnit mockUnit = go.AddComponent<MockPlayerUnit>();
+						mockUnit.UnitGeneral = gen;
+						Data.Land = mockUnit;
+						tempAllocate.Add(mockUnit);
 					}
 					else
 					{
-						MockPlayerUnit go4 = go.AddComponent<MockPlayerUnit>();
-						go4.UnitGeneral = gen;
-						Data.Land = go4 as UnitBase;
-						tempAlocate.Add(go4);
+						MockPlayerUnit mockUnit = go.AddComponent<MockPlayerUnit>();
+						mockUnit.UnitGeneral = gen;
+						Data.Land = mockUnit;
+						tempAllocate.Add(mockUnit);
 					}
 
 					msg = string.Format("Gen Enemy at ({0}, {1}), Unit = {2}", 
@@ -427,15 +427,15 @@ public class TestHexArea : TestCase
 			
 		}
 		
-		List<UnitBase> finalAlocate = area.EnemyAround(PlayerIDType.EM_PLAYER_1, type, range);
+		List<UnitBase> finalAllocate = area.EnemyAround(PlayerIDType.EM_PLAYER_1, type, range);
 		// A mismatch logs the found count, the expected count and the coordinates of every enemy
 		// found.
-		if (finalAlocate.Count != total) {
+		if (finalAllocate.Count != total) {
 			msg = string.Format("Find Enemy Around = {0}, Enemy Real = {1}", 
-		                    finalAlocate.Count, total);
+		                    finalAllocate.Count, total);
 			
-			for(int i = 0; i < finalAlocate.Count; ++i){
-				msg += string.Format("Enemy at ({0}, {1})", finalAlocate[i].GetCoord().x, finalAlocate[i].GetCoord().y);
+			for(int i = 0; i < finalAllocate.Count; ++i){
+				msg += string.Format("Enemy at ({0}, {1})", finalAllocate[i].GetCoord().x, finalAllocate[i].GetCoord().y);
 			}
 			
 			ErrorOutput(msg);
@@ -445,11 +445,11 @@ public class TestHexArea : TestCase
 		
 		// Clears the tile slots before destroying the units so the next placement starts from
 		// empty tiles.
-		for(int i = 0; i < tempAlocate.Count; ++i){
-			tempAlocate[i].UnitGeneral.Position.Air = null;
-			tempAlocate[i].UnitGeneral.Position.Land = null;
-			tempAlocate[i].UnitGeneral.Position.Sea = null;
-			UnityEngine.Object.Destroy(tempAlocate[i].gameObject);
+		for(int i = 0; i < tempAllocate.Count; ++i){
+			tempAllocate[i].UnitGeneral.Position.Air = null;
+			tempAllocate[i].UnitGeneral.Position.Land = null;
+			tempAllocate[i].UnitGeneral.Position.Sea = null;
+			UnityEngine.Object.Destroy(tempAllocate[i].gameObject);
 		}
 	}
 }

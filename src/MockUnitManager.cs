@@ -15,8 +15,6 @@ public class MockUnitManager : UnitManager
 	#region Deploy
 	public override UnitBase Deploy(General general)
     {
-        Unit unit = UnitMgr.GetIt().FindUnit(general.Troop);
-		
 		GameObject g = new GameObject();
 		MockUnit m = g.AddComponent<MockUnit>();
 		
@@ -32,9 +30,7 @@ public class MockUnitManager : UnitManager
 	
 	public override UnitBase AirBorne(General general, HexArea area)
 	{
-        Vector3 orig = Vector3.zero;
-
-        orig = area.HexPos.Pos();
+        Vector3 orig = area.HexPos.Pos();
 		
         UnitBase unit = Deploy(general);
         unit.transform.position = orig;
@@ -57,7 +53,7 @@ public class MockUnitManager : UnitManager
 	{
 		List<UnitBase> list = UnitManager.UnitList[obj.UnitGeneral.player];
 		
-		list.Remove(obj as UnitBase);
+		list.Remove(obj);
 	}
 	#endregion
 }

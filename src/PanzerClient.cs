@@ -151,15 +151,15 @@ public class PanzerClient : Photon.MonoBehaviour
     void LoginPlayer(string name)
     {
         Dictionary<byte, object> operationParameters = new Dictionary<byte, object>();
-        operationParameters[(byte)205] = name;
-        PhotonNetwork.GetPeer().OpCustom((byte)210, operationParameters, true);
+        operationParameters[205] = name;
+        PhotonNetwork.GetPeer().OpCustom(210, operationParameters, true);
     }
 
     void OnLoginPlayer(Dictionary<byte, object> parameters)
     {
         Debug.Log("Parameter count = " + parameters.Count);
-        PlayerId = (int)parameters[(byte)204];
-        Debug.Log("OnLoginPlayer id = " + PlayerId + " name = " + (string)parameters[(byte)205]);
+        PlayerId = (int)parameters[204];
+        Debug.Log("OnLoginPlayer id = " + PlayerId + " name = " + parameters[205]);
     }
 
     public static PanzerClient GetIt()
@@ -474,19 +474,19 @@ public class PanzerClient : Photon.MonoBehaviour
     {
         Dictionary<byte, object> opParameters = new Dictionary<byte, object>();
 
-        opParameters[(byte)204] = PlayerId;        
+        opParameters[204] = PlayerId;        
         if (!flag)
         {
             Campaign.GetIt().ActiveAward(100, 0, StringTable.AwardMsg, StringTable.CampaignFailText);
-            opParameters[(byte)199] = false;
+            opParameters[199] = false;
         }
         else
         {
             Campaign.GetIt().ActiveAward(1000, 0, StringTable.AwardMsg, StringTable.VictoryText);
-            opParameters[(byte)199] = true;
+            opParameters[199] = true;
         }
         Debug.Log("Send Op BattleResult");
-        PhotonNetwork.GetPeer().OpCustom((byte)245, opParameters, true);
+        PhotonNetwork.GetPeer().OpCustom(245, opParameters, true);
         Campaign.GetIt().EndCampaign();
         isGetMatchResult = true;
         Profile.SaveProfile();
@@ -517,13 +517,9 @@ public class PanzerClient : Photon.MonoBehaviour
         Campaign.GetIt().TurnOver();
         SetPlayerInputEnable(false);
 
-        if (AutoDroidMode)
+        TurnBegin();
+        if (!AutoDroidMode)
         {
-            TurnBegin();
-        }
-        else
-        {
-            TurnBegin();
             photonView.RPC("TurnBegin", PhotonTargets.Others);
         }
         PhotonNetwork.isMessageQueueRunning = true;
@@ -672,27 +668,27 @@ public class PanzerClient : Photon.MonoBehaviour
     public void QueryPlayerData()
     {
         Dictionary<byte, object> operationParameters = new Dictionary<byte, object>();
-        operationParameters[(byte)204] = PlayerId;
+        operationParameters[204] = PlayerId;
         
-        PhotonNetwork.GetPeer().OpCustom((byte)209, operationParameters, true);
+        PhotonNetwork.GetPeer().OpCustom(209, operationParameters, true);
         PopNetWorkInfo(string.Empty);
     }
 
     public void QueryLeadBoard(int num)
     {
         Dictionary<byte, object> operationParameters = new Dictionary<byte, object>();        
-        operationParameters[(byte)189] = num;
+        operationParameters[189] = num;
 
-        PhotonNetwork.GetPeer().OpCustom((byte)199, operationParameters, true);
+        PhotonNetwork.GetPeer().OpCustom(199, operationParameters, true);
         PopNetWorkInfo(string.Empty);
     }
 
     public void QueryLeadBoardInDays(int num, int day)
     {
         Dictionary<byte, object> operationParameters = new Dictionary<byte, object>();
-        operationParameters[(byte)189] = num;
-        operationParameters[(byte)188] = day;
-        PhotonNetwork.GetPeer().OpCustom((byte)198, operationParameters, true);
+        operationParameters[189] = num;
+        operationParameters[188] = day;
+        PhotonNetwork.GetPeer().OpCustom(198, operationParameters, true);
         PopNetWorkInfo(string.Empty);
     }
 
@@ -704,24 +700,24 @@ public class PanzerClient : Photon.MonoBehaviour
         {
             Debug.Log("OnRecvPlayerData keys" + item);
         }        
-        int val = (int)parameters[(byte)204];
+        int val = (int)parameters[204];
         if (val != PlayerId)
         {
             return;   
         }
 
-        int win = (int)parameters[(byte)202];
-        int lost = (int)parameters[(byte)201];
-        int Score = (int)parameters[(byte)203];
+        int win = (int)parameters[202];
+        int lost = (int)parameters[201];
+        int Score = (int)parameters[203];
         recvPlayerDataDel(GetPlayerName(), win, lost, Score);
     }
 
-    public void RegistterDelegatePlayerData(GUIOnlineMode.RecvPlayerData del)
+    public void RegisterDelegatePlayerData(GUIOnlineMode.RecvPlayerData del)
     {
         recvPlayerDataDel = del;
     }
 
-    public void RegistterDelegateLBData(GUIOnlineMode.RecvLeadBoardData del)
+    public void RegisterDelegateLBData(GUIOnlineMode.RecvLeadBoardData del)
     {
         recvLeadBoardDataDel = del;
     }
@@ -729,7 +725,7 @@ public class PanzerClient : Photon.MonoBehaviour
     void OnRecvLeadBoard(Dictionary<byte, object> parameters)
     {
         CloseNetWorkInfo();
-        ArrayList record = (ArrayList)parameters[(byte)185];                
+        ArrayList record = (ArrayList)parameters[185];                
         recvLeadBoardDataDel(record);
     }
 

@@ -13,11 +13,8 @@ public class PanzerRoomPropBuilder : RoomPropBuilder
 	
 	public override Hashtable BuildJoinRoomProperties()
     {
-        // rank is read but not added to the join properties.
-        int rank = GeneralMgr.GetIt().GetPlayerRankLevel();
         Debug.Log("Room Nation host = " + Profile.GetNation());
-        Hashtable hsTemp = new Hashtable(){{"Nation", Profile.GetNation()}}; 
-        return hsTemp;
+        return new Hashtable(){{"Nation", Profile.GetNation()}};
     }
 
     public override Hashtable BuildCreateRoomProperties()
@@ -26,7 +23,7 @@ public class PanzerRoomPropBuilder : RoomPropBuilder
         
 		// Seeded from the frame count, so the map choice changes from frame to frame.
 		UnityEngine.Random.seed = Time.frameCount;
-		if((int)Profile.GetNation() == 0)
+		if(Profile.GetNation() == NationID.EM_GER)
 		{
 			// The map index also picks the enemy nation: index 0 or 1 chooses one of the other two
 			// nations, and any higher index leaves EM_NONE.
@@ -78,7 +75,6 @@ public class PanzerRoomPropBuilder : RoomPropBuilder
     public override string[] GetJoinRoomProps()
     {
 		// Must name the same keys BuildCreateRoomProperties sets.
-		string[] arrProps = new string[]{"map", "Nation"};
-        return arrProps;
+		return new string[]{"map", "Nation"};
     }
 }

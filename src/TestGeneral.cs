@@ -3,12 +3,12 @@ using Object = UnityEngine.Object;
 using GameObject = UnityEngine.GameObject;
 using System;
 /// <summary>
-/// Self-tests for commander behaviour. Each test builds its own MockGenral and reports through
+/// Self-tests for commander behaviour. Each test builds its own MockGeneral and reports through
 /// ErrorOutput, SuccessOutput or LogOutput, returning false on the first failed check.
 /// </summary>
 public class TestGeneral : TestCase
 {
-	private MockGenral tsGeneral;
+	private MockGeneral tsGeneral;
 
 	public TestGeneral()
 	{
@@ -44,11 +44,7 @@ public class TestGeneral : TestCase
 	/// </summary>
 	bool TestRestoreHp()
 	{
-		tsGeneral = new MockGenral(500, 450, 0, 0);
-		string output = string.Format("TestRestoreHp:Hp = {0}, Div = {1}",
-			tsGeneral.Hp,
-			50);
-
+		tsGeneral = new MockGeneral(500, 450, 0, 0);
 		tsGeneral.RestoreHp(false);
 
 		string errorString;
@@ -73,11 +69,7 @@ public class TestGeneral : TestCase
 	/// </summary>
 	bool TestRestoreHpSave()
 	{
-		tsGeneral = new MockGenral(500, 460, 0, 0);
-		string output = string.Format("TestRestoreHp:Hp = {0}, Div = {1}",
-			tsGeneral.Hp,
-			40);
-
+		tsGeneral = new MockGeneral(500, 460, 0, 0);
 		tsGeneral.RestoreHp(true);
 		string errorString;
 		var tmp = new General();
@@ -134,7 +126,7 @@ public class TestGeneral : TestCase
 	/// </summary>
 	bool TestSetSkillZero()
 	{
-		tsGeneral = new MockGenral(0, 0, 0, 0);
+		tsGeneral = new MockGeneral(0, 0, 0, 0);
 		// Reseeding from the millisecond picks a different table entry on each run, so a failure
 		// may not repeat on the next run. The id is logged before SetSkill so a failing entry can
 		// be found again.
@@ -197,7 +189,7 @@ public class TestGeneral : TestCase
 	/// </summary>
 	bool TestSetSkillNums(int num)
 	{
-		tsGeneral = new MockGenral(0, 0, 1, 0);
+		tsGeneral = new MockGeneral(0, 0, 1, 0);
 		UnityEngine.Random.seed = DateTime.Now.Millisecond;
 		string errorString;
 		int testId = UnityEngine.Random.RandomRange(0, Skill.SkillTable.Count);
@@ -260,7 +252,7 @@ public class TestGeneral : TestCase
 	/// </summary>
 	bool TestSetSkillOverNum()
 	{
-		tsGeneral = new MockGenral(0, 0, 1, 0);
+		tsGeneral = new MockGeneral(0, 0, 1, 0);
 		UnityEngine.Random.seed = DateTime.Now.Millisecond;
 		string errorString = string.Format("TestSetSkill: general max skill num = {0}", tsGeneral.MaxSkillNum);
 		// These ids are used as given and are not looked up in SkillTable, so the test relies on
@@ -275,7 +267,7 @@ public class TestGeneral : TestCase
 			ErrorOutput(errorString); 
 			return false;
 		}
-		tsGeneral = new MockGenral(0, 0, 2, 0);
+		tsGeneral = new MockGeneral(0, 0, 2, 0);
 		errorString = string.Format("TestSetSkill: general max skill num = {0}", tsGeneral.MaxSkillNum);
 		skillIds = new int[3] {121, 130, 139} ;
 
@@ -290,7 +282,7 @@ public class TestGeneral : TestCase
 			return false;
 		}
 		
-		tsGeneral = new MockGenral(0, 0, 3, 0);
+		tsGeneral = new MockGeneral(0, 0, 3, 0);
 		errorString = string.Format("TestSetSkill: general max skill num = {0}", tsGeneral.MaxSkillNum);
 		skillIds = new int[4] { 906, 913, 915, 916 } ;
 
@@ -306,7 +298,7 @@ public class TestGeneral : TestCase
 			return false;
 		}
 
-		errorString = string.Format("TestSetSkill: can not set skill num over permit num");
+		errorString = "TestSetSkill: can not set skill num over permit num";
 		LogOutput(errorString); 
 		return true;
 	}
@@ -318,7 +310,7 @@ public class TestGeneral : TestCase
 	/// </summary>
 	bool TestAddExp()
 	{
-		tsGeneral = new MockGenral(0, 0, 0, 1);
+		tsGeneral = new MockGeneral(0, 0, 0, 1);
 		string errorString;
 
 		bool ret = tsGeneral.AddExp(100);
@@ -329,7 +321,7 @@ public class TestGeneral : TestCase
 			ErrorOutput(errorString); 
 			return false;
 		}
-		tsGeneral = new MockGenral(0, 0, 0, 30);
+		tsGeneral = new MockGeneral(0, 0, 0, 30);
 		ret = tsGeneral.AddExp(100);
 		if( ret != false ||
 			tsGeneral.Level > 30)
@@ -340,7 +332,7 @@ public class TestGeneral : TestCase
 			ErrorOutput(errorString); 
 			return false;
 		}
-		tsGeneral = new MockGenral(0, 0, 0, 5);
+		tsGeneral = new MockGeneral(0, 0, 0, 5);
 		ret = tsGeneral.AddExp(10000);
 		if( ret != true)
 		{
@@ -350,7 +342,7 @@ public class TestGeneral : TestCase
 			ErrorOutput(errorString); 
 			return false;
 		}
-		errorString = string.Format("TestAddExp: AddExp");
+		errorString = "TestAddExp: AddExp";
 		SuccessOutput(errorString); 
 		return true;
 	}
@@ -362,7 +354,7 @@ public class TestGeneral : TestCase
 	/// </summary>
 	bool TestCanDeployToAirPort()
 	{
-		MockGenral general = new MockGenral(false);
+		MockGeneral general = new MockGeneral(false);
 
 		general.typeid = Unit.TypeID.EM_BOMBER;
 		general.player = PlayerIDType.EM_PLAYER_1;
@@ -461,7 +453,7 @@ public class TestGeneral : TestCase
 	/// </summary>
 	bool TestCanDeployToBasePoint()
 	{
-		MockGenral general = new MockGenral(false);
+		MockGeneral general = new MockGeneral(false);
 
 		general.typeid = Unit.TypeID.EM_TANK;
 		general.player = PlayerIDType.EM_PLAYER_1;

@@ -69,11 +69,10 @@ public class TestInGameUI : TestCase {
 		GameObject obj = new GameObject();
 		MockInGameUI mockUI = obj.AddComponent<MockInGameUI>();
 		mockUI.InitEnv();
-		// This message is built but never output; it only records the initial panel state.
-		string str = string.Format("TestDeploy:InGameUI DeployPanel state = {0}", mockUI.DeployBtnPanel.active);
 		//test
 		mockUI.MockImpDeploy();
 		//validate
+		string str;
 		if(UnitBase.CurrentUnit!=null)
 		{
 			str = string.Format("TestDeploy:When DeployPanel state = {0}, Current Select Unit = {1}",mockUI.DeployBtnPanel.active,UnitBase.CurrentUnit);

@@ -123,13 +123,13 @@ namespace UnitTest {
 
             // In land mode a selection is expected to set CurrentUnit.
             if(UnitBase.CurrentUnit == null && !InGameUI.GetIt().GetMode()) {
-				str = string.Format("TestSelectLandUnit:Did not select with a UnitBase with Land Mode");
+				str = "TestSelectLandUnit:Did not select with a UnitBase with Land Mode";
 				ErrorOutput(str);
 				return false;
 			}
 			// In air mode, selecting a unit is expected to leave CurrentUnit empty.
 			if(UnitBase.CurrentUnit != null &&  InGameUI.GetIt().GetMode()) {
-				str = string.Format("TestSelectLandUnit:Select with a UnitBase with Air Mode");
+				str = "TestSelectLandUnit:Select with a UnitBase with Air Mode";
 				ErrorOutput(str);
 				return false;
 			}
@@ -1262,7 +1262,7 @@ namespace UnitTest {
                 return false;
 			}
 			if(node.Land.UnitGeneral.isAirBorne) {
-				str = string.Format("TestAirBorne:AirBorne but isAirBorne still true");
+				str = "TestAirBorne:AirBorne but isAirBorne still true";
 				ErrorOutput(str);
                 return false;
 			}
@@ -1292,7 +1292,7 @@ namespace UnitTest {
             MockDeployObject mockDeployObj = obj.AddComponent<MockDeployObject>();
             // Built with false so the general starts undeployed, and the later Deploy check shows
             // a real change.
-            MockGenral general = new MockGenral(false);
+            MockGeneral general = new MockGeneral(false);
 
             mockDeployObj.general =  general;
             mockDeployObj.Select();
