@@ -321,10 +321,10 @@ public class TestGeneral : TestCase
 			ErrorOutput(errorString); 
 			return false;
 		}
-		tsGeneral = new MockGeneral(0, 0, 0, 30);
+		tsGeneral = new MockGeneral(0, 0, 0, General.MaxLevel);
 		ret = tsGeneral.AddExp(100);
 		if( ret != false ||
-			tsGeneral.Level > 30)
+			tsGeneral.Level > General.MaxLevel)
 		{
 			errorString = string.Format("TestAddExp: Add Exp = 100, general Lv = {0}, Exp = {1}",
 				tsGeneral.Level, 
