@@ -1052,7 +1052,7 @@ public class UnitBase : MonoBehaviour
 			return;
 		}
 		InfoText.text = "L"+ general.Level.ToString();
-		HpBar.width = ((float)general.CurrentHp/(float)general.Hp)*51;
+		HpBar.width = ((float)general.CurrentHp/general.Hp)*51;
 		general.isRefresh = false;
 	}
 
